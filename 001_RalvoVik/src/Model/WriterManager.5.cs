@@ -1,0 +1,1141 @@
+using System;
+using System.Windows.Forms;
+using RalvoVik.Classes;
+using RalvoVik.Model;
+using CDT.Writer;
+using CDT.SysMessagingItems;
+using System.Data;
+using System.Collections.Generic;
+using log4net;
+
+namespace RalvoVik.Model
+{
+    public partial class WriterManager
+    {
+        #region Methods
+
+            #region Tasks
+        /// <summary>
+        /// Generates a composite key for task duplicate detection based on configured options.
+        /// </summary>
+        private bool TryBuildTaskDuplicateKey(TaskItem f_objTaskItem, out string key)
+        {
+            string strFolder = "";
+            string str = "";
+            string strStartDate = "";
+            string strTaskActualWork = "";
+            string strBillInfo = "";
+            string strBody = "";
+            string strDueDate = "";
+            string strTaskCat = "";
+            string strTaskComp = "";
+            string strTaskConverIndex = "";
+            string strTaskConverTopic = "";
+            string strTaskCreationTime = "";
+            string strTaskLastmodification = "";
+            string FolderpathVal = "";
+
+            key = "";
+            // When matching across folders, only the first segment of the folder path goes into
+            // the key, so items under the same top-level root compare as one set. For
+            // "\\Root\\Tasks\\Work" the prefix is "Root". A path with a single segment leaves the
+            // prefix empty, and those items are keyed on their fields alone.
+            if (MessageClass.AccrossFolders)
+            {
+                if (!string.IsNullOrEmpty(f_objTaskItem.FolderPath))
+                {
+                    string strTrimmedPath = f_objTaskItem.FolderPath.TrimStart('\\');
+                    string[] SplitVal = strTrimmedPath.Split('\\');
+                    if (SplitVal.Length > 1)
+                    {
+                        FolderpathVal = SplitVal[0];
+                        strFolder = FolderpathVal;
+                    }
+                }
+            }
+            else
+            {
+                // Within a single folder the whole trimmed path is the prefix, so identical tasks
+                // in different folders never share a key. This line assumes FolderPath is not
+                // null.
+                strFolder = f_objTaskItem.FolderPath.Trim();
+            }
+            if (MessageClass.Task_Subject)
+            {
+                if (!string.IsNullOrEmpty(f_objTaskItem.Subject))
+                {
+                    str = f_objTaskItem.Subject.Trim();
+                }
+                // The subject is appended even when it is empty. In that case nothing is added, so
+                // an empty subject adds no placeholder and does not count toward the refusal check
+                // below.
+                strFolder += str;
+            }
+            if (MessageClass.Task_StartDate)
+            {
+                DateTime dtstr = f_objTaskItem.StartDate.Date;
+                // The arguments are passed as day, month, second, minute, hour, year. This order
+                // must match createDateTime's parameters, or two different times could produce the
+                // same text.
+                strStartDate = createDateTime(
+                    f_objTaskItem.StartDate.Day,
+                    f_objTaskItem.StartDate.Month,
+                    f_objTaskItem.StartDate.Second,
+                    f_objTaskItem.StartDate.Minute,
+                    f_objTaskItem.StartDate.Hour,
+                    f_objTaskItem.StartDate.Year);
+                strFolder += strStartDate;
+            }
+            if (MessageClass.Task_Body)
+            {
+                if (!string.IsNullOrEmpty(f_objTaskItem.Body))
+                {
+                    // Spaces are removed before hashing, so bodies that differ only in spacing get
+                    // the same hash. A plain-text body takes precedence, and the HTML body is used
+                    // only when Body is empty. If both are empty, nothing is appended.
+                    strBody = createMD5Hash(f_objTaskItem.Body.Trim().Replace(" ", string.Empty));
+                }
+                else if (!string.IsNullOrEmpty(f_objTaskItem.HTMLBody))
+                {
+                    strBody = createMD5Hash(f_objTaskItem.HTMLBody.Trim().Replace(" ", string.Empty));
+                }
+                strFolder += strBody;
+            }
+            if (MessageClass.Task_DueDate)
+            {
+                DateTime dt = f_objTaskItem.DueDate.Date;
+                strDueDate = createDateTime(
+                    f_objTaskItem.DueDate.Day,
+                    f_objTaskItem.DueDate.Month,
+                    f_objTaskItem.DueDate.Second,
+                    f_objTaskItem.DueDate.Minute,
+                    f_objTaskItem.DueDate.Hour,
+                    f_objTaskItem.DueDate.Year);
+                strFolder += strDueDate;
+
+            }
+
+            if (MessageClass.Task_Categories)
+            {
+                if (!string.IsNullOrEmpty(f_objTaskItem.Categories))
+                {
+                    strTaskCat = f_objTaskItem.Categories.Trim();
+                    strFolder += strTaskCat;
+                }
+                else
+                {
+                    // A fixed placeholder stands in for an empty field, so "empty" still takes up
+                    // a place in the key. The refusal check at the end compares against these
+                    // exact strings, so renaming one here means renaming it there too.
+                    strTaskCat = "taskcat";
+                    strFolder += strTaskCat;
+                    strFolder = strFolder.Trim();
+                }
+            }
+
+            if (MessageClass.Task_Companies)
+            {
+                if (!string.IsNullOrEmpty(f_objTaskItem.Companies))
+                {
+                    strTaskComp = f_objTaskItem.Companies.Trim();
+                    strFolder += strTaskComp;
+                }
+                else
+                {
+                    strTaskComp = "taskcompany";
+                    strFolder += strTaskComp;
+                    strFolder = strFolder.Trim();
+                }
+            }
+            if (MessageClass.Task_status) 
+            {
+                try
+                {
+                    // A negative status adds "stat0" instead of an enum name. Any exception is
+                    // swallowed, so a status that cannot be read adds nothing to the key.
+                    if ((int)f_objTaskItem.Status >= 0)
+                    {
+                        try
+                        {
+                            Status eAccountType = (Status)(f_objTaskItem.Status);
+                            String LableWriter = eAccountType.ToString().Trim(new Char[] { '"' });
+                            strFolder += LableWriter;
+                            strFolder = strFolder.Trim();
+                        }
+                        catch (Exception ex)
+                        {
+
+                        }
+                    }
+                    else
+                    {
+                        strFolder += "stat0";
+                    }
+                }
+                catch (Exception ex)
+                {
+                }
+            }
+            if (MessageClass.Task_Attachment)
+            {
+                try
+                {
+                    if (f_objTaskItem.Attachments != null && f_objTaskItem.Attachments.Count > 0)
+                    {
+                        // The attachment count comes first, then each non-empty file name followed
+                        // by "-", and the last "-" is trimmed. For two attachments "a.txt" and
+                        // "b.doc" the key gains "2a.txt-b.doc".
+                        strFolder += (f_objTaskItem.Attachments.Count.ToString());
+                        for (int iAttCount = 0; iAttCount < f_objTaskItem.Attachments.Count; iAttCount++)
+                        {
+                            Attachment o_objAtt = (Attachment)(f_objTaskItem.Attachments[iAttCount]);
+                            if (!string.IsNullOrEmpty(o_objAtt.FileName))
+                            {
+                                strFolder = strFolder + o_objAtt.FileName + "-";
+                            }
+                        }
+                        strFolder = strFolder.TrimEnd(new char[] { '-' });
+                    }
+                    else
+                    {
+
+                        // "taskatt" marks a task with no attachments, so it can never match a task
+                        // that has attachments.
+                        strFolder += ("taskatt");
+                        strFolder = strFolder.Trim();
+                    }
+
+                }
+                catch (Exception ex)
+                {
+                }
+            }
+
+            if (MessageClass.Task_ActualWork)
+            {
+                // ActualWork is a value type, so its ToString is never empty and the placeholder
+                // branch below is not reached.
+                if (!string.IsNullOrEmpty(f_objTaskItem.ActualWork.ToString()))
+                {
+                    strTaskActualWork = f_objTaskItem.ActualWork.ToString();
+                    strFolder += strTaskActualWork;
+                }
+                else
+                {
+                    strTaskActualWork = "taskActualwork";
+                    strFolder += strTaskActualWork;
+                    strFolder = strFolder.Trim();
+                }
+
+            }
+            if (MessageClass.Task_BillInfo)
+            {
+                if (!string.IsNullOrEmpty(f_objTaskItem.BillingInformation))
+                {
+                    strBillInfo = f_objTaskItem.BillingInformation.ToString();
+                    strFolder += strBillInfo;
+                }
+                else
+                {
+                    strBillInfo = "taskBillInfo";
+                    strFolder += strBillInfo;
+                    strFolder = strFolder.Trim();
+                }
+            }
+
+            if (MessageClass.Task_ConversionIndex)
+            {
+                if (!string.IsNullOrEmpty(f_objTaskItem.ConversationIndex))
+                {
+                    strTaskConverIndex = f_objTaskItem.ConversationIndex.Trim();
+                    strFolder += strTaskConverIndex;
+                }
+                else
+                {
+                    strTaskConverIndex = "taskconverindex";
+                    strFolder += strTaskConverIndex;
+                    strFolder = strFolder.Trim();
+                }
+            }
+            if (MessageClass.Task_ConversionTop)
+            {
+                if (!string.IsNullOrEmpty(f_objTaskItem.ConversationTopic))
+                {
+                    strTaskConverTopic = f_objTaskItem.ConversationTopic.Trim();
+                    strFolder += strTaskConverTopic;
+                }
+                else
+                {
+                    strTaskConverTopic = "taskconversionTopic";
+                    strFolder += strTaskConverTopic;
+                    strFolder = strFolder.Trim();
+                }
+            }
+            // Creation and modification times are taken to the second, so copies of an item made
+            // at different moments stay distinct whenever these options are on.
+            if (MessageClass.Task_CreationTime)
+            {
+                DateTime dtval = f_objTaskItem.CreationTime.Date;
+                strTaskCreationTime = createDateTime(
+                       f_objTaskItem.CreationTime.Day,
+                       f_objTaskItem.CreationTime.Month,
+                       f_objTaskItem.CreationTime.Second,
+                       f_objTaskItem.CreationTime.Minute,
+                       f_objTaskItem.CreationTime.Hour,
+                       f_objTaskItem.CreationTime.Year);
+                strFolder += strTaskCreationTime;
+            }
+            if (MessageClass.Task_LastModificationTime)
+            {
+                DateTime dtCondition = f_objTaskItem.LastModificationTime.Date;
+                strTaskLastmodification = createDateTime(
+                    f_objTaskItem.LastModificationTime.Day,
+                    f_objTaskItem.LastModificationTime.Month,
+                    f_objTaskItem.LastModificationTime.Second,
+                    f_objTaskItem.LastModificationTime.Minute,
+                    f_objTaskItem.LastModificationTime.Hour,
+                    f_objTaskItem.LastModificationTime.Year);
+                strFolder += strTaskLastmodification;
+
+            }
+            if (MessageClass.AccrossFolders)
+            {
+                // A key that is only the folder prefix, or the prefix plus a single empty-field
+                // placeholder, carries nothing that tells items apart, so it is refused rather
+                // than grouping every such task in the folder as duplicates. This holds only when
+                // exactly one option was selected; two placeholders in a row do not match any
+                // listed form.
+                if (strFolder.Equals(FolderpathVal) || strFolder.Equals(FolderpathVal + "taskatt") || strFolder.Equals(FolderpathVal + "taskcompany") || strFolder.Equals(FolderpathVal + "taskcat") ||
+                  strFolder.Equals(FolderpathVal + "taskActualwork") || strFolder.Equals(FolderpathVal + "taskBillInfo") ||
+                  strFolder.Equals(FolderpathVal + "taskconverindex") || strFolder.Equals(FolderpathVal + "taskconversionTopic"))
+                {
+                    return false;
+                }
+            }
+            else
+            {
+                // Same refusal rule as the across-folders branch, but the prefix is the full
+                // trimmed folder path, so it must be rebuilt exactly as it was built at the start
+                // of the method.
+                if (strFolder.Equals(f_objTaskItem.FolderPath.Trim()) || strFolder.Equals(f_objTaskItem.FolderPath.Trim() + "taskatt") || strFolder.Equals(f_objTaskItem.FolderPath.Trim() + "taskcompany") || strFolder.Equals(f_objTaskItem.FolderPath.Trim() + "taskcat") ||
+                  strFolder.Equals(f_objTaskItem.FolderPath.Trim() + "taskActualwork") || strFolder.Equals(f_objTaskItem.FolderPath.Trim() + "taskBillInfo") ||
+                  strFolder.Equals(f_objTaskItem.FolderPath.Trim() + "taskconverindex") || strFolder.Equals(f_objTaskItem.FolderPath.Trim() + "taskconversionTopic"))
+                {
+                    return false;
+                }
+            }
+            // An empty key is never returned as valid. The out value stays "" whenever the method
+            // returns false.
+            if (string.IsNullOrEmpty(strFolder))
+                return false;
+
+            key = strFolder;
+            return true;
+
+            
+        }
+
+
+            #endregion
+
+            #region Calender
+    /// <summary>
+    /// Adds one row per duplicate mail to the duplicate report, creating the report on first use.
+    /// Commas in the subject are replaced with spaces so each detail stays in its own column.
+    /// </summary>
+    private void RecordMailDuplicate(Folder objFolder, Mail f_objMail, string methodName)
+    {
+        if (objFolder != null && f_objMail != null)
+        {
+            try
+            {
+                if (m_objBatchOSTManager.DuplicateItemsReport == null)
+                {
+                    m_objBatchOSTManager.InitializeDuplicateItemsReport(m_objBatchOSTManager.m_SourceFilename, m_objMainForm.m_ReportDestPath);
+                }
+
+                List<string> printStr = new List<string>();
+                printStr.Add(objFolder.m_strMailboxName);
+                printStr.Add(objFolder.m_folderPath);
+                printStr.Add(f_objMail.Subject.Replace(',', ' ').Trim());
+                printStr.Add(f_objMail.SenderEmailAddress);
+
+                m_objBatchOSTManager.m_obj_report1.AddDetails(m_objBatchOSTManager.DuplicateItemsReport, printStr);
+            }
+            catch (Exception ex)
+            {
+                m_objLogFile.Error(CLASS_NAME + " ->" + methodName, ex);
+            }
+        }
+
+        // The counters and grid update run even when the folder or mail is null and no report row
+        // was written, so the count can be higher than the number of rows in the report.
+        m_FolderDuplicateCnt++;
+        m_FolderDuplicateCntGridV++;
+
+        m_objBatchOSTManager.updateDuplicateCount(m_FolderDuplicateCntGridV, m_MailBoxName);
+    }
+            #endregion
+
+            #region Contact
+
+        /// <summary>
+        /// Handles each contact the reader finds. When the count pass is active it only tallies
+        /// duplicates and returns. Otherwise it decides whether to write the contact to the output
+        /// or to apply the chosen duplicate action.
+        /// </summary>
+        public void EveContFound(object p_ContactItem)
+        {
+            //Working with a reader
+            string methodName = "EveContFound";
+            Folder objFolder = null;
+            ContactItem f_objContactItem = (ContactItem)p_ContactItem;
+            bool bCreate = false;
+            try
+            {
+                // During the counting pass no item is written. The spinner shows, and the tallies
+                // are used later by IsContactDuplicateByCount.
+                if (m_objMainForm.m_removeDuplicateFlag && MessageClass.Contact 
+                    && m_IsContactDupCountPass && MessageClass.IsAllDuplicate)
+                {
+                    if (m_objMainForm != null)
+                        m_objMainForm.SetDuplicateSpinnerVisible(true);
+                    CountContactDuplicate(f_objContactItem);
+                    return;
+                }
+                if (m_objMainForm != null)
+                    m_objMainForm.SetDuplicateSpinnerVisible(false);
+
+                // The lookup key drops leading and trailing backslashes and any "IPMRoot\\"
+                // segment so it matches the keys in m_FolderList. When there is no match,
+                // objFolder stays null.
+                string folderpath = f_objContactItem.FoldePath.Trim('\\');
+                folderpath = folderpath.Replace("IPMRoot\\", "").Trim();
+                if (m_objBatchOSTManager.m_FolderList.ContainsKey(folderpath))
+                {
+                    objFolder = m_objBatchOSTManager.m_FolderList[folderpath];
+                }
+
+                CDT.Writer.CreateParams f_ObjCreateParam = new CreateParams();
+                f_ObjCreateParam.TempStorageFolderPath = MessageClass.TempPath;
+                if (m_bIsMerge)
+                {
+                    if (m_MailBoxName.ToLower().Contains(".pst"))
+                    {
+
+                        // Two header names are recognised for PST roots. Everything up to the end
+                        // of the header is cut from the folder path. This changes the shared
+                        // Folder object, so later items in the same folder see the path that was
+                        // already trimmed.
+                        String PST_HEADER = "Top of Personal Folders";
+                        String PST_HEADER_NEW = "Top of Outlook data file";
+                        if (objFolder.m_folderPath.Contains(PST_HEADER))
+                        {
+                            int PST_length = PST_HEADER.Length;
+                            int PST_end_index = objFolder.m_folderPath.IndexOf(PST_HEADER) + PST_length;
+                            objFolder.m_folderPath = objFolder.m_folderPath.Substring(PST_end_index);
+                            // An item whose folder is the root itself, with only "\\" left after
+                            // trimming, is skipped and not written.
+                            if (objFolder.m_folderPath.Equals("\\"))
+                                return;
+                        }
+                        else if (objFolder.m_folderPath.Contains(PST_HEADER_NEW))
+                        {
+                            int PST_length = PST_HEADER_NEW.Length;
+                            int PST_end_index = objFolder.m_folderPath.IndexOf(PST_HEADER_NEW) + PST_length;
+                            objFolder.m_folderPath = objFolder.m_folderPath.Substring(PST_end_index);
+                            if (objFolder.m_folderPath.Equals("\\"))
+                                return;
+                        }
+
+                    }
+
+                    if (m_MailBoxName.ToLower().Contains(".ost"))
+                    {
+                        // OST paths are trimmed after "IPMRoot" in the same way. A mailbox name
+                        // that contains both ".pst" and ".ost" goes through both trims.
+                        String OST_HEADER = "IPMRoot";
+                        if (objFolder.m_folderPath.Contains(OST_HEADER))
+                        {
+                            int OST_length = OST_HEADER.Length;
+                            int OST_end_index = objFolder.m_folderPath.IndexOf(OST_HEADER) + OST_length;
+                            objFolder.m_folderPath = objFolder.m_folderPath.Substring(OST_end_index);
+                            if (objFolder.m_folderPath.Equals("\\"))
+                                return;
+                        }
+                    }
+                    if (m_objMainForm.m_removeDuplicateFlag)
+                    {
+                        if (MessageClass.IsAllDuplicate)
+                        {
+                            if (MessageClass.Contact)
+                            {
+                                // When the count pass produced tallies, those tallies alone decide
+                                // duplicates, and removeDuplicateContactItemsCheck is used only
+                                // when no tallies exist. Because of this the key table is not
+                                // filled during a run that has counts.
+                                bool haveCounts = m_ContactDupCounts.Count > 0;
+                                bool fastDup = haveCounts && IsContactDuplicateByCount(f_objContactItem);
+                                if (haveCounts && fastDup)
+                                {
+                                    CheckAndProcessAllContactDuplicates(objFolder, f_objContactItem, f_ObjCreateParam, folderpath);
+                                    return;
+                                }
+                                bool isNotDuplicateContactItem = haveCounts ? !fastDup : removeDuplicateContactItemsCheck(f_objContactItem);
+                                if (!isNotDuplicateContactItem)
+                                {
+                                    CheckAndProcessAllContactDuplicates(objFolder, f_objContactItem, f_ObjCreateParam, folderpath);
+                                }
+                                else
+                                {
+                                    f_ObjCreateParam.objGenericMsgItem = f_objContactItem;
+                                    if (m_IWriterObj != null)
+                                    {
+                                        // The flag is cleared before writing a unique contact, so
+                                        // the writer treats it as a normal item and not a
+                                        // duplicate.
+                                        flagContactReport = false;
+                                        m_IWriterObj.AddItem(objFolder, f_ObjCreateParam);
+                                    }
+                                }
+                            }
+                        }
+                        else
+                        {
+                            if (!MessageClass.IsAllDuplicate)
+                            {
+                                if (MessageClass.Contact)
+                                {
+                                    bool isNotDuplicateContactItem = removeDuplicateContactItemsCheck(f_objContactItem);
+                                    if (isNotDuplicateContactItem)
+                                    { 
+                                        // The code is added to support saving contact into destination location when its not duplicate
+
+                                        f_ObjCreateParam.objGenericMsgItem = f_objContactItem;
+                                        if (m_IWriterObj != null)
+                                        {
+                                            flagContactReport = false;
+                                            m_IWriterObj.AddItem(objFolder, f_ObjCreateParam);
+                                        }
+                                    }
+                                     else
+                                        CheckAndProcessAllContactDuplicates(objFolder, f_objContactItem, f_ObjCreateParam, folderpath);
+                                }
+                            }
+                            else
+                            {
+                                // This branch is reached only when IsAllDuplicate is true, which
+                                // the outer check has already ruled out. objGenericMsgItem is not
+                                // set here.
+                                if (m_IWriterObj != null)
+                                    m_IWriterObj.AddItem(objFolder, f_ObjCreateParam);
+                            }
+                        }
+                    }
+                    else
+                    {
+                        // With duplicate removal off, every item is passed to the writer as is.
+                        // objGenericMsgItem is not set on this path.
+                        if (m_IWriterObj != null)
+                            m_IWriterObj.AddItem(objFolder, f_ObjCreateParam);
+                    }
+                }
+                else if (m_bJoin)
+                {
+                    // Joining writes every item with no duplicate check.
+                    if (m_IWriterObj != null)
+                        m_IWriterObj.AddItem(objFolder, f_ObjCreateParam);
+                }
+            }
+            catch (Exception ex)
+            {
+                m_objLogFile.Error(CLASS_NAME + " ->" + methodName, ex);
+            }
+
+        }
+
+        /// <summary>
+        /// Reports a duplicate contact and applies the chosen action. Only the move actions pass
+        /// the item to the writer, into Deleted Items or into the selected folder. Delete, flag and
+        /// expire only set flagContactReport and raise the counts, and the item is left out of the
+        /// output.
+        /// </summary>
+        private void CheckAndProcessAllContactDuplicates(Folder objFolder, ContactItem f_objContactItem, CreateParams f_ObjCreateParam, string folderpath)
+        {
+            string methodName = "CheckAndProcessAllCalendarDuplicates";
+            try
+            {
+                if (objFolder != null && f_objContactItem != null)
+                {
+                    try
+                    {
+                        if (m_objBatchOSTManager.DuplicateItemsReport == null)
+                        {
+                            m_objBatchOSTManager.InitializeDuplicateItemsReport(m_objBatchOSTManager.m_SourceFilename, m_objMainForm.m_ReportDestPath);
+                        }
+
+                        List<string> printStr = new List<string>();
+                        printStr.Add(objFolder.m_strMailboxName);
+                        printStr.Add(objFolder.m_folderPath);
+                        printStr.Add(f_objContactItem.Subject.Replace(',', ' ').Trim());
+                        printStr.Add(f_objContactItem.SenderEmailAddress);
+                        m_objBatchOSTManager.m_obj_report1.AddDetails(m_objBatchOSTManager.DuplicateItemsReport, printStr);
+                    }
+                    catch (Exception ex)
+                    {
+                        m_objLogFile.Error(CLASS_NAME + " ->" + methodName, ex);
+                    }
+                }
+                // Action names are compared as exact strings from the options list, so any change
+                // in wording there turns the matching branch off without an error.
+                if (MessageClass.ActionOptionSelected.Equals("Permanently Delete all duplicate copies") || MessageClass.ActionOptionSelected.Equals("Permanently Delete duplicates & keep one copy"))
+                {
+                    flagContactReport = true;
+                    m_FolderDuplicateCnt++;
+                    m_FolderDuplicateCntGridV++;
+                    m_objBatchOSTManager.updateDuplicateCount(m_FolderDuplicateCntGridV, m_MailBoxName);
+                }
+
+                if (MessageClass.ActionOptionSelected.Equals("Move all duplicate copies to Deleted Items") || 
+                    MessageClass.ActionOptionSelected.Equals("Move duplicates to Deleted Items & keep one copy"))
+                {
+                    // The target folder replaces objFolder for this item only. The item is then
+                    // written there with the report flag set.
+                    objFolder = returnDeletedItemsFolderObj(objFolder, MessageClass.DeletedItemsFolderName);
+                    f_ObjCreateParam.objGenericMsgItem = f_objContactItem;
+                    if (m_IWriterObj != null)
+                    {
+                        flagContactReport = true;
+                        m_IWriterObj.AddItem(objFolder, f_ObjCreateParam);
+                    }
+                    m_FolderDuplicateCnt++;
+                    m_FolderDuplicateCntGridV++;
+                    m_objBatchOSTManager.updateDuplicateCount(m_FolderDuplicateCntGridV, m_MailBoxName);
+                }
+                if (MessageClass.ActionOptionSelected.Equals("Move all duplicate copies to selected folder") || MessageClass.ActionOptionSelected.Equals("Move duplicates to selected folder & keep one copy"))
+                {
+                    objFolder = returnNewFolderObject(objFolder, folderpath);
+                    f_ObjCreateParam.objGenericMsgItem = f_objContactItem;
+                    if (m_IWriterObj != null)
+                    {
+                        flagContactReport = true;
+                        m_IWriterObj.AddItem(objFolder, f_ObjCreateParam);
+                    }
+                    m_FolderDuplicateCnt++;
+                    m_FolderDuplicateCntGridV++;
+                    m_objBatchOSTManager.updateDuplicateCount(m_FolderDuplicateCntGridV, m_MailBoxName);
+                }
+                if (MessageClass.ActionOptionSelected.Equals("Put flag all duplicate copies") || 
+                    MessageClass.ActionOptionSelected.Equals("Put flag duplicates & keep one copy"))
+                {
+                    flagContactReport = true;
+                    m_FolderDuplicateCnt++;
+                    m_FolderDuplicateCntGridV++;
+                    m_objBatchOSTManager.updateDuplicateCount(m_FolderDuplicateCntGridV, m_MailBoxName);
+                }
+                if (MessageClass.ActionOptionSelected.Equals("Mark all duplicate copies as expired") || 
+                    MessageClass.ActionOptionSelected.Equals("Mark duplicates as expired & keep one copy"))
+                {
+                    try
+                    {
+                        flagContactReport = true;
+                        m_FolderDuplicateCnt++;
+                        m_FolderDuplicateCntGridV++;
+                        m_objBatchOSTManager.updateDuplicateCount(m_FolderDuplicateCntGridV, m_MailBoxName);
+                    }
+                    catch (Exception ex)
+                    {}
+                }
+            }
+            catch(Exception ex)
+            {
+
+            }
+        }
+
+        /// <summary>
+        /// Returns true when the contact is new, or when its key carries no distinguishing data.
+        /// Returns false when the same key has already been stored. A new key is stored in
+        /// m_DupItemsDataTable, so calling this method twice for the same item makes the second
+        /// call return false.
+        /// </summary>
+        private bool removeDuplicateContactItemsCheck(ContactItem f_objContactItem)
+        {
+
+            bool bCreate = false;
+            string strFolder = "";
+            string strMobile = "";
+            string strMail = "";
+            string str1 = "";
+            string strJobTitle = "";
+            string strHomePhone = "";
+            string strCategory = "";
+            string strCompany = "";
+
+            string strCContBith = "";
+            string strCContBusAdd = "";
+            string strCLoc = "";
+            string strCcBusfax = "";
+            string strContCBusTelNo = "";
+            string strContactBillInfo = "";
+            string strContactSub = "";
+            string FolderpathVal = "";
+            string strOriginalKey;
+            DataRow[] duplicateRows;
+            // The folder prefix follows the same rules as the task key: across folders it uses
+            // only the first path segment, otherwise the full trimmed FoldePath.
+            if (MessageClass.AccrossFolders)
+            {
+                if (!string.IsNullOrEmpty(f_objContactItem.FoldePath))
+                {
+                    string strTrimmedPath = f_objContactItem.FoldePath.TrimStart('\\');
+                    string[] SplitVal = strTrimmedPath.Split('\\');
+                    if (SplitVal.Length > 1)
+                    {
+                        FolderpathVal = SplitVal[0];
+                        strFolder = FolderpathVal;
+                    }
+                }
+            }
+            else
+            {
+                strFolder = f_objContactItem.FoldePath.Trim();
+            }
+
+
+
+            if (MessageClass.Contact_FullName)
+            {
+                if (string.IsNullOrEmpty(f_objContactItem.FullName))
+                {
+                    str1 = "fullname";
+                    strFolder += str1;
+                    strFolder = strFolder.Trim();
+                }
+                else
+                {
+                    str1 = f_objContactItem.FullName.Trim();
+                    strFolder += str1;
+                }
+
+            }
+            if (MessageClass.Contact_Subject)
+            {
+                if (string.IsNullOrEmpty(f_objContactItem.Subject))
+                {
+                    strContactSub = "contactsubjects";
+                    strFolder += strContactSub;
+                    strFolder = strFolder.Trim();
+                }
+                else
+                {
+                    strContactSub = f_objContactItem.Subject.Trim();
+                    strFolder += strContactSub;
+                }
+
+            }
+            if (MessageClass.Contact_MailAddress)
+            {
+                if (string.IsNullOrEmpty(f_objContactItem.Email1Address))
+                {
+                    // Unlike the other fields, no Trim follows here. The placeholder is appended
+                    // by the shared line below.
+                    strMail = "contmailingadd";
+
+
+                }
+                else
+                {
+                    strMail = f_objContactItem.Email1Address.Trim();
+                }
+                strFolder += strMail;
+            }
+            if (MessageClass.Contact_MobileNo)
+            {
+                if (string.IsNullOrEmpty(f_objContactItem.MobileTelephoneNumber))
+                {
+                    strMobile = "mobile";
+                    strFolder += strMobile;
+                    strFolder = strFolder.Trim();
+                }
+                else
+                {
+                    strMobile = f_objContactItem.MobileTelephoneNumber.Trim();
+                    strFolder += strMobile;
+                }
+
+            }
+
+            if (MessageClass.Contact_JobTitles)
+            {
+
+                if (string.IsNullOrEmpty(f_objContactItem.JobTitle))
+                {
+                    strJobTitle = "jobtitle";
+                    strFolder += strJobTitle;
+                    strFolder = strFolder.Trim();
+
+                }
+                else
+                {
+                    strJobTitle = f_objContactItem.JobTitle.Trim();
+                    strFolder += strJobTitle;
+                }
+
+            }
+            if (MessageClass.Contact_Category)
+            {
+
+                if (string.IsNullOrEmpty(f_objContactItem.Categories))
+                {
+                    strCategory = "cat";
+                    strFolder += strCategory;
+                    strFolder = strFolder.Trim();
+
+                }
+                else
+                {
+                    strCategory = f_objContactItem.Categories.Trim();
+                    strFolder += strCategory;
+                }
+
+            }
+            if (MessageClass.Contact_Company)
+            {
+                if (string.IsNullOrEmpty(f_objContactItem.CompanyName))
+                {
+                    strCompany = "company";
+                    strFolder += strCompany;
+                    strFolder = strFolder.Trim();
+                }
+                else
+                {
+                    strCompany = f_objContactItem.CompanyName.Trim();
+                    strFolder += strCompany;
+                }
+
+            }
+
+            if (MessageClass.Contact_BirthDay)
+            {
+                DateTime dtval = f_objContactItem.Birthday;
+                // The birthday keeps its time part, and the arguments follow createDateTime's day,
+                // month, second, minute, hour, year order.
+                strCContBith = createDateTime(
+                    f_objContactItem.Birthday.Day,
+                    f_objContactItem.Birthday.Month,
+                    f_objContactItem.Birthday.Second,
+                    f_objContactItem.Birthday.Minute,
+                    f_objContactItem.Birthday.Hour,
+                    f_objContactItem.Birthday.Year);
+                strFolder += strCContBith;
+            }
+
+            if (MessageClass.Contact_BusinessAddress)
+            {
+                if (string.IsNullOrEmpty(f_objContactItem.BusinessAddress))
+                {
+                    strCContBusAdd = "busAddress";
+                    strFolder += strCContBusAdd;
+                    strFolder = strFolder.Trim();
+                }
+                else
+                {
+                    strCContBusAdd = f_objContactItem.BusinessAddress.Trim();
+                    strFolder += strCContBusAdd;
+                    strFolder = strFolder.Trim();
+                }
+
+            }
+            if (MessageClass.Contact_HomePhoneNo)
+            {
+                if (string.IsNullOrEmpty(f_objContactItem.HomeTelephoneNumber))
+                {
+                    strHomePhone = "homephone";
+                    strFolder += strHomePhone;
+                    strFolder = strFolder.Trim();
+                }
+                else
+                {
+                    strHomePhone = f_objContactItem.HomeTelephoneNumber.Trim();
+                    strFolder += strHomePhone;
+                    strFolder = strFolder.Trim();
+                }
+            }
+
+            if (MessageClass.Contact_Location)
+            {
+                if (string.IsNullOrEmpty(f_objContactItem.Location))
+                {
+                    strCLoc = "clocation";
+                    strFolder += strCLoc;
+                    strFolder = strFolder.Trim();
+                }
+                else
+                {
+                    strCLoc = f_objContactItem.Location.Trim();
+                    strFolder += strCLoc;
+                    strFolder = strFolder.Trim();
+                }
+            }
+
+            if (MessageClass.Contact_BusinessFaxNo)
+            {
+                if (string.IsNullOrEmpty(f_objContactItem.BusinessFaxNumber))
+                {
+                    strCcBusfax = "cbusfax";
+                    strFolder += strCcBusfax;
+                    strFolder = strFolder.Trim();
+                }
+                else
+                {
+                    strCcBusfax = f_objContactItem.BusinessFaxNumber.Trim();
+                    strFolder += strCcBusfax;
+                    strFolder = strFolder.Trim();
+                }
+            }
+
+            if (MessageClass.Contact_BusinessPhoneNo)
+            {
+                if (string.IsNullOrEmpty(f_objContactItem.BusinessTelephoneNumber))
+                {
+                    strContCBusTelNo = "cbustelno";
+                    strFolder += strContCBusTelNo;
+                    strFolder = strFolder.Trim();
+                }
+                else
+                {
+                    strContCBusTelNo = f_objContactItem.BusinessTelephoneNumber.Trim();
+                    strFolder += strContCBusTelNo;
+                    strFolder = strFolder.Trim();
+                }
+
+            }
+
+            if (MessageClass.Contact_BillingInfo)
+            {
+                if (string.IsNullOrEmpty(f_objContactItem.BillingInformation))
+                {
+                    strContactBillInfo = "contactbillinfos";
+                    strFolder += strContactBillInfo;
+                    strFolder = strFolder.Trim();
+                }
+                else
+                {
+                    strContactBillInfo = f_objContactItem.BillingInformation.Trim();
+                    strFolder += strContactBillInfo;
+                    strFolder = strFolder.Trim();
+                }
+
+            }
+            if (MessageClass.AccrossFolders)
+            {
+                // A key with no real field data is treated as not a duplicate, so such contacts
+                // are kept and written, not grouped together. They are also never stored in the
+                // table.
+                if (strFolder.Equals(FolderpathVal) || strFolder.Equals(FolderpathVal + "cat") || strFolder.Equals(FolderpathVal + "company") || strFolder.Equals(FolderpathVal + "fullname") ||
+                    strFolder.Equals(FolderpathVal + "birthday") || strFolder.Equals(FolderpathVal + "jobtitle") || strFolder.Equals(FolderpathVal + "mobile") || strFolder.Equals(FolderpathVal + "contmailingadd") ||
+                    strFolder.Equals(FolderpathVal + "busAddress") || strFolder.Equals(FolderpathVal + "homephone") || strFolder.Equals(FolderpathVal + "contactbillinfos") || strFolder.Equals(FolderpathVal + "contactsubjects") ||
+                    strFolder.Equals(FolderpathVal + "clocation") || strFolder.Equals(FolderpathVal + "cbusfax") || strFolder.Equals(FolderpathVal + "cbustelno"))
+                {
+                    return true;
+                }
+            }
+            else
+            {
+                if (strFolder.Equals(f_objContactItem.FoldePath.Trim()) || strFolder.Equals(f_objContactItem.FoldePath.Trim() + "cat") || strFolder.Equals(f_objContactItem.FoldePath.Trim() + "company") || strFolder.Equals(f_objContactItem.FoldePath.Trim() + "fullname") ||
+                 strFolder.Equals(f_objContactItem.FoldePath.Trim() + "birthday") || strFolder.Equals(f_objContactItem.FoldePath.Trim() + "jobtitle") || strFolder.Equals(f_objContactItem.FoldePath.Trim() + "mobile") || strFolder.Equals(f_objContactItem.FoldePath.Trim() + "contmailingadd") ||
+                 strFolder.Equals(f_objContactItem.FoldePath.Trim() + "busAddress") || strFolder.Equals(f_objContactItem.FoldePath.Trim() + "homephone") || strFolder.Equals(f_objContactItem.FoldePath.Trim() + "contactbillinfos") || strFolder.Equals(f_objContactItem.FoldePath.Trim() + "contactsubjects") ||
+                 strFolder.Equals(f_objContactItem.FoldePath.Trim() + "clocation") || strFolder.Equals(f_objContactItem.FoldePath.Trim() + "cbusfax") || strFolder.Equals(f_objContactItem.FoldePath.Trim() + "cbustelno"))
+                {
+                    return true;
+                }
+            }
+            strOriginalKey = strFolder;
+            // Single quotes are doubled because the key is embedded in a DataTable.Select filter
+            // literal. For example, "O'Brien" becomes "O''Brien" in the filter. The row stores the
+            // original unescaped key, so later filters match it.
+            strFolder = strFolder.Replace("'", "''");
+            duplicateRows = m_DupItemsDataTable.Select("DuplicateStr='" + strFolder + "'");
+            // Only the first contact with a given key is stored and reported as unique. Every
+            // later contact with the same key returns false.
+            if (duplicateRows.Length < 1)
+            {
+                if (!string.IsNullOrEmpty(strFolder))
+                {
+                    DataRow newRow = m_DupItemsDataTable.NewRow();
+                    newRow[0] = strOriginalKey;
+                    m_DupItemsDataTable.Rows.Add(newRow);
+                    bCreate = true;
+                }
+            }
+            else
+            {
+                bCreate = false;
+            }
+            return bCreate;
+        }
+
+            #endregion
+
+            #region Notes
+
+        /// <summary>
+        /// Handles note items the same way EveContFound handles contacts: a count pass, header
+        /// trimming in merge mode, then a fast path from tallies or a key check.
+        /// </summary>
+        public void EveNoteFound(object p_NoteItem)
+        {
+            //Working with a reader
+            string methodName = "EveNoteFound";
+            Folder objFolder = null;
+            NoteItem f_objNoteItem = (NoteItem)p_NoteItem;
+
+            try
+            {
+                // During the note counting pass items are only tallied, and nothing reaches the
+                // writer.
+                if (m_objMainForm.m_removeDuplicateFlag && MessageClass.Notes && m_IsNoteDupCountPass && MessageClass.IsAllDuplicate)
+                {
+                    if (m_objMainForm != null)
+                        m_objMainForm.SetDuplicateSpinnerVisible(true);
+                    CountNoteDuplicate(f_objNoteItem);
+                    return;
+                }
+                if (m_objMainForm != null)
+                    m_objMainForm.SetDuplicateSpinnerVisible(false);
+
+                string folderpath = f_objNoteItem.FolderPath.Trim('\\');
+                folderpath = folderpath.Replace("IPMRoot\\", "").Trim();
+                if (m_objBatchOSTManager.m_FolderList.ContainsKey(folderpath))
+                {
+                    objFolder = m_objBatchOSTManager.m_FolderList[folderpath];
+                }
+
+                CDT.Writer.CreateParams f_ObjCreateParam = new CreateParams();
+                f_ObjCreateParam.TempStorageFolderPath = MessageClass.TempPath;
+                if (m_bIsMerge)
+                {
+                    if (m_MailBoxName.ToLower().Contains(".pst"))
+                    {
+
+                        String PST_HEADER = "Top of Personal Folders";
+                        String PST_HEADER_NEW = "Top of Outlook data file";
+                        // This trims the shared Folder's path in place, as for contacts, and
+                        // objFolder must not be null here.
+                        if (objFolder.m_folderPath.Contains(PST_HEADER))
+                        {
+                            int PST_length = PST_HEADER.Length;
+                            int PST_end_index = objFolder.m_folderPath.IndexOf(PST_HEADER) + PST_length;
+                            objFolder.m_folderPath = objFolder.m_folderPath.Substring(PST_end_index);
+                            if (objFolder.m_folderPath.Equals("\\"))
+                                return;
+                        }
+                        else if (objFolder.m_folderPath.Contains(PST_HEADER_NEW))
+                        {
+                            int PST_length = PST_HEADER_NEW.Length;
+                            int PST_end_index = objFolder.m_folderPath.IndexOf(PST_HEADER_NEW) + PST_length;
+                            objFolder.m_folderPath = objFolder.m_folderPath.Substring(PST_end_index);
+                            if (objFolder.m_folderPath.Equals("\\"))
+                                return;
+                        }
+
+                    }
+
+                    if (m_MailBoxName.ToLower().Contains(".ost"))
+                    {
+                        String OST_HEADER = "IPMRoot";
+                        if (objFolder.m_folderPath.Contains(OST_HEADER))
+                        {
+                            int OST_length = OST_HEADER.Length;
+                            int OST_end_index = objFolder.m_folderPath.IndexOf(OST_HEADER) + OST_length;
+                            objFolder.m_folderPath = objFolder.m_folderPath.Substring(OST_end_index);
+                            if (objFolder.m_folderPath.Equals("\\"))
+                                return;
+                        }
+                    }
+                    if (m_objMainForm.m_removeDuplicateFlag)
+                    {
+                        if (MessageClass.IsAllDuplicate)
+                        {
+                            if (MessageClass.Notes)
+                            {
+                                // Tallies, when present, decide duplicates without calling
+                                // removeDuplicateNotesItemsCheck.
+                                bool haveCounts = m_NoteDupCounts.Count > 0;
+                                bool fastDup = haveCounts && IsNoteDuplicateByCount(f_objNoteItem);
+                                if (haveCounts && fastDup)
+                                {
+                                    CheckAndProcessAllNoteDuplicates(objFolder, f_objNoteItem, f_ObjCreateParam, folderpath);
+                                    return;
+                                }
+                                bool isNotDuplicateNotesItem = haveCounts ? !fastDup : removeDuplicateNotesItemsCheck(f_objNoteItem);
+                                if (!isNotDuplicateNotesItem)
+                                {
+                                    CheckAndProcessAllNoteDuplicates(objFolder, f_objNoteItem, f_ObjCreateParam, folderpath);
+                                }
+                                else
+                                {
+                                    f_ObjCreateParam.objGenericMsgItem = f_objNoteItem;
+                                    if (m_IWriterObj != null)
+                                    {
+                                        // The flag is cleared so the writer stores this note as a
+                                        // unique item.
+                                        flageNoteReport = false;
+                                        m_IWriterObj.AddItem(objFolder, f_ObjCreateParam);
+                                    }
+                                }
+                            }
+                        }
+                        else
+                        {
+                            if (!MessageClass.IsAllDuplicate)
+                            {
+                                if (MessageClass.Notes)
+                                {
+                                    bool isNotDuplicateNotesItem = removeDuplicateNotesItemsCheck(f_objNoteItem);
+                                    if (isNotDuplicateNotesItem)
+                                    {
+                                        f_ObjCreateParam.objGenericMsgItem = f_objNoteItem;
+                                        if (m_IWriterObj != null)
+                                        {
+                                            flageNoteReport = false;
+                                            m_IWriterObj.AddItem(objFolder, f_ObjCreateParam);
+                                        }
+                                    }
+                                    else
+                                        CheckAndProcessAllNoteDuplicates(objFolder, f_objNoteItem, f_ObjCreateParam, folderpath);
+                                }
+                            }
+                            else
+                            {
+                                if (m_IWriterObj != null)
+                                    m_IWriterObj.AddItem(objFolder, f_ObjCreateParam);
+                            }
+                        }
+                    }
+                    else
+                    {
+                        // With duplicate removal off, notes are written unchanged, without
+                        // objGenericMsgItem being set.
+                        if (m_IWriterObj != null)
+                            m_IWriterObj.AddItem(objFolder, f_ObjCreateParam);
+                    }
+
+                }
+                else if (m_bJoin)
+                {
+                    if (m_IWriterObj != null)
+                        m_IWriterObj.AddItem(objFolder, f_ObjCreateParam);
+                }
+            }
+            catch (Exception ex)
+            {
+                m_objLogFile.Error(CLASS_NAME + " ->" + methodName, ex);
+            }
+
+        }
+            #endregion
+        #endregion
+    }
+}
