@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using TORTEZA;
+using CDT;
 using System.Data;
 using System.IO;
 using System.Text;
@@ -28,17 +28,20 @@ namespace BelteNia
                 {
                     sb = new StringBuilder();
                     // Each row goes on its own line, led by a newline so it follows the header
-                    // line, which is written without a trailing newline. Every value, the last one
-                    // included, is followed by a comma.
+                    // line, which is written without a trailing newline. Values are separated by
+                    // commas, as in the header.
                     int l_maxColumn = p_dataTable.Columns.Count;
                     foreach (DataRow dataRow in p_dataTable.Rows)
                     {
                         sb.AppendLine();
                         for (int i = 0; i < p_dataTable.Columns.Count; i++)
                         {
-                            // Values are not quoted or escaped, so a comma or newline inside a
-                            // value splits it across columns or lines.
-                            sb.Append(dataRow[i].ToString() + ",");
+                            // A value holding a comma, quote or line break is quoted, with its
+                            // quotes doubled, so it stays one column.
+                            string l_value = dataRow[i].ToString();
+                            if (l_value.IndexOfAny(new char[] { ',', '"', '\r', '\n' }) >= 0)
+                                l_value = "\"" + l_value.Replace("\"", "\"\"") + "\"";
+                            sb.Append((i > 0 ? "," : "") + l_value);
                         }
                     }
                     // Opened in append mode so that each batch adds to the header and earlier
@@ -52,7 +55,7 @@ namespace BelteNia
             }
             catch (Exception exp)
             {
-                m_objLogFile.LogError("GeneratePDFReport", "SaveReport", exp);
+                m_objLogFile.LogError("GenerateCSVReport", "SaveReport", exp);
             }
             finally
             {
@@ -80,7 +83,6 @@ namespace BelteNia
                     // Opened in overwrite mode, so this must run before any SaveReport call on the
                     // same path, or the batches already written are lost.
                     StreamWriter stremWriter = new StreamWriter(p_reportPath, false);
-                    // The trailing comma is trimmed from the header only; data rows keep theirs.
                     stremWriter.Write(sb.ToString().TrimEnd(new char[] { ',' }));
                     stremWriter.Flush();
                     stremWriter.Close();
@@ -88,7 +90,7 @@ namespace BelteNia
             }
             catch (Exception exp)
             {
-                m_objLogFile.LogError("GeneratePDFReport", "GenerateReport", exp);
+                m_objLogFile.LogError("GenerateCSVReport", "GenerateReport", exp);
                 return false;
             }
             return true;

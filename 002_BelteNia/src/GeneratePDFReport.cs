@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using TORTEZA;
+using CDT;
 using System.Data;
 using System.IO;
 using System.Net;
@@ -21,24 +21,16 @@ namespace BelteNia
         /// destination lines, and the table header cells. The table is left open so SaveReport can
         /// append rows.
         /// </summary>
-        internal bool GenerateReport(MailExaminerCommon.ReportDetails p_reportDetails, List<string> p_ColumnNames)
+        internal bool GenerateReport(CDT.MailExaminerCommon.ReportDetails p_reportDetails, List<string> p_ColumnNames)
         {
             string l_filepath = string.Empty;
             try
             {
                 if (!string.IsNullOrEmpty(p_reportDetails.m_reportPath))
                 {
-                    l_filepath = Path.GetDirectoryName(p_reportDetails.m_reportPath);
-                    // Keeps only the last folder name of the report path, with its leading
-                    // backslash. For example, "D:\Out\Job1\r.pdf" gives "\Job1". The HTML file
-                    // then goes to "<current dir>\Report\Job1\r.html".
-                    l_filepath = l_filepath.Substring(l_filepath.LastIndexOf("\\"));
-                    l_filepath = Environment.CurrentDirectory + "\\Report" + l_filepath;
-                    if (!Directory.Exists(l_filepath))
-                    {
-                        Directory.CreateDirectory(l_filepath);
-                    }
-                    l_filepath = l_filepath + "\\" + Path.GetFileNameWithoutExtension(p_reportDetails.m_reportPath) + ".html";
+                    // The rows gather in an HTML file beside the report, for example
+                    // "D:\Out\Job1\r.pdf" gathers in "D:\Out\Job1\r.html".
+                    l_filepath = GetHtmlPath(p_reportDetails);
                     // A leftover HTML file from an earlier run is deleted so that rows from that
                     // run do not end up in the new PDF.
                     if (File.Exists(l_filepath))
@@ -77,7 +69,7 @@ namespace BelteNia
         /// same HTML path. When end is true, the table and document are closed and the file is
         /// converted to the PDF at the report path.
         /// </summary>
-        public bool SaveReport(MailExaminerCommon.ReportDetails p_reportDetails, DataTable p_dataTable, bool end=false)
+        public bool SaveReport(CDT.MailExaminerCommon.ReportDetails p_reportDetails, DataTable p_dataTable, bool end=false)
         {
             string l_Tablebody = string.Empty;
             string l_filepath = string.Empty;
@@ -85,10 +77,7 @@ namespace BelteNia
             {
                 if (!string.IsNullOrEmpty(p_reportDetails.m_reportPath))
                 {
-                    l_filepath = Path.GetDirectoryName(p_reportDetails.m_reportPath);
-                    l_filepath = l_filepath.Substring(l_filepath.LastIndexOf("\\"));                    
-                    l_filepath = Environment.CurrentDirectory + "\\Report" + l_filepath;
-                    l_filepath = l_filepath + "\\" + Path.GetFileNameWithoutExtension(p_reportDetails.m_reportPath) + ".html";
+                    l_filepath = GetHtmlPath(p_reportDetails);
                     foreach (DataRow l_dataRow in p_dataTable.Rows)
                     {
                         l_Tablebody += "<tr>";
@@ -117,7 +106,7 @@ namespace BelteNia
             }
             catch (Exception exp)
             {
-                m_objLogFile.LogError("GeneratePDFReport", "GenerateReport", exp);
+                m_objLogFile.LogError("GeneratePDFReport", "SaveReport", exp);
                 return false;
             }
             return true;
@@ -127,6 +116,11 @@ namespace BelteNia
         /// Any conversion failure is swallowed without logging, and the HTML file is then left on
         /// disk.
         /// </summary>
+        private string GetHtmlPath(CDT.MailExaminerCommon.ReportDetails p_reportDetails)
+        {
+            return Path.ChangeExtension(p_reportDetails.m_reportPath, ".html");
+        }
+
         private void ConvertHTMLtoPDF(string p_temp_htmlPath, string p_pdfReportPath)
         {
             try

@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
-using TORTEZA;
+using CDT;
 using System.IO;
 using System.Data;
 using PrinoVexReport;
-using TORTEZA.MailExaminerCommon;
+using CDT.MailExaminerCommon;
 using Logger;
 
 namespace BelteNia
@@ -57,7 +57,7 @@ namespace BelteNia
             }
             catch (System.Exception exp)
             {
-                m_objLogFile.LogError("ReportGenerator", "SetReportColumnNames", exp);
+                m_objLogFile.LogError("ReportGenerator", "GenerateReport", exp);
             }
             return true;
         }
@@ -209,7 +209,7 @@ namespace BelteNia
                     }
                     m_NameChangeRepportTable.Rows.Add(l_dataRow);
                 }
-                // May flush any table past its threshold, not only the one just added to.
+                // Flushes the table of this report once it is past its threshold.
                 SaveReport(p_reportDetails);
             }
             catch (Exception exp)
@@ -235,17 +235,17 @@ namespace BelteNia
                     case m_ReportFormat.CSV:
                         {
                             GenerateCSVReport l_objGenerateCSVReport = new GenerateCSVReport();
-                            if (m_ExportReportTable != null && m_ExportReportTable.Rows.Count > 10)
+                            if (p_reportDetails.m_ReportType == ReportType.EWSCloudReport && m_ExportReportTable != null && m_ExportReportTable.Rows.Count > 10)
                             {
                                 bool retVal = l_objGenerateCSVReport.SaveReport(p_reportDetails.m_reportPath, m_ExportReportTable);
                                 m_ExportReportTable.Clear();
                             }
-                            if (m_FailureReportTable != null && m_FailureReportTable.Rows.Count > 10)
+                            if (p_reportDetails.m_ReportType == ReportType.FailureReport && m_FailureReportTable != null && m_FailureReportTable.Rows.Count > 10)
                             {
                                 bool retVal = l_objGenerateCSVReport.SaveReport(p_reportDetails.m_reportPath, m_FailureReportTable);
                                 m_FailureReportTable.Clear();
                             }
-                            if (m_NameChangeRepportTable != null && m_NameChangeRepportTable.Rows.Count >= 1)
+                            if (p_reportDetails.m_ReportType == ReportType.NameChangeReport && m_NameChangeRepportTable != null && m_NameChangeRepportTable.Rows.Count >= 1)
                             {
                                 bool retVal = l_objGenerateCSVReport.SaveReport(p_reportDetails.m_reportPath, m_NameChangeRepportTable);
                                 m_NameChangeRepportTable.Clear();
@@ -256,19 +256,19 @@ namespace BelteNia
                         {
                             GeneratePDFReport l_objGeneratePDFReport = new GeneratePDFReport();
 
-                            if (m_ExportReportTable != null && m_ExportReportTable.Rows.Count > 50)
+                            if (p_reportDetails.m_ReportType == ReportType.EWSCloudReport && m_ExportReportTable != null && m_ExportReportTable.Rows.Count > 50)
                             {
                                 // end is false, so the HTML stays open; only IReport.SaveReport
                                 // closes it and produces the PDF.
                                 bool retVal = l_objGeneratePDFReport.SaveReport(p_reportDetails, m_ExportReportTable, false);
                                 m_ExportReportTable.Clear();
                             }
-                            if (m_FailureReportTable !=null && m_FailureReportTable.Rows.Count > 50)
+                            if (p_reportDetails.m_ReportType == ReportType.FailureReport && m_FailureReportTable !=null && m_FailureReportTable.Rows.Count > 50)
                             {
                                 bool retVal = l_objGeneratePDFReport.SaveReport(p_reportDetails, m_FailureReportTable, false);
                                 m_FailureReportTable.Clear();
                             }
-                            if (m_NameChangeRepportTable != null && m_NameChangeRepportTable.Rows.Count > 50)
+                            if (p_reportDetails.m_ReportType == ReportType.NameChangeReport && m_NameChangeRepportTable != null && m_NameChangeRepportTable.Rows.Count > 50)
                             {
                                 bool retVal = l_objGeneratePDFReport.SaveReport(p_reportDetails, m_NameChangeRepportTable, false);
                                 m_NameChangeRepportTable.Clear();
@@ -279,7 +279,7 @@ namespace BelteNia
             }
             catch (Exception exp)
             {
-                m_objLogFile.LogError("ReportGenerator", "AddDetails", exp);
+                m_objLogFile.LogError("ReportGenerator", "SaveReport", exp);
             }
         }
 
