@@ -1,8 +1,6 @@
-using League.Splitters;
 using RalvoVik.Classes;
 using RalvoVik.Model;
 using RalvoVik.Presenter;
-using RalvoVik.Resources;
 using RalvoVik.View;
 using System;
 using System.Collections.Generic;
@@ -19,8 +17,6 @@ using System.Runtime.InteropServices;
 using SysStartUpHelper;
 using SysFramework.Tools;
 using System.ComponentModel;
-using RalvoVik.Core;
-using GlobalInstallationSetup;
 using SysFramework.Tools.SysDataGridView;
 
 namespace RalvoVik

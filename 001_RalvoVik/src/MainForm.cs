@@ -35,7 +35,7 @@ namespace RalvoVik
 
         #region " ************Variable Decalaration************"
 
-        public static log4net.ILog m_objLogFile;
+        public static log4net.ILog m_objLogFile = log4net.LogManager.GetLogger("MainForm");
         const string CLASS_NAME = "MainForm";
         bool m_IsDemoVersion = false;
         public static bool PreActivatedbtn;

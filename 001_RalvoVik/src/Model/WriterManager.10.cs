@@ -14,18 +14,12 @@ using RalvoVik.Classes;
 
 using CDT.Reader;
 
-using MailExaminerCommon.Constants;
-using MailExaminerCommon.ManageData;
 using CDT.Reader.Reader2;
 using Aspose.Email;
 using Redemption;
-using Aspose.Email.Mapi;
-using Aspose.Email.Tools.Search;
 using Microsoft.Win32;
-using CDT.Writer.Writer2;
 using System.Text.RegularExpressions;
 using RalvoVik.View;
-using CDT.Merger;
 
 namespace RalvoVik.Model
 {

@@ -12,6 +12,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
+using CreateParams = CDT.Writer.CreateParams;
 namespace RalvoVik.Model
 {
    public partial class WriterManager

@@ -6,6 +6,7 @@ using CDT.Writer;
 using log4net;
 using System.Data;
 using RalvoVik.Classes;
+using CreateParams = CDT.Writer.CreateParams;
 
 namespace RalvoVik.Model
 {

@@ -1,5 +1,4 @@
 using System;
-using CDT = BrivaLor.CDT;
 
 namespace RalvoVik.Model
 {

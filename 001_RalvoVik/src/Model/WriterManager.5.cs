@@ -7,6 +7,7 @@ using CDT.SysMessagingItems;
 using System.Data;
 using System.Collections.Generic;
 using log4net;
+using CreateParams = CDT.Writer.CreateParams;
 
 namespace RalvoVik.Model
 {

@@ -8,6 +8,7 @@ using log4net;
 using System.Drawing;
 
 using RalvoVik.Classes;
+using CreateParams = CDT.Writer.CreateParams;
 
 namespace RalvoVik.Model
 {

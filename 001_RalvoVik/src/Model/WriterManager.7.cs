@@ -4,16 +4,16 @@ using CDT.Writer;
 using log4net;
 using Microsoft.Win32;
 using SysFramework;
-using SysLocalLibrary;
+using SYSLocalLibrary;
 using SysStartUpHelper;
 using RalvoVik.Classes;
-using SysWriterCommon;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Windows.Forms;
+using CreateParams = CDT.Writer.CreateParams;
 namespace RalvoVik.Model
 {
     public partial class WriterManager

@@ -7,9 +7,7 @@ using System.Windows.Forms;
 using System.Security.Principal;
 using SysStartUpHelper;
 using SysFramework;
-using OSTCRE;
 using System.Security.AccessControl;
-using PrinoVex.MailExaminer;
 
 namespace RalvoVik.Model
 {

@@ -21,7 +21,6 @@ using System.Collections;
 
 using System.Security.Cryptography;
 using System.Text;
-using SysWriterCommon;
 using Microsoft.Win32;
 
 

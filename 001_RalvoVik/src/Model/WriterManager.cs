@@ -16,7 +16,7 @@ namespace RalvoVik.Model
     {
         #region Data Members
 
-        public static log4net.ILog m_objLogFile;
+        public static log4net.ILog m_objLogFile = log4net.LogManager.GetLogger("WriterManager");
         Logger.ExceptionLogger m_LogFileObj = new Logger.ExceptionLogger("WriterManager");
         string CLASS_NAME = "WriterManager";
         public string m_strDestPstName = "";
