@@ -109,6 +109,11 @@ namespace PAW
                     continue;
                 }
                 string f_strText = (string)p_objElement.Attribute(f_objProp.Name) ?? (string)p_objElement.Element(f_objProp.Name);
+                if (f_strText == null && f_objProp.PropertyType == typeof(string))
+                {
+                    // As Outlook, a text property that is not set reads as empty text.
+                    f_strText = "";
+                }
                 if (f_strText == null || !IsScalar(f_objProp.PropertyType))
                 {
                     continue;
@@ -147,8 +152,8 @@ namespace PAW
                         p_objElement.Add(WriteObject(f_objEntry, new XElement(f_objEntryType.Name)));
                     }
                 }
-                // Defaults (null, false, 0, DateTime.MinValue, an enum's 0) are left out: reading gives them back.
-                if (f_objValue == null || !IsScalar(f_objProp.PropertyType) || (f_objValue.GetType().IsValueType && f_objValue.Equals(Activator.CreateInstance(f_objValue.GetType()))))
+                // Defaults (null, empty text, false, 0, DateTime.MinValue, an enum's 0) are left out: reading gives them back.
+                if (f_objValue == null || "".Equals(f_objValue) || !IsScalar(f_objProp.PropertyType) || (f_objValue.GetType().IsValueType && f_objValue.Equals(Activator.CreateInstance(f_objValue.GetType()))))
                 {
                     continue;
                 }

@@ -563,7 +563,7 @@ namespace RalvoVik.Model
         /// </summary>
         private void CheckAndProcessAllContactDuplicates(Folder objFolder, ContactItem f_objContactItem, CreateParams f_ObjCreateParam, string folderpath)
         {
-            string methodName = "CheckAndProcessAllCalendarDuplicates";
+            string methodName = "CheckAndProcessAllContactDuplicates";
             try
             {
                 if (objFolder != null && f_objContactItem != null)
