@@ -895,6 +895,14 @@ namespace RalvoVik
             m_folderprocess = false;
             pictureBox1.Visible = false;
 
+            // The scanned folders are added already checked. Checking the head node again lists
+            // every folder in m_FolderList, so unchecking one leaves the others selected.
+            if (tveFolderList.Nodes.Count > 0)
+            {
+                tveFolderList.Nodes[0].Checked = false;
+                tveFolderList.Nodes[0].Checked = true;
+            }
+
             // An empty tree is treated as a corrupted file only when ReaderManager.InvalidFile is
             // not set. The m_fileCorruptedMsg flag set here makes btnselectNext_Click refuse to
             // proceed.

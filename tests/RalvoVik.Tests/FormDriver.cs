@@ -17,6 +17,9 @@ namespace RalvoVik.Tests
         public readonly MainForm Form;
         public readonly List<string> Alerts = new List<string>();
         public DialogResult Answer = DialogResult.Yes;
+        /// <summary>Called with each other dialog the program opens (it must close it).</summary>
+        public Action<Form> Dialog;
+        private readonly HashSet<Form> m_lstDialogs = new HashSet<Form>();
         private readonly System.Windows.Forms.Timer m_objTimer = new System.Windows.Forms.Timer();
 
         public FormDriver()
@@ -33,6 +36,8 @@ namespace RalvoVik.Tests
         {
             foreach (Form f_objForm in new List<Form>(Application.OpenForms.Count > 0 ? ToList(Application.OpenForms) : new List<Form>()))
             {
+                if (f_objForm.Visible && f_objForm.Modal && f_objForm.GetType().Name != "MessageBoxForm" && Dialog != null && m_lstDialogs.Add(f_objForm))
+                    f_objForm.BeginInvoke(Dialog, f_objForm);
                 if (f_objForm.GetType().Name != "MessageBoxForm" || !f_objForm.Visible)
                     continue;
                 FieldInfo f_objText = f_objForm.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
@@ -59,13 +64,24 @@ namespace RalvoVik.Tests
 
         public T Get<T>(string p_strField)
         {
-            return (T)typeof(MainForm).GetField(p_strField, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static).GetValue(Form);
+            return Field<T>(Form, p_strField);
+        }
+
+        public static T Field<T>(object p_objOwner, string p_strField)
+        {
+            return (T)p_objOwner.GetType().GetField(p_strField, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static).GetValue(p_objOwner);
         }
 
         public void Click(string p_strHandler)
         {
-            typeof(MainForm).GetMethod(p_strHandler, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(Form, new object[] { Form, EventArgs.Empty });
+            Invoke(Form, p_strHandler);
             Pump(100);
+        }
+
+        /// <summary>Runs a private handler of a form, as a click on its control does.</summary>
+        public static void Invoke(Form p_objForm, string p_strHandler)
+        {
+            p_objForm.GetType().GetMethod(p_strHandler, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(p_objForm, new object[] { p_objForm, EventArgs.Empty });
         }
 
         public void Pump(int p_iMilliseconds)

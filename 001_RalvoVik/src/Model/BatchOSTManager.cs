@@ -115,6 +115,7 @@ namespace RalvoVik.Model
 
 		private int m_DemoVersion = 15;
 		private int m_DemoCount = 0;
+		private bool m_bDuplicatePrepass = false;
 		private int m_JoinedFolderCount = 0;
 		private int m_FolderCompleted = 0;
 		private float m_percentage_Completed = 0;
@@ -518,6 +519,13 @@ namespace RalvoVik.Model
 			string CURR_METH_NAME = "m_objReaderManager_eveFolderItemsCompletion";
 			try
 			{
+				// A counting pre-pass reads the folders once more: it starts each folder's demo
+				// count afresh but adds no report row.
+				if (m_bDuplicatePrepass)
+				{
+					m_DemoCount = 0;
+					return;
+				}
 				if (ExportReport == null)
 					InitailizeExportReportDetails(m_FileNameReport, m_objMainForm.m_ReportDestPath);
 				// Column order must match the header row built in InitailizeExportReportDetails.
@@ -2038,6 +2046,8 @@ namespace RalvoVik.Model
 				if (m_objReaderManager.ReaderList.Count > 0)
 				{
 					m_obj_report1 = new ReportGenerator();
+					// One duplicate report a run, written through the generator just created.
+					DuplicateItemsReport = null;
 					foreach (String fname in filePath)
 					{
 						// TryGetValue leaves targetReader null for a path that has no reader. The
@@ -2050,6 +2060,9 @@ namespace RalvoVik.Model
 
 						string folderName = Path.GetFileNameWithoutExtension(fileName);
 						string destinationPath = m_destinationPath + "\\" + folderName;
+						// Merging into an existing data file appends every source to that file.
+						if (!m_objMainForm.m_newpstcreate && !m_objMainForm.m_MergeInOutlookProfile)
+							destinationPath = Path.ChangeExtension(m_destinationPath, null);
 
 						m_objWriterManager.GetWriter("pst", "sourcepath", destinationPath, withoutolook, OutlookProfName);
 						m_obj_report = new ReportGenerator();
@@ -2261,6 +2274,7 @@ namespace RalvoVik.Model
 			// throws, the filter keeps the single-type setting.
 			CheckItemType f_PrevItemType = f_Filter.ObjChkItemType;
 			f_Filter.ObjChkItemType = p_ItemType;
+			m_bDuplicatePrepass = true;
 			p_BeginCount();
 			foreach (string paths in m_folderLists)
 			{
@@ -2307,6 +2321,7 @@ namespace RalvoVik.Model
 				}
 			}
 			p_EndCount();
+			m_bDuplicatePrepass = false;
 			f_Filter.ObjChkItemType = f_PrevItemType;
 		}
 

@@ -54,6 +54,7 @@ namespace RalvoVik.Model
 
                 CreateParams objCrtPrm = new CreateParams();
                 objCrtPrm.TempStorageFolderPath = MessageClass.TempPath;
+                objCrtPrm.objGenericMsgItem = f_objMail;
                 if (m_bIsMerge)
                 {
                     #region Merge
@@ -106,7 +107,7 @@ namespace RalvoVik.Model
 
                     if (m_objMainForm.m_removeDuplicateFlag)
                     {
-                        if (MessageClass.IsAllDuplicate)
+                        if (MessageClass.IsAllDuplicate && MessageClass.Mail)
                         {
                             if (MessageClass.Mail)
                             {
@@ -147,7 +148,7 @@ namespace RalvoVik.Model
                         }
                         else
                         {
-                            if (!MessageClass.IsAllDuplicate)
+                            if (!MessageClass.IsAllDuplicate && MessageClass.Mail)
                             {
                                 if (MessageClass.Mail)
                                 {
@@ -206,8 +207,6 @@ namespace RalvoVik.Model
 
                         if (shouldAdd)
                         {
-                            // In join mode objCrtPrm.objGenericMsgItem is never set before
-                            // AddItem, unlike the merge branches.
                             if (m_IWriterObj != null)
                                 m_IWriterObj.AddItem(objfolderTo, objCrtPrm);
                         }
@@ -325,10 +324,11 @@ namespace RalvoVik.Model
                          MessageClass.ActionOptionSelected.Equals("Put flag duplicates & keep one copy"))
                 {
                     // Flag actions write the duplicate back into its own folder with a blue flag,
-                    // unread, and due by the shared date field.
+                    // unread, and due today.
                     f_objMail.FlagStatus = OlFlagStatus.olFlagMarked;
                     f_objMail.FlagIcon = OlFlagIcon.olBlue;
                     f_objMail.UnRead = true;
+                    date = DateTime.Today;
                     f_objMail.FlagDueBy = date;
                     f_objMail.FlagStartBy = null;
                     f_ObjCreateParam.objGenericMsgItem = f_objMail;
@@ -566,8 +566,6 @@ namespace RalvoVik.Model
             if (MessageClass.Mail_SendDateTime)
             {
 
-                // Only the date part ends up in the key, so mails sent at different times on the
-                // same day match on this field.
                 if (p_Mail.SentOn != null)
                 {
                     f_strMail_datetime = createDateTime(p_Mail.SentOn.Day, p_Mail.SentOn.Month, p_Mail.SentOn.Second, p_Mail.SentOn.Minute, p_Mail.SentOn.Hour, p_Mail.SentOn.Year);
@@ -741,9 +739,9 @@ namespace RalvoVik.Model
         }
 
         /// <summary>
-        /// Pads each part to two digits but returns only "yyyy-MM-dd"; the seconds, minutes and
-        /// hours are computed and dropped. Example: day 5, month 3, year 2020 gives "2020-03-05".
-        /// On any exception it returns an empty string.
+        /// Pads each part to two digits and returns "yyyy-MM-dd HH:mm:ss", so items at different
+        /// times of one day get different keys. Example: day 5, month 3, year 2020, 14:07:09 gives
+        /// "2020-03-05 14:07:09". On any exception it returns an empty string.
         /// </summary>
         private string createDateTime(int p_iDay, int p_iMonth, int p_iSec, int p_iMin, int p_iHr, int p_iYear)
         {
@@ -787,8 +785,7 @@ namespace RalvoVik.Model
 
                     if (iMin > 0)
                     {
-                        // When seconds are zero the minute is lowered by one; this only affects
-                        // the minute string, which is not part of the result.
+                        // When seconds are zero the minute is lowered by one.
                         iMin--;
                     }
 
@@ -836,7 +833,7 @@ namespace RalvoVik.Model
 
 
                 StringBuilder sbRetDateTime = new StringBuilder(100);
-                sbRetDateTime.AppendFormat("{0}-{1}-{2}", strYear, strMonth, strDay);
+                sbRetDateTime.AppendFormat("{0}-{1}-{2} {3}:{4}:{5}", strYear, strMonth, strDay, strHr, strMin, strSec);
                 strRetDateTime = sbRetDateTime.ToString();
             }
             catch (Exception)

@@ -224,6 +224,7 @@ namespace RalvoVik.Model
                 // Writers get a fixed scratch folder under the roaming application data folder.
                 f_ObjCreateParam.TempStorageFolderPath = Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData)
                                                 + @"\CDTPL\OutlookDuplicateRemover\";
+                f_ObjCreateParam.objGenericMsgItem = f_objAppointment;
 
                 // If neither merge nor join is set, the appointment is silently dropped.
                 if (m_bIsMerge == true)
@@ -276,7 +277,7 @@ namespace RalvoVik.Model
 
                     if (m_objMainForm.m_removeDuplicateFlag == true)
                     {
-                        if (MessageClass.IsAllDuplicate == true)
+                        if (MessageClass.IsAllDuplicate == true && MessageClass.Calendar == true)
                         {
                             if (MessageClass.Calendar == true)
                             {
@@ -315,7 +316,7 @@ namespace RalvoVik.Model
                                 }
                             }
                         }
-                        else if (MessageClass.IsAllDuplicate == false)
+                        else if (MessageClass.IsAllDuplicate == false && MessageClass.Calendar == true)
                         {
                             if (MessageClass.Calendar == true)
                             {
@@ -341,8 +342,8 @@ namespace RalvoVik.Model
                         }
                         else
                         {
-                            // This branch cannot run, because IsAllDuplicate is a bool that is
-                            // already covered by both tests above.
+                            // Calendar items are not compared for duplicates, so the item is
+                            // written as it is.
                             if (null != m_IWriterObj)
                                 m_IWriterObj.AddItem(objFolder, f_ObjCreateParam);
                         }
@@ -409,8 +410,9 @@ namespace RalvoVik.Model
                     }
                 }
 
-                // The delete and flag options below only count the item. Because it is not passed
-                // to the writer, it is left out of the output.
+                // The delete option below only counts the item, so it is left out of the output.
+                // The flag and expire options write it unchanged into its own folder, as only a
+                // mail carries a flag or an expiry.
                 if (MessageClass.ActionOptionSelected.Equals("Permanently Delete all duplicate copies") || MessageClass.ActionOptionSelected.Equals("Permanently Delete duplicates & keep one copy"))
                 {
                     flagCalReport = true;
@@ -464,6 +466,9 @@ namespace RalvoVik.Model
                 if (MessageClass.ActionOptionSelected.Equals("Put flag all duplicate copies") || MessageClass.ActionOptionSelected.Equals("Put flag duplicates & keep one copy"))
                 {
                     flagCalReport = true;
+                    f_ObjCreateParam.objGenericMsgItem = f_objAppointment;
+                    if (null != m_IWriterObj)
+                        m_IWriterObj.AddItem(objFolder, f_ObjCreateParam);
                     m_FolderDuplicateCnt += 1;
 
                     m_FolderDuplicateCntGridV += 1;
@@ -478,6 +483,9 @@ namespace RalvoVik.Model
                     {
 
                         flagCalReport = true;
+                        f_ObjCreateParam.objGenericMsgItem = f_objAppointment;
+                        if (null != m_IWriterObj)
+                            m_IWriterObj.AddItem(objFolder, f_ObjCreateParam);
                         m_FolderDuplicateCnt += 1;
                         m_FolderDuplicateCntGridV += 1;
                         m_objBatchOSTManager.updateDuplicateCount(m_FolderDuplicateCntGridV, m_MailBoxName);

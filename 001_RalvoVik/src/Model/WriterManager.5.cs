@@ -419,6 +419,7 @@ namespace RalvoVik.Model
 
                 CDT.Writer.CreateParams f_ObjCreateParam = new CreateParams();
                 f_ObjCreateParam.TempStorageFolderPath = MessageClass.TempPath;
+                f_ObjCreateParam.objGenericMsgItem = f_objContactItem;
                 if (m_bIsMerge)
                 {
                     if (m_MailBoxName.ToLower().Contains(".pst"))
@@ -467,7 +468,7 @@ namespace RalvoVik.Model
                     }
                     if (m_objMainForm.m_removeDuplicateFlag)
                     {
-                        if (MessageClass.IsAllDuplicate)
+                        if (MessageClass.IsAllDuplicate && MessageClass.Contact)
                         {
                             if (MessageClass.Contact)
                             {
@@ -503,7 +504,7 @@ namespace RalvoVik.Model
                         }
                         else
                         {
-                            if (!MessageClass.IsAllDuplicate)
+                            if (!MessageClass.IsAllDuplicate && MessageClass.Contact)
                             {
                                 if (MessageClass.Contact)
                                 {
@@ -525,9 +526,8 @@ namespace RalvoVik.Model
                             }
                             else
                             {
-                                // This branch is reached only when IsAllDuplicate is true, which
-                                // the outer check has already ruled out. objGenericMsgItem is not
-                                // set here.
+                                // Contacts are not compared for duplicates, so the item is
+                                // written as it is.
                                 if (m_IWriterObj != null)
                                     m_IWriterObj.AddItem(objFolder, f_ObjCreateParam);
                             }
@@ -536,7 +536,6 @@ namespace RalvoVik.Model
                     else
                     {
                         // With duplicate removal off, every item is passed to the writer as is.
-                        // objGenericMsgItem is not set on this path.
                         if (m_IWriterObj != null)
                             m_IWriterObj.AddItem(objFolder, f_ObjCreateParam);
                     }
@@ -556,10 +555,10 @@ namespace RalvoVik.Model
         }
 
         /// <summary>
-        /// Reports a duplicate contact and applies the chosen action. Only the move actions pass
-        /// the item to the writer, into Deleted Items or into the selected folder. Delete, flag and
-        /// expire only set flagContactReport and raise the counts, and the item is left out of the
-        /// output.
+        /// Reports a duplicate contact and applies the chosen action. The move actions pass the
+        /// item to the writer, into Deleted Items or into the selected folder; flag and expire
+        /// write it unchanged into its own folder. Delete only sets flagContactReport and raises
+        /// the counts, and the item is left out of the output.
         /// </summary>
         private void CheckAndProcessAllContactDuplicates(Folder objFolder, ContactItem f_objContactItem, CreateParams f_ObjCreateParam, string folderpath)
         {
@@ -630,6 +629,9 @@ namespace RalvoVik.Model
                     MessageClass.ActionOptionSelected.Equals("Put flag duplicates & keep one copy"))
                 {
                     flagContactReport = true;
+                    f_ObjCreateParam.objGenericMsgItem = f_objContactItem;
+                    if (m_IWriterObj != null)
+                        m_IWriterObj.AddItem(objFolder, f_ObjCreateParam);
                     m_FolderDuplicateCnt++;
                     m_FolderDuplicateCntGridV++;
                     m_objBatchOSTManager.updateDuplicateCount(m_FolderDuplicateCntGridV, m_MailBoxName);
@@ -640,6 +642,9 @@ namespace RalvoVik.Model
                     try
                     {
                         flagContactReport = true;
+                        f_ObjCreateParam.objGenericMsgItem = f_objContactItem;
+                        if (m_IWriterObj != null)
+                            m_IWriterObj.AddItem(objFolder, f_ObjCreateParam);
                         m_FolderDuplicateCnt++;
                         m_FolderDuplicateCntGridV++;
                         m_objBatchOSTManager.updateDuplicateCount(m_FolderDuplicateCntGridV, m_MailBoxName);
@@ -1015,6 +1020,7 @@ namespace RalvoVik.Model
 
                 CDT.Writer.CreateParams f_ObjCreateParam = new CreateParams();
                 f_ObjCreateParam.TempStorageFolderPath = MessageClass.TempPath;
+                f_ObjCreateParam.objGenericMsgItem = f_objNoteItem;
                 if (m_bIsMerge)
                 {
                     if (m_MailBoxName.ToLower().Contains(".pst"))
@@ -1057,7 +1063,7 @@ namespace RalvoVik.Model
                     }
                     if (m_objMainForm.m_removeDuplicateFlag)
                     {
-                        if (MessageClass.IsAllDuplicate)
+                        if (MessageClass.IsAllDuplicate && MessageClass.Notes)
                         {
                             if (MessageClass.Notes)
                             {
@@ -1090,7 +1096,7 @@ namespace RalvoVik.Model
                         }
                         else
                         {
-                            if (!MessageClass.IsAllDuplicate)
+                            if (!MessageClass.IsAllDuplicate && MessageClass.Notes)
                             {
                                 if (MessageClass.Notes)
                                 {
@@ -1117,8 +1123,7 @@ namespace RalvoVik.Model
                     }
                     else
                     {
-                        // With duplicate removal off, notes are written unchanged, without
-                        // objGenericMsgItem being set.
+                        // With duplicate removal off, notes are written unchanged.
                         if (m_IWriterObj != null)
                             m_IWriterObj.AddItem(objFolder, f_ObjCreateParam);
                     }

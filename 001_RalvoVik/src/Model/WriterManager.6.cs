@@ -20,10 +20,10 @@ namespace RalvoVik.Model
         #region OST_MERGE
         /// <summary>
         /// Logs a duplicate note to the duplicate report and counts it according to the action the
-        /// user chose. The report file is created on first use. Only the two move actions write the
-        /// item, to Deleted Items or to the selected folder; the others only set flageNoteReport
-        /// and raise the counts. The action text must match the option strings exactly or nothing
-        /// is counted.
+        /// user chose. The report file is created on first use. The two move actions write the
+        /// item to Deleted Items or to the selected folder, flag and expire write it unchanged into
+        /// its own folder, and delete only sets flageNoteReport and raises the counts. The action
+        /// text must match the option strings exactly or nothing is counted.
         /// </summary>
         private void CheckAndProcessAllNoteDuplicates(Folder objFolder, NoteItem f_objNoteItem, CreateParams f_ObjCreateParam, string folderpath)
         {
@@ -91,6 +91,9 @@ namespace RalvoVik.Model
                 if (MessageClass.ActionOptionSelected.Equals("Put flag all duplicate copies") || MessageClass.ActionOptionSelected.Equals("Put flag duplicates & keep one copy"))
                 {
                     flageNoteReport = true;
+                    f_ObjCreateParam.objGenericMsgItem = f_objNoteItem;
+                    if (m_IWriterObj != null)
+                        m_IWriterObj.AddItem(objFolder, f_ObjCreateParam);
                     m_FolderDuplicateCnt++;
                     m_FolderDuplicateCntGridV++;
                     m_objBatchOSTManager.updateDuplicateCount(m_FolderDuplicateCntGridV, m_MailBoxName);
@@ -100,6 +103,9 @@ namespace RalvoVik.Model
                     try
                     {
                         flageNoteReport = true;
+                        f_ObjCreateParam.objGenericMsgItem = f_objNoteItem;
+                        if (m_IWriterObj != null)
+                            m_IWriterObj.AddItem(objFolder, f_ObjCreateParam);
                         m_FolderDuplicateCnt++;
                         m_FolderDuplicateCntGridV++;
                         m_objBatchOSTManager.updateDuplicateCount(m_FolderDuplicateCntGridV, m_MailBoxName);
@@ -311,6 +317,7 @@ namespace RalvoVik.Model
                     }
                     CreateParams m_ObjCreateParam = new CreateParams();
                     m_ObjCreateParam.TempStorageFolderPath = MessageClass.TempPath;
+                    m_ObjCreateParam.objGenericMsgItem = objJrnlItem;
                     if (m_bIsMerge)
                     {
                         if (m_MailBoxName.ToLower().Contains(".pst"))
@@ -354,7 +361,7 @@ namespace RalvoVik.Model
                         }
                         if (m_objMainForm.m_removeDuplicateFlag)
                         {
-                            if (MessageClass.IsAllDuplicate)
+                            if (MessageClass.IsAllDuplicate && MessageClass.Journal)
                             {
                                 if (MessageClass.Journal)
                                 {
@@ -393,9 +400,7 @@ namespace RalvoVik.Model
                             }
                             else
                             {
-                                // This test is always true inside this else, so the write below it
-                                // never runs.
-                                if (!MessageClass.IsAllDuplicate)
+                                if (!MessageClass.IsAllDuplicate && MessageClass.Journal)
                                 {
                                     if (MessageClass.Journal)
                                     {
@@ -417,8 +422,8 @@ namespace RalvoVik.Model
                                 }
                                 else
                                 {
-                                    // No item is put on m_ObjCreateParam in this write or the ones
-                                    // in the branches below, unlike the unique-item path above.
+                                    // Journals are not compared for duplicates, so the item is
+                                    // written as it is.
                                     if (m_IWriterObj != null) m_IWriterObj.AddItem(objMainFolder, m_ObjCreateParam);
                                 }
                             }
@@ -503,6 +508,9 @@ namespace RalvoVik.Model
                 if (MessageClass.ActionOptionSelected.Equals("Put flag all duplicate copies") || MessageClass.ActionOptionSelected.Equals("Put flag duplicates & keep one copy"))
                 {
                     flagJournalReport = true;
+                    f_ObjCreateParam.objGenericMsgItem = f_objJrnlItem;
+                    if (m_IWriterObj != null)
+                        m_IWriterObj.AddItem(objFolder, f_ObjCreateParam);
                     m_FolderDuplicateCnt++;
                     m_FolderDuplicateCntGridV++;
                     m_objBatchOSTManager.updateDuplicateCount(m_FolderDuplicateCntGridV, m_MailBoxName);
@@ -512,6 +520,9 @@ namespace RalvoVik.Model
                     try
                     {
                         flagJournalReport = true;
+                        f_ObjCreateParam.objGenericMsgItem = f_objJrnlItem;
+                        if (m_IWriterObj != null)
+                            m_IWriterObj.AddItem(objFolder, f_ObjCreateParam);
                         m_FolderDuplicateCnt++;
                         m_FolderDuplicateCntGridV++;
                         m_objBatchOSTManager.updateDuplicateCount(m_FolderDuplicateCntGridV, m_MailBoxName);
@@ -796,6 +807,7 @@ namespace RalvoVik.Model
                 }
                 CreateParams m_ObjCreateParam = new CreateParams();
                 m_ObjCreateParam.TempStorageFolderPath = MessageClass.TempPath;
+                m_ObjCreateParam.objGenericMsgItem = objTaskItem;
                 if (m_bIsMerge)
                 {
                     if (m_MailBoxName.ToLower().Contains(".pst"))
@@ -834,7 +846,7 @@ namespace RalvoVik.Model
                     }
                     if (m_objMainForm.m_removeDuplicateFlag)
                     {
-                        if (MessageClass.IsAllDuplicate)
+                        if (MessageClass.IsAllDuplicate && MessageClass.Task)
                         {
                             if (MessageClass.Task)
                             {
@@ -852,9 +864,7 @@ namespace RalvoVik.Model
                                         m_ObjCreateParam.objGenericMsgItem = objTaskItem;
                                         if (m_IWriterObj != null)
                                         {
-                                            // This sets the journal report flag, not a task flag,
-                                            // when a unique task is written.
-                                            flagJournalReport = false;
+                                            flagTaskReport = false;
                                             m_IWriterObj.AddItem(objMainFolder, m_ObjCreateParam);
                                         }
                                     }
@@ -867,7 +877,7 @@ namespace RalvoVik.Model
                         }
                         else
                         {
-                            if (!MessageClass.IsAllDuplicate)
+                            if (!MessageClass.IsAllDuplicate && MessageClass.Task)
                             {
                                 if (MessageClass.Task)
                                 {
@@ -877,7 +887,7 @@ namespace RalvoVik.Model
                                         m_ObjCreateParam.objGenericMsgItem = objTaskItem;
                                         if (m_IWriterObj != null)
                                         {
-                                            flagJournalReport = false;
+                                            flagTaskReport = false;
                                             m_IWriterObj.AddItem(objMainFolder, m_ObjCreateParam);
                                         }
                                     }

@@ -59,7 +59,7 @@ namespace RalvoVik.Model
                 }
                 if (MessageClass.ActionOptionSelected.Equals("Permanently Delete all duplicate copies") || MessageClass.ActionOptionSelected.Equals("Permanently Delete duplicates & keep one copy"))
                 {
-                    flagJournalReport = true;
+                    flagTaskReport = true;
                     m_FolderDuplicateCnt++;
                     m_FolderDuplicateCntGridV++;
                     m_objBatchOSTManager.updateDuplicateCount(m_FolderDuplicateCntGridV, m_MailBoxName);
@@ -67,13 +67,12 @@ namespace RalvoVik.Model
 
                 if (MessageClass.ActionOptionSelected.Equals("Move all duplicate copies to Deleted Items") || MessageClass.ActionOptionSelected.Equals("Move duplicates to Deleted Items & keep one copy"))
                 {
-                    // The item is written into the Deleted Items folder of this mailbox. The other
-                    // options only change the counts here.
+                    // The item is written into the Deleted Items folder of this mailbox.
                     objFolder = returnDeletedItemsFolderObj(objFolder, MessageClass.DeletedItemsFolderName);
                     f_ObjCreateParam.objGenericMsgItem = f_objTaskItem;
                     if (m_IWriterObj != null)
                     {
-                        flagJournalReport = true;
+                        flagTaskReport = true;
                         m_IWriterObj.AddItem(objFolder, f_ObjCreateParam);
                     }
                     m_FolderDuplicateCnt++;
@@ -89,7 +88,7 @@ namespace RalvoVik.Model
                     f_ObjCreateParam.objGenericMsgItem = f_objTaskItem;
                     if (m_IWriterObj != null)
                     {
-                        flagJournalReport = true;
+                        flagTaskReport = true;
                         m_IWriterObj.AddItem(objFolder, f_ObjCreateParam);
                     }
                     m_FolderDuplicateCnt++;
@@ -99,7 +98,10 @@ namespace RalvoVik.Model
 
                 if (MessageClass.ActionOptionSelected.Equals("Put flag all duplicate copies") || MessageClass.ActionOptionSelected.Equals("Put flag duplicates & keep one copy"))
                 {
-                    flagJournalReport = true;
+                    flagTaskReport = true;
+                    f_ObjCreateParam.objGenericMsgItem = f_objTaskItem;
+                    if (m_IWriterObj != null)
+                        m_IWriterObj.AddItem(objFolder, f_ObjCreateParam);
                     m_FolderDuplicateCnt++;
                     m_FolderDuplicateCntGridV++;
                     m_objBatchOSTManager.updateDuplicateCount(m_FolderDuplicateCntGridV, m_MailBoxName);
@@ -108,7 +110,10 @@ namespace RalvoVik.Model
                 {
                     try
                     {
-                        flagJournalReport = true;
+                        flagTaskReport = true;
+                        f_ObjCreateParam.objGenericMsgItem = f_objTaskItem;
+                        if (m_IWriterObj != null)
+                            m_IWriterObj.AddItem(objFolder, f_ObjCreateParam);
                         m_FolderDuplicateCnt++;
                         m_FolderDuplicateCntGridV++;
                         m_objBatchOSTManager.updateDuplicateCount(m_FolderDuplicateCntGridV, m_MailBoxName);
