@@ -1055,7 +1055,7 @@ namespace RalvoVik.Model
 				{
 					m_objMainForm.progressBar_ExportReport.Invoke(new m_DeleUpdatePer(UpdatePer));
 				}
-				System.Windows.Forms.Application.DoEvents();
+				if (!m_objMainForm.InvokeRequired) System.Windows.Forms.Application.DoEvents();
 			}
 			catch (Exception p_objEx)
 			{
@@ -1087,7 +1087,8 @@ namespace RalvoVik.Model
 				{
 					m_objMainForm.progressBarMeregJoin.Invoke(new m_DeleUpdatePer(UpdatePer));
 				}
-				System.Windows.Forms.Application.DoEvents();
+				// Only the UI thread pumps messages: under Mono a worker thread pumping the X11 queue hangs the form.
+				if (!m_objMainForm.InvokeRequired) System.Windows.Forms.Application.DoEvents();
 			}
 			catch (Exception p_objEx)
 			{
@@ -1274,9 +1275,9 @@ namespace RalvoVik.Model
 				m_objMainForm.Invoke(new MergePSTAddRootNode
 					(this.addRootNode), new object[] { m_objMergePSTRootNode, p_folderName, p_folderPath,p_itemCount });
 
-				System.Windows.Forms.Application.DoEvents();
+				if (!m_objMainForm.InvokeRequired) System.Windows.Forms.Application.DoEvents();
 
-				System.Windows.Forms.Application.DoEvents();
+				if (!m_objMainForm.InvokeRequired) System.Windows.Forms.Application.DoEvents();
 			}
 			catch (Exception ex)
 			{
@@ -1295,7 +1296,7 @@ namespace RalvoVik.Model
 			{
 				p_parent = p_parent.Replace("%2F", "/");
 				p_parent = p_parent.Replace("%25", "%");
-				System.Windows.Forms.Application.DoEvents();
+				if (!m_objMainForm.InvokeRequired) System.Windows.Forms.Application.DoEvents();
 				// The item count is shown in brackets only when it is above zero.
 				if (p_folderItemCount > 0)
 					p_objMergePstRootNode.Text = p_folderName + "[" + p_folderItemCount + "]";
@@ -1306,7 +1307,7 @@ namespace RalvoVik.Model
 				p_objMergePstRootNode.SelectedImageIndex = 13;
 				TreeNode lastNode = m_mainRootNode.LastNode;
 				m_mainRootNode.Nodes.Add(p_objMergePstRootNode);
-				System.Windows.Forms.Application.DoEvents();
+				if (!m_objMainForm.InvokeRequired) System.Windows.Forms.Application.DoEvents();
 			}
 			catch (Exception ex)
 			{
@@ -1459,7 +1460,7 @@ namespace RalvoVik.Model
 
 					m_objLogFile.Error("<--- Export Completed --->");
 					m_objLogFile.Error("************************  END TIME : " + DateTime.Now.TimeOfDay.ToString() + "  ************************");
-					System.Windows.Forms.Application.DoEvents();
+					if (!m_objMainForm.InvokeRequired) System.Windows.Forms.Application.DoEvents();
 				}
 			}
 			catch (Exception p_objEx)
@@ -2351,14 +2352,18 @@ namespace RalvoVik.Model
 					m_SrcPath = srcpath;
 					m_DestPath = m_objWriterManager.m_strDestPstPath;
 					m_SourceFilename = Path.GetFileName(m_SrcPath);
+					// The file's row and its reports are named after it.
+					m_FileNameReport = m_SourceFilename;
 					m_CountFile = m_CountFile + 1;
-					if (m_objMainForm.dataGridView_DisplayExport.InvokeRequired)
+					// The form is asked, as a grid that has not been shown yet has no window and
+					// reports no need to invoke.
+					if (m_objMainForm.InvokeRequired)
 					{
 						m_objMainForm.dataGridView_DisplayExport.Invoke(new m_DelUpdtRow(UpdateRow));
 					}
 
 					m_objWriterManager.GetWriter("pst", m_SrcPath, m_DestPath, m_NamingConvention, m_ConventionIndex);
-					if (m_objMainForm.dataGridView_DisplayExport.InvokeRequired)
+					if (m_objMainForm.InvokeRequired)
 					{
 						m_objMainForm.dataGridView_DisplayExport.Invoke(new UpdateMergedPSTInfo(UpdateMergedPSTDetails));
 					}
@@ -2383,7 +2388,7 @@ namespace RalvoVik.Model
 
 					if (this.FailedReport != null)
 						m_obj_report.SaveReport(this.FailedReport);
-					m_objMainForm.dataGridView_DisplayExport.Rows[f_Index].Cells[3].Value = "Completed";
+					m_objMainForm.dataGridView_ExportDisplyReport.Rows[f_Index].Cells[3].Value = "Completed";
 					m_objWriterManager.m_IWriterObj.Release();
 				}
 				if (m_ProcessStopped)
