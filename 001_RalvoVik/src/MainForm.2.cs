@@ -421,7 +421,10 @@ namespace RalvoVik
 
                     string strPath = string.Empty;
                     strPath = txtSavePst.Text;
-                    m_strfoldrPath = txtSavePst.Text;
+                    // The full path is the same folder in the platform's own form, so the paths
+                    // built from it below do not mix separators.
+                    m_strfoldrPath = Path.GetFullPath(txtSavePst.Text);
+                    m_ReportDestPath = m_strfoldrPath;
 
                     m_bProcessFlag = true;
                     m_bInitialProcessFlag = true;

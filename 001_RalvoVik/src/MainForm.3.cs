@@ -147,28 +147,11 @@ namespace RalvoVik
         private void ToolStripMenuItem_AddFolder_Click(object sender, EventArgs e)
         {
             string procName = "ToolStripMenuItem_AddFolder_Click";
-            FolderBrowserDialog f = null;
 
             try
             {
-                f = new FolderBrowserDialog();
-                f.ShowNewFolderButton = false;
-                f.ShowDialog();
-                // SelectedPath is read whatever the dialog returns, so a path left from a previous
-                // choice is added again even if the dialog is cancelled. The buttons are enabled
-                // as long as there is at least one row.
-                if (!string.IsNullOrEmpty(f.SelectedPath))
-                {
-                    this.m_objMainFormPresenter.AddFolder(f.SelectedPath);
-                }
-
-                if (dataGridView_Display.RowCount > 0)
-                {
-                    btn_Browse.Enabled = true;
-                    button_Remove.Enabled = true;
-                    button_RemoveAll.Enabled = true;
-                    btn_MergePST.Enabled = true;
-                }
+                // The menu item does what the Add Folder button does.
+                button_AddFolder_Click(sender, e);
             }
             catch (Exception ex)
             {

@@ -433,7 +433,6 @@ namespace RalvoVik
             | System.Windows.Forms.AnchorStyles.Right)));
             this.txtSavePst.Location = new System.Drawing.Point(70, 20);
             this.txtSavePst.Name = "txtSavePst";
-            this.txtSavePst.ReadOnly = true;
             this.txtSavePst.Size = new System.Drawing.Size(400, 20);
             this.btn_Browse.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
             this.btn_Browse.Location = new System.Drawing.Point(478, 18);

@@ -394,6 +394,7 @@ namespace RalvoVik
                 // The designer controls are created only here. Any constructor line that touches a
                 // menu item or control relies on this call having run first.
                 InitializeComponent();
+                m_MD5_PropertiesObj = new View.MD5_Properties();
                 InitializeDedupeSpinner();
                 InitializeComboBoxDropDownWidth();
                 // The IsFirstRun key must exist in appSettings. If it is missing, ToUpper throws
@@ -872,32 +873,8 @@ namespace RalvoVik
 
             try
             {
-                System.Windows.Forms.OpenFileDialog objOpenFileDialog = new System.Windows.Forms.OpenFileDialog();
-                // Unlike the add button, this menu path adds files without first opening them to
-                // check validity.
-                objOpenFileDialog.Filter = "PST / OST / BAK Files(*.pst; .ost; .bak)|*.pst; *.ost; *.bak";
-                objOpenFileDialog.Multiselect = true;
-
-                if ((objOpenFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK))
-                {
-                    string[] result = objOpenFileDialog.FileNames;
-                    foreach (string filename in result)
-                    {
-
-                        System.IO.FileInfo f = new System.IO.FileInfo(filename);
-                        string fullpath = f.FullName;
-
-                        m_objMainFormPresenter.AddFile(fullpath);
-                    }
-                }
-
-                if ((dataGridView_Display.RowCount != 0))
-                {
-                    this.button_Remove.Enabled = true;
-                    this.button_RemoveAll.Enabled = true;
-                    this.btn_MergePST.Enabled = true;
-                }
-
+                // The menu item does what the Add File button does.
+                button_AddFile_Click(sender, e);
             }
             catch (Exception objException)
             {

@@ -1,0 +1,278 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using RalvoVik.Classes;
+using RalvoVik.Model;
+using Xunit;
+
+namespace RalvoVik.Tests
+{
+    /// <summary>Add, search and remove files, merge into one file, join, the menus and exit.</summary>
+    public class OtherJobsTests : IDisposable
+    {
+        private readonly string m_strDir = Path.Combine(Path.GetTempPath(), "jobs" + Guid.NewGuid().ToString("N"));
+
+        static OtherJobsTests()
+        {
+            // The add-tab merge pumps messages on its worker, which may paint an earlier test's
+            // dead windows; unhandled, Mono would then close every form.
+            Application.ThreadException += delegate { };
+        }
+
+        public OtherJobsTests()
+        {
+            Directory.CreateDirectory(m_strDir);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(m_strDir, true);
+        }
+
+        private static string Data(string p_strFile)
+        {
+            return Path.GetFullPath(Path.Combine("Data", p_strFile));
+        }
+
+        /// <summary>Data files a.pst, sub/b.ost, sub/deep/c.bak and a text file.</summary>
+        private string[] MakeTree()
+        {
+            string[] f_strFiles = { Path.Combine(m_strDir, "a.pst"), Path.Combine(m_strDir, "sub", "b.ost"), Path.Combine(m_strDir, "sub", "deep", "c.bak") };
+            Directory.CreateDirectory(Path.Combine(m_strDir, "sub", "deep"));
+            foreach (string f_strFile in f_strFiles)
+                File.Copy(Data("a.pst"), f_strFile);
+            File.WriteAllText(Path.Combine(m_strDir, "sub", "notes.txt"), "");
+            return f_strFiles;
+        }
+
+        private static IEnumerable<Control> All(Control p_objParent)
+        {
+            foreach (Control f_objChild in p_objParent.Controls)
+                foreach (Control f_objControl in new[] { f_objChild }.Concat(All(f_objChild)))
+                    yield return f_objControl;
+        }
+
+        /// <summary>Types the files into the open-file dialog and presses Open.</summary>
+        private static Action<Form> Pick(params string[] p_strFiles)
+        {
+            return f =>
+            {
+                All(f).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = string.Join(" ", p_strFiles.Select(s => "\"" + s + "\""));
+                All(f).OfType<Button>().First(b => b.Text == "Open").PerformClick();
+            };
+        }
+
+        private static void AddAB(FormDriver p_objDriver)
+        {
+            p_objDriver.Form.m_objMainFormPresenter.AddFile(Data("a.pst"));
+            p_objDriver.Form.m_objMainFormPresenter.AddFile(Data("b.pst"));
+        }
+
+        private static List<string> Rows(FormDriver p_objDriver)
+        {
+            return p_objDriver.Form.dataGridView_Display.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[1].Value).ToList();
+        }
+
+        private static IEnumerable<object> Statuses(FormDriver p_objDriver)
+        {
+            return p_objDriver.Form.dataGridView_ExportDisplyReport.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[3].Value);
+        }
+
+        [Fact]
+        public void AddFileButtonAndMenuAddValidFilesAlertOnCorruptOnesAndSkipDuplicates()
+        {
+            using (FormDriver f_objDriver = new FormDriver())
+            {
+                f_objDriver.Dialog = Pick(Data("a.pst"), Data("broken.pst"));
+                f_objDriver.Click("button_AddFile_Click");
+                Assert.Equal(new[] { Data("a.pst") }, Rows(f_objDriver));
+                Assert.True(f_objDriver.Get<Button>("button_RemoveAll").Enabled);
+
+                f_objDriver.Dialog = Pick(Data("a.pst"), Data("b.pst"), Data("broken.pst"));
+                f_objDriver.Click("ToolStripMenuItem_AddFile_Click");
+                Assert.Equal(new[] { Data("a.pst"), Data("b.pst") }, Rows(f_objDriver));
+                Assert.Equal(2, f_objDriver.Alerts.Count(a => a.Contains("The PST file you have added is corrupted")));
+                Assert.Equal("Files are already exist in the list. Duplicate files will be skipped.", f_objDriver.Alerts.Last());
+                Assert.False(f_objDriver.Form.m_objMainFormPresenter.fileAlredyAdded);
+            }
+        }
+
+        [Fact]
+        public void AddFolderButtonAndMenuAddEveryDataFileBelowTheFolder()
+        {
+            string[] f_strFiles = MakeTree();
+            using (FormDriver f_objDriver = new FormDriver())
+            {
+                f_objDriver.Dialog = f =>
+                {
+                    ((FolderBrowserDialog)FormDriver.Field<CommonDialog>(f, "owner")).SelectedPath = m_strDir;
+                    f.DialogResult = DialogResult.OK;
+                };
+                f_objDriver.Click("button_AddFolder_Click");
+                Assert.Equal(f_strFiles, Rows(f_objDriver));
+
+                f_objDriver.Click("ToolStripMenuItem_AddFolder_Click");
+                Assert.Equal(f_strFiles, Rows(f_objDriver));
+                Assert.Equal(new[] { "Few added files are already exist in the list. Duplicate files will be skipped." }, f_objDriver.Alerts);
+            }
+        }
+
+        [Fact]
+        public void AltMRemovesTheSelectedRowAndAltLRemovesAllAfterAsking()
+        {
+            using (FormDriver f_objDriver = new FormDriver())
+            {
+                f_objDriver.Dialog = Pick(Data("a.pst"), Data("b.pst"));
+                f_objDriver.Click("button_AddFile_Click");
+                MethodInfo f_objCmdKey = typeof(MainForm).GetMethod("ProcessCmdKey", BindingFlags.NonPublic | BindingFlags.Instance);
+                Action<Keys> f_objPress = k => f_objCmdKey.Invoke(f_objDriver.Form, new object[] { new Message(), Keys.Alt | k });
+                f_objDriver.Form.dataGridView_Display.ClearSelection();
+                f_objDriver.Form.dataGridView_Display.Rows[0].Selected = true;
+                f_objPress(Keys.M);
+                Assert.Equal(new[] { Data("b.pst") }, Rows(f_objDriver));
+
+                f_objDriver.Answer = DialogResult.No;
+                f_objPress(Keys.L);
+                Assert.Equal(new[] { Data("b.pst") }, Rows(f_objDriver));
+                f_objDriver.Answer = DialogResult.Yes;
+                f_objPress(Keys.L);
+                Assert.Empty(Rows(f_objDriver));
+                Assert.Equal(2, f_objDriver.Alerts.Count(a => a == "Are you sure that you want to remove all files ?"));
+                Assert.False(f_objDriver.Get<Button>("button_Remove").Enabled || f_objDriver.Get<Button>("button_RemoveAll").Enabled || f_objDriver.Get<Button>("btn_MergePST").Enabled);
+            }
+        }
+
+        [Fact]
+        public void JoinThroughNextWritesEachSourceUnderAFolderOfItsName()
+        {
+            using (FormDriver f_objDriver = new FormDriver())
+            {
+                AddAB(f_objDriver);
+                f_objDriver.Get<RadioButton>("radioButtonJoin").Checked = true;
+                f_objDriver.Click("btnNext_Click");
+                f_objDriver.WaitUntil(() => !f_objDriver.Get<bool>("m_folderprocess"));
+                f_objDriver.Form.m_DestinationPath = m_strDir;
+                f_objDriver.Click("btnselectNext_Click");
+                f_objDriver.Click("btnNextafterFilter_Click");
+                f_objDriver.WaitUntil(() => f_objDriver.Get<Button>("btnstop").Text == "Close");
+
+                foreach (string f_strSource in new[] { "a.pst", "b.pst" })
+                    Assert.Equal(f_strSource, (string)XDocument.Load(Path.Combine(m_strDir, f_strSource)).Root.Element("Folder").Attribute("Name"));
+                Assert.Equal(new[] { "Completed", "Completed" }, Statuses(f_objDriver));
+            }
+        }
+
+        [Fact]
+        public void MergePstWritesBothSourcesIntoOneFileWithReportsAndDuplicateCsv()
+        {
+            using (FormDriver f_objDriver = new FormDriver())
+            {
+                AddAB(f_objDriver);
+                f_objDriver.Get<TextBox>("txtSavePst").Text = "\\" + m_strDir.Replace('/', '\\');
+                f_objDriver.Dialog = f =>
+                {
+                    FormDriver.Field<CheckBox>(f, "m_chkSubject").Checked = true;
+                    FormDriver.Invoke(f, "m_btnOK_Click");
+                };
+                f_objDriver.Get<CheckBox>("chkBox_RemoveDuplicates").Checked = true;
+                Assert.True(MessageClass.Subject);
+                MessageClass.Subject = false;
+                f_objDriver.Click("btn_MergePST_Click");
+                f_objDriver.WaitUntil(() => f_objDriver.Get<Button>("btn_stopMerge").Text == "Close");
+
+                string f_strMerged = Path.Combine(m_strDir, "Merged.pst");
+                XElement f_objInbox = XDocument.Load(f_strMerged).Root.Elements("Folder").First(e => (string)e.Attribute("Name") == "Inbox");
+                Assert.Subset(new HashSet<string>(f_objInbox.Elements("Mail").Select(e => (string)e.Attribute("Subject"))), new HashSet<string> { "Report", "Minutes" });
+                Assert.Equal("FileName,FolderName,Subject,Senders Address", File.ReadLines(Path.Combine(m_strDir, "Duplicate.csv")).First());
+                Assert.True(File.Exists(Path.Combine(m_strDir, "Report", "Export Report", "b.pst.csv")));
+                Assert.Equal(new[] { "Completed", "Completed" }, Statuses(f_objDriver));
+                Assert.Contains("The OST files have been merged successfully.", f_objDriver.Alerts);
+                Assert.Equal(f_strMerged, f_objDriver.Get<LinkLabel>("lnklbl_MergedPSTPathvalue").Text);
+                Assert.Equal(m_strDir + "\\Report", f_objDriver.Get<LinkLabel>("lnklbl_ReportPathvalue").Text);
+            }
+        }
+
+        [Fact]
+        public void MergePstNumbersTheOutputNameWhileThatFileExists()
+        {
+            File.WriteAllText(Path.Combine(m_strDir, "Merged.pst"), "");
+            File.WriteAllText(Path.Combine(m_strDir, "Merged(1).pst"), "");
+            using (FormDriver f_objDriver = new FormDriver())
+            {
+                WriterManager f_objWriter = FormDriver.Field<BatchOSTManager>(f_objDriver.Form.m_objMainFormPresenter, "m_objBatchOSTManager").m_objWriterManager;
+                MainForm.m_strfoldrPath = m_strDir;
+                f_objWriter.mergePst();
+                Assert.Equal(Path.Combine(m_strDir, "Merged(2).pst"), f_objWriter.m_strDestPstPath);
+                Assert.Equal("Merged(2).pst", f_objWriter.m_strDestPstName);
+            }
+        }
+
+        [Fact]
+        public void PresenterAddsEachReadableFileOnceAndFlagsDuplicates()
+        {
+            using (FormDriver f_objDriver = new FormDriver())
+            {
+                Presenter.MainFormPresenter f_objPresenter = f_objDriver.Form.m_objMainFormPresenter;
+                foreach (string f_strFile in new[] { Data("broken.pst"), Path.Combine(m_strDir, "missing.pst"), Data("a.pst"), Data("broken.pst") })
+                    f_objPresenter.AddFile(f_strFile);
+                Assert.False(f_objPresenter.fileAlredyAdded);
+                f_objPresenter.AddFile(Data("a.pst"));
+                Assert.True(f_objPresenter.fileAlredyAdded);
+                Assert.Equal(new[] { Data("a.pst") }, Rows(f_objDriver));
+                Assert.Empty(f_objDriver.Alerts);
+            }
+        }
+
+        [Fact]
+        public void MenusShowAboutCheckPrerequisitesAgainAndOpenLinksQuietly()
+        {
+            string f_strResult = Path.Combine(Application.StartupPath, "Prerequisite.txt");
+            string f_strKept = File.Exists(f_strResult) ? File.ReadAllText(f_strResult) : null;
+            try
+            {
+                using (FormDriver f_objDriver = new FormDriver())
+                {
+                    Assert.False(f_objDriver.Get<ToolStripMenuItem>("reActivateLicenseToolStripMenuItem").Enabled);
+                    foreach (string f_strLink in new[] { "helpToolStripMenuItem1_Click", "supportToolStripMenuItem_Click", "buyToolStripMenuItem_Click" })
+                        f_objDriver.Click(f_strLink);
+                    f_objDriver.Click("ToolStripMenuItem_AboutUs_Click");
+                    Assert.Equal("PrinoVex Outlook Duplicates Remover v6.0.0.0" + Environment.NewLine + "http://www.vendor.example/outlook-duplicates-remover.html"
+                        + Environment.NewLine + "(c) " + DateTime.Now.Year, f_objDriver.Alerts.Single());
+
+                    File.WriteAllText(f_strResult, "kept");
+                    f_objDriver.Click("prerequisiteToolStripMenuItem_Click_1");
+                    Assert.Equal("Prerequisite check: OK", f_objDriver.Alerts.Last());
+                    Assert.Equal("OK", File.ReadAllText(f_strResult));
+                }
+            }
+            finally
+            {
+                if (f_strKept == null)
+                    File.Delete(f_strResult);
+                else
+                    File.WriteAllText(f_strResult, f_strKept);
+            }
+        }
+
+        [Fact]
+        public void ExitAndTheCloseBoxAskFirstAndNoKeepsTheWindowOpen()
+        {
+            // Yes would kill every process named like the program: never answered here.
+            Assert.False(Process.GetCurrentProcess().ProcessName.StartsWith(typeof(MainForm).Assembly.GetName().Name));
+            using (FormDriver f_objDriver = new FormDriver())
+            {
+                f_objDriver.Answer = DialogResult.No;
+                f_objDriver.Click("ToolStripMenuItem_Exit_Click");
+                f_objDriver.Form.Close();
+                Assert.Equal(2, f_objDriver.Alerts.Count(a => a == "Are you sure that you want to close the application ?"));
+                Assert.True(f_objDriver.Form.Visible && !f_objDriver.Form.IsDisposed);
+            }
+        }
+    }
+}
