@@ -18,13 +18,6 @@ namespace RalvoVik.Tests
     {
         private readonly string m_strDir = Path.Combine(Path.GetTempPath(), "jobs" + Guid.NewGuid().ToString("N"));
 
-        static OtherJobsTests()
-        {
-            // The add-tab merge pumps messages on its worker, which may paint an earlier test's
-            // dead windows; unhandled, Mono would then close every form.
-            Application.ThreadException += delegate { };
-        }
-
         public OtherJobsTests()
         {
             Directory.CreateDirectory(m_strDir);
@@ -120,6 +113,34 @@ namespace RalvoVik.Tests
                 f_objDriver.Click("ToolStripMenuItem_AddFolder_Click");
                 Assert.Equal(f_strFiles, Rows(f_objDriver));
                 Assert.Equal(new[] { "Few added files are already exist in the list. Duplicate files will be skipped." }, f_objDriver.Alerts);
+            }
+        }
+
+        [Fact]
+        public void SearchFilesListsTheDataFilesOfTheFolderAndAddsTheCheckedOnes()
+        {
+            string[] f_strFiles = MakeTree();
+            using (FormDriver f_objDriver = new FormDriver())
+            {
+                f_objDriver.Form.m_objMainFormPresenter.AddFile(f_strFiles[0]);
+                List<string> f_lstFound = null;
+                f_objDriver.Dialog = f =>
+                {
+                    FormDriver.Field<TextBox>(f, "m_txtFolder").Text = m_strDir;
+                    FormDriver.Field<RadioButton>(f, "m_rdoFolder").Checked = true;
+                    FormDriver.Invoke(f, "m_btnSearch_Click");
+                    f_objDriver.WaitUntil(() => !FormDriver.Field<System.ComponentModel.BackgroundWorker>(f, "m_bgwSearch").IsBusy);
+                    DataRow[] f_objFound = FormDriver.Field<DataTable>(f, "m_dtFiles").Select();
+                    f_lstFound = f_objFound.Select(r => (string)r[2]).ToList();
+                    foreach (DataRow f_objRow in f_objFound)
+                        f_objRow[0] = true;
+                    FormDriver.Invoke(f, "m_btnAdd_Click");
+                };
+                f_objDriver.Click("btnSearchFileInDrive_Click");
+
+                Assert.Equal(f_strFiles.OrderBy(s => s), f_lstFound.OrderBy(s => s));
+                Assert.Equal(f_strFiles.OrderBy(s => s), Rows(f_objDriver).OrderBy(s => s));
+                Assert.Contains("Files are already exist in the list. Duplicate files will be skipped.", f_objDriver.Alerts);
             }
         }
 
