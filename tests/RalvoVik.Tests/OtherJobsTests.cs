@@ -203,19 +203,53 @@ namespace RalvoVik.Tests
                 };
                 f_objDriver.Get<CheckBox>("chkBox_RemoveDuplicates").Checked = true;
                 Assert.True(MessageClass.Subject);
-                MessageClass.Subject = false;
                 f_objDriver.Click("btn_MergePST_Click");
                 f_objDriver.WaitUntil(() => f_objDriver.Get<Button>("btn_stopMerge").Text == "Close");
+                MessageClass.Subject = false;
 
                 string f_strMerged = Path.Combine(m_strDir, "Merged.pst");
                 XElement f_objInbox = XDocument.Load(f_strMerged).Root.Elements("Folder").First(e => (string)e.Attribute("Name") == "Inbox");
-                Assert.Subset(new HashSet<string>(f_objInbox.Elements("Mail").Select(e => (string)e.Attribute("Subject"))), new HashSet<string> { "Report", "Minutes" });
-                Assert.Equal("FileName,FolderName,Subject,Senders Address", File.ReadLines(Path.Combine(m_strDir, "Duplicate.csv")).First());
+                Assert.Equal(new[] { "Budget", "Report", "Minutes" }, f_objInbox.Elements("Mail").Select(e => (string)e.Attribute("Subject")));
+                string[] f_strDuplicates = File.ReadAllLines(Path.Combine(m_strDir, "Duplicate.csv"));
+                Assert.Equal("FileName,FolderName,Subject,Senders Address", f_strDuplicates[0]);
+                Assert.Equal(new[] { "a.pst", "b.pst", "b.pst", "b.pst", "b.pst", "b.pst" }, f_strDuplicates.Skip(1).Select(l => Path.GetFileName(l.Split(',')[0])));
                 Assert.True(File.Exists(Path.Combine(m_strDir, "Report", "Export Report", "b.pst.csv")));
                 Assert.Equal(new[] { "Completed", "Completed" }, Statuses(f_objDriver));
                 Assert.Contains("The OST files have been merged successfully.", f_objDriver.Alerts);
                 Assert.Equal(f_strMerged, f_objDriver.Get<LinkLabel>("lnklbl_MergedPSTPathvalue").Text);
                 Assert.Equal(m_strDir + "\\Report", f_objDriver.Get<LinkLabel>("lnklbl_ReportPathvalue").Text);
+            }
+        }
+
+        [Fact]
+        public void MergeContactsWritesOnlyContactsAndGroupsLeavingOutThoseItsFieldsFindAgain()
+        {
+            using (FormDriver f_objDriver = new FormDriver())
+            {
+                f_objDriver.Form.m_objMainFormPresenter.AddFile(Data("a.pst"));
+                f_objDriver.Form.m_objMainFormPresenter.AddFile(Data("dup_kinds.pst"));
+                f_objDriver.Get<TextBox>("txtSavePst").Text = "\\" + m_strDir.Replace('/', '\\');
+                f_objDriver.Get<RadioButton>("radioButtonMergecontact").Checked = true;
+                View.ContactFields f_objFields = f_objDriver.Get<View.ContactFields>("objContFiled");
+                f_objFields.Emailid_checkbox.Checked = f_objFields.checkBox_GrpName.Checked = true;
+                f_objDriver.Dialog = f => FormDriver.Invoke(f, "m_btnOK_Click");
+                f_objDriver.Get<CheckBox>("chkBox_RemoveDuplicates").Checked = true;
+                try
+                {
+                    f_objDriver.Click("btn_MergePST_Click");
+                    f_objDriver.WaitUntil(() => f_objDriver.Get<Button>("btn_stopMerge").Text == "Close");
+                }
+                finally
+                {
+                    MessageClass.MergeContacts = MessageClass.EmailID = MessageClass.GroupName = false;
+                }
+
+                XElement f_objStore = XDocument.Load(Path.Combine(m_strDir, "Merged.pst")).Root;
+                Assert.Equal("Contacts", (string)f_objStore.Elements("Folder").Single().Attribute("Name"));
+                Assert.Equal(new[] { "bob@example.com", "bob@x.com", "Team" }, f_objStore.Element("Folder").Elements().Select(e => (string)e.Attribute("Email1Address") ?? (string)e.Attribute("DLName")));
+                string[] f_strDuplicates = File.ReadAllLines(Path.Combine(m_strDir, "Duplicate.csv"));
+                Assert.Equal("FileName,FolderName,Name", f_strDuplicates[0]);
+                Assert.Equal(new[] { "a.pst", "dup_kinds.pst", "dup_kinds.pst", "dup_kinds.pst" }, f_strDuplicates.Skip(1).Select(l => Path.GetFileName(l.Split(',')[0])));
             }
         }
 

@@ -76,7 +76,7 @@ namespace RalvoVik.Model
             m_objGetScanParams.m_objGetParams = new GetParams();
             m_objGetScanParams.m_objGetParams.ObjectFilter = new FilterOption();
             // Every item kind is read until a run sets its own filter (MergePSTStart).
-            m_objGetScanParams.m_objGetParams.ObjectFilter.ObjChkItemType = new CheckItemType { bCkhMail = true, bCkhCalendar = true, bCkhContact = true, bCkhDistList = true, bCkhTask = true, bCkhNote = true, bCkhJournal = true };
+            m_objGetScanParams.m_objGetParams.ObjectFilter.ObjChkItemType = ItemKinds(false);
         }
 
         #region GetReader
@@ -116,6 +116,7 @@ namespace RalvoVik.Model
                 }
                 if (p_DestPath != SCAN_ONLY_DESTINATION)
                 {
+                    m_objGetScanParams.m_objGetParams.ObjectFilter.ObjChkItemType = ItemKinds(MessageClass.MergeContacts);
                     m_objBatchOSTManager.GetFolderItems();
                 }
                 if (eveScanComplete != null)
@@ -156,6 +157,14 @@ namespace RalvoVik.Model
                 m_objLogFile.Error(CLASS_NAME + "->" + METHOD_NAME, ex);
             }
             return null;
+        }
+
+        /// <summary>
+        /// Every item kind, or only contacts and contact groups when contacts alone are merged.
+        /// </summary>
+        private static CheckItemType ItemKinds(bool p_bContactsOnly)
+        {
+            return new CheckItemType { bCkhMail = !p_bContactsOnly, bCkhCalendar = !p_bContactsOnly, bCkhContact = true, bCkhDistList = true, bCkhTask = !p_bContactsOnly, bCkhNote = !p_bContactsOnly, bCkhJournal = !p_bContactsOnly };
         }
 
         #endregion

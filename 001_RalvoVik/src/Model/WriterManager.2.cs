@@ -180,7 +180,8 @@ namespace RalvoVik.Model
                     else
                     {
                         objCrtPrm.objGenericMsgItem = f_objMail;
-                        if (m_IWriterObj != null)
+                        // The add-tab merge leaves out the mails that its own criteria find again.
+                        if (m_IWriterObj != null && !(m_bRemoveDuplicates && mergeMailItems(objfolderTo, f_objMail)))
                             m_IWriterObj.AddItem(objfolderTo, objCrtPrm);
                     }
                     #endregion

@@ -535,8 +535,9 @@ namespace RalvoVik.Model
                     }
                     else
                     {
-                        // With duplicate removal off, every item is passed to the writer as is.
-                        if (m_IWriterObj != null)
+                        // With duplicate removal off, every item is passed to the writer as is,
+                        // but for the contacts that the add-tab merge's own criteria find again.
+                        if (m_IWriterObj != null && !(m_bRemoveDuplicates && mergeContactItems(f_objContactItem, objFolder)))
                             m_IWriterObj.AddItem(objFolder, f_ObjCreateParam);
                     }
                 }

@@ -499,7 +499,8 @@ namespace RalvoVik.Model
                             if (newfolder.m_folderPath.Equals("\\")) return;
                         }
                     }
-                    if (m_IWriterObj != null)
+                    // The add-tab merge leaves out the lists that its own criteria find again.
+                    if (m_IWriterObj != null && !(m_bRemoveDuplicates && mergeDistributionItems(p_distListItem, newfolder)))
                         m_IWriterObj.AddItem(newfolder, oCreateParams);
                 } // To Join Manager
                 else if (m_bJoin == true)

@@ -468,6 +468,8 @@ namespace RalvoVik.Model
 
                 if (m_objMainForm.radioButtonMergecontact.Checked)
                 {
+                    // Contacts are merged as items are: into the destination's own folders.
+                    m_bIsMerge = true;
                     m_bMergeContacts = true;
                 }
 
