@@ -1121,6 +1121,11 @@ namespace RalvoVik
             this.panel8.PerformLayout();
             this.ResumeLayout(false);
             this.PerformLayout();
+            // Mono runs Invoke on a control that has no window yet on the calling thread, where
+            // Windows runs it on the form's; the windows that the workers invoke on are made here,
+            // on the form's thread, so that they are painted.
+            foreach (System.Windows.Forms.Control f_objControl in new System.Windows.Forms.Control[] { this.tveFolderList, this.pictureBox1, this.dataGridView_DisplayExport, this.progressBar_ExportReport, this.progressBarMeregJoin })
+                f_objControl.Handle.ToString();
         }
     }
 }

@@ -72,9 +72,9 @@ namespace RalvoVik.Tests
             return p_objDriver.Form.dataGridView_Display.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[1].Value).ToList();
         }
 
-        private static IEnumerable<object> Statuses(FormDriver p_objDriver)
+        private static IEnumerable<object> Statuses(DataGridView p_objGrid)
         {
-            return p_objDriver.Form.dataGridView_ExportDisplyReport.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[3].Value);
+            return p_objGrid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[3].Value);
         }
 
         [Fact]
@@ -185,7 +185,7 @@ namespace RalvoVik.Tests
 
                 foreach (string f_strSource in new[] { "a.pst", "b.pst" })
                     Assert.Equal(f_strSource, (string)XDocument.Load(Path.Combine(m_strDir, f_strSource)).Root.Element("Folder").Attribute("Name"));
-                Assert.Equal(new[] { "Completed", "Completed" }, Statuses(f_objDriver));
+                Assert.Equal(new[] { "Completed", "Completed" }, Statuses(f_objDriver.Form.dataGridView_ExportDisplyReport));
             }
         }
 
@@ -214,7 +214,7 @@ namespace RalvoVik.Tests
                 Assert.Equal("FileName,FolderName,Subject,Senders Address", f_strDuplicates[0]);
                 Assert.Equal(new[] { "a.pst", "b.pst", "b.pst", "b.pst", "b.pst", "b.pst" }, f_strDuplicates.Skip(1).Select(l => Path.GetFileName(l.Split(',')[0])));
                 Assert.True(File.Exists(Path.Combine(m_strDir, "Report", "Export Report", "b.pst.csv")));
-                Assert.Equal(new[] { "Completed", "Completed" }, Statuses(f_objDriver));
+                Assert.Equal(new[] { "Completed", "Completed" }, Statuses(f_objDriver.Form.dataGridView_DisplayExport));
                 Assert.Contains("The OST files have been merged successfully.", f_objDriver.Alerts);
                 Assert.Equal(f_strMerged, f_objDriver.Get<LinkLabel>("lnklbl_MergedPSTPathvalue").Text);
                 Assert.Equal(m_strDir + "\\Report", f_objDriver.Get<LinkLabel>("lnklbl_ReportPathvalue").Text);

@@ -2359,7 +2359,8 @@ namespace RalvoVik.Model
 					// reports no need to invoke.
 					if (m_objMainForm.InvokeRequired)
 					{
-						m_objMainForm.dataGridView_DisplayExport.Invoke(new m_DelUpdtRow(UpdateRow));
+						// The add tab lists its files in its own grid, where Stop and Completed find them.
+						m_objMainForm.Invoke(new Action(() => m_objMainForm.dataGridView_DisplayExport.Rows.Add(m_FileNameReport, 0, 0, m_Status)));
 					}
 
 					m_objWriterManager.GetWriter("pst", m_SrcPath, m_DestPath, m_NamingConvention, m_ConventionIndex);
@@ -2388,7 +2389,7 @@ namespace RalvoVik.Model
 
 					if (this.FailedReport != null)
 						m_obj_report.SaveReport(this.FailedReport);
-					m_objMainForm.dataGridView_ExportDisplyReport.Rows[f_Index].Cells[3].Value = "Completed";
+					m_objMainForm.dataGridView_DisplayExport.Rows[f_Index].Cells[3].Value = "Completed";
 					m_objWriterManager.m_IWriterObj.Release();
 				}
 				if (m_ProcessStopped)
