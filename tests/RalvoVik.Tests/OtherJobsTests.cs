@@ -190,7 +190,7 @@ namespace RalvoVik.Tests
         }
 
         [Fact]
-        public void MergePstWritesBothSourcesIntoOneFileWithReportsAndDuplicateCsv()
+        public void MergePstWritesBothSourcesIntoOneFileWithoutDeletedItemsWithReportsAndDuplicateCsv()
         {
             using (FormDriver f_objDriver = new FormDriver())
             {
@@ -203,21 +203,42 @@ namespace RalvoVik.Tests
                 };
                 f_objDriver.Get<CheckBox>("chkBox_RemoveDuplicates").Checked = true;
                 Assert.True(MessageClass.Subject);
+                f_objDriver.Get<CheckBox>("chkBox_ExcludeDelItems").Checked = true;
                 f_objDriver.Click("btn_MergePST_Click");
                 f_objDriver.WaitUntil(() => f_objDriver.Get<Button>("btn_stopMerge").Text == "Close");
                 MessageClass.Subject = false;
 
                 string f_strMerged = Path.Combine(m_strDir, "Merged.pst");
                 XElement f_objInbox = XDocument.Load(f_strMerged).Root.Elements("Folder").First(e => (string)e.Attribute("Name") == "Inbox");
+                Assert.DoesNotContain("Deleted Items", f_objInbox.Parent.Elements("Folder").Select(e => (string)e.Attribute("Name")));
                 Assert.Equal(new[] { "Budget", "Report", "Minutes" }, f_objInbox.Elements("Mail").Select(e => (string)e.Attribute("Subject")));
                 string[] f_strDuplicates = File.ReadAllLines(Path.Combine(m_strDir, "Duplicate.csv"));
                 Assert.Equal("FileName,FolderName,Subject,Senders Address", f_strDuplicates[0]);
-                Assert.Equal(new[] { "a.pst", "b.pst", "b.pst", "b.pst", "b.pst", "b.pst" }, f_strDuplicates.Skip(1).Select(l => Path.GetFileName(l.Split(',')[0])));
+                Assert.Equal(new[] { "a.pst", "b.pst", "b.pst", "b.pst", "b.pst" }, f_strDuplicates.Skip(1).Select(l => Path.GetFileName(l.Split(',')[0])));
                 Assert.True(File.Exists(Path.Combine(m_strDir, "Report", "Export Report", "b.pst.csv")));
                 Assert.Equal(new[] { "Completed", "Completed" }, Statuses(f_objDriver.Form.dataGridView_DisplayExport));
                 Assert.Contains("The OST files have been merged successfully.", f_objDriver.Alerts);
                 Assert.Equal(f_strMerged, f_objDriver.Get<LinkLabel>("lnklbl_MergedPSTPathvalue").Text);
                 Assert.Equal(m_strDir + "\\Report", f_objDriver.Get<LinkLabel>("lnklbl_ReportPathvalue").Text);
+            }
+        }
+
+        [Fact]
+        public void MergePstInJoinModeWritesTheDemosFirstTwoFoldersOfEachSourceUnderItsName()
+        {
+            using (FormDriver f_objDriver = new FormDriver())
+            {
+                AddAB(f_objDriver);
+                f_objDriver.Get<RadioButton>("radioButtonJoin").Checked = true;
+                f_objDriver.Get<TextBox>("txtSavePst").Text = "\\" + m_strDir.Replace('/', '\\');
+                f_objDriver.Click("btn_MergePST_Click");
+                f_objDriver.WaitUntil(() => f_objDriver.Get<Button>("btn_stopMerge").Text == "Close");
+
+                XElement f_objStore = XDocument.Load(Path.Combine(m_strDir, "Merged.pst")).Root;
+                Assert.Equal(new[] { "a.pst", "b.pst" }, f_objStore.Elements("Folder").Select(e => (string)e.Attribute("Name")));
+                foreach (XElement f_objSource in f_objStore.Elements("Folder"))
+                    Assert.Equal(new[] { "Inbox", "Projects" }, f_objSource.Descendants("Folder").Select(e => (string)e.Attribute("Name")));
+                Assert.Contains("The OST files have been joined successfully.", f_objDriver.Alerts);
             }
         }
 

@@ -302,6 +302,8 @@ namespace RalvoVik.Model
 		public void GetFolderItems()
 		{
 			Folder f_folderObj = null;
+			// The demo joins the first folders of each file, so each file counts afresh.
+			m_JoinedFolderCount = 0;
 			try
 			{
 				foreach (Folder objFolder in m_FolderInfo.Values)
@@ -310,6 +312,11 @@ namespace RalvoVik.Model
 					if (m_ProcessStopped)
 					{
 						break;
+					}
+					// The add tab's "Exclude Deleted Items" leaves that folder out, as the merge's folder loop does.
+					if (m_objWriterManager.m_bExcludeDeletedItems && objFolder.m_folderPath.Contains(MessageClass.DeletedItems))
+					{
+						continue;
 					}
 					if (m_objWriterManager.m_bJoin)
 					{
@@ -364,7 +371,7 @@ namespace RalvoVik.Model
 									break;
 							}
 							//Create Root node for every folder.
-							string parentNode = m_DestPath.Substring(m_DestPath.LastIndexOf("\\"));
+							string parentNode = m_DestPath.Substring(m_DestPath.LastIndexOf(Path.DirectorySeparatorChar));
 							parentNode = parentNode.TrimStart('\\');
 							if (m_FolderInfo.ContainsKey(objFolder.m_parentFolderID))
 							{

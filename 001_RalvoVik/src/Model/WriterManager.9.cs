@@ -478,7 +478,7 @@ namespace RalvoVik.Model
                     m_bRemoveDuplicates = true;
                 }
 
-                if (m_objMainForm.chkBox_RemoveDuplicates.Checked)
+                if (m_objMainForm.chkBox_ExcludeDelItems.Checked)
                 {
                     m_bExcludeDeletedItems = true;
                 }

@@ -102,7 +102,7 @@ namespace RalvoVik.Model
         public bool m_bJoin = false;
         public bool m_bIsMerge = false;
         private bool m_bMergeContacts = false;
-        private bool m_bExcludeDeletedItems = false;
+        internal bool m_bExcludeDeletedItems = false;
         private bool m_bRemoveDuplicates = false;
         private bool flagMailReport = false;
         private bool flagCalReport = false;
