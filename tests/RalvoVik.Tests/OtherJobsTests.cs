@@ -224,6 +224,30 @@ namespace RalvoVik.Tests
         }
 
         [Fact]
+        public void MergePstSplitsTheOutputAtTheChosenSize()
+        {
+            string f_strBig = Path.Combine(m_strDir, "big.pst");
+            string f_strBody = new string('x', 1024 * 1024);
+            new XDocument(new XElement("Store", new XAttribute("Name", "big.pst"), Enumerable.Range(0, 4).Select(f => new XElement("Folder", new XAttribute("Name", "F" + f),
+                Enumerable.Range(0, 14).Select(i => new XElement("Mail", new XAttribute("Subject", f + "_" + i), new XAttribute("Body", f_strBody))))))).Save(f_strBig);
+            string f_strOut = Path.Combine(m_strDir, "out");
+            using (FormDriver f_objDriver = new FormDriver())
+            {
+                f_objDriver.Form.m_objMainFormPresenter.AddFile(f_strBig);
+                f_objDriver.Form.m_objMainFormPresenter.AddFile(Data("a.pst"));
+                f_objDriver.Get<CheckBox>("chkBox_Splitsize").Checked = true;
+                Assert.Equal(50, f_objDriver.Get<NumericUpDown>("DomainUpDown_Size").Value);
+                f_objDriver.Get<TextBox>("txtSavePst").Text = "\\" + f_strOut.Replace('/', '\\');
+                f_objDriver.Click("btn_MergePST_Click");
+                f_objDriver.WaitUntil(() => f_objDriver.Get<Button>("btn_stopMerge").Text == "Close", 300);
+            }
+
+            XElement[] f_objStores = { XDocument.Load(Path.Combine(f_strOut, "Merged.pst")).Root, XDocument.Load(Path.Combine(f_strOut, "Merged(1).pst")).Root };
+            Assert.InRange(new FileInfo(Path.Combine(f_strOut, "Merged.pst")).Length, 40L << 20, 50L << 20);
+            Assert.Equal(56 + 10, f_objStores.Sum(r => r.Descendants().Count(e => e.Name != "Folder")));
+        }
+
+        [Fact]
         public void MergePstInJoinModeWritesTheDemosFirstTwoFoldersOfEachSourceUnderItsName()
         {
             using (FormDriver f_objDriver = new FormDriver())
