@@ -263,7 +263,7 @@ namespace RalvoVik
             this.lblFolderss.Enabled = false;
             this.txbFolderPathforCopy.Enabled = false;
 
-            this.m_removeDuplicateFlag = true;
+            this.m_removeDuplicateFlag = this.sysChbSkipDuplicateItems.Checked;
             MessageClass.Mail = true;
             MessageClass.Contact = true;
             MessageClass.Calendar = true;
@@ -759,6 +759,7 @@ namespace RalvoVik
                 this.txtdestMergeNew.Text = dirPath;
                 this.m_DestinationPath = dirPath;
                 this.m_ReportDestPath = dirPath;
+                this.m_destinationDirPath = "";
 
                 this.chkboxUseOutlookMode.Visible = false;
                 this.linkLblMSOutlook.Visible = false;

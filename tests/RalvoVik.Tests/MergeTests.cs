@@ -139,7 +139,7 @@ namespace RalvoVik.Tests
         }
 
         [Fact]
-        public void MergeIntoAnExistingFileAppendsToIt()
+        public void MergeIntoAnExistingFileAppendsToItAndAJoinAfterHomeWritesBesideItsOwnDestination()
         {
             Directory.CreateDirectory(m_strDest);
             string f_strExisting = Path.Combine(m_strDest, "old.pst");
@@ -154,6 +154,29 @@ namespace RalvoVik.Tests
                 Start(f_objDriver);
 
                 Assert.Equal(new[] { "Kept", "Report" }, Subjects(f_strExisting, "Inbox"));
+
+                // Home, then a Join into the default new destination: its items sit under the source's
+                // name and its reports beside that destination, not beside the earlier file.
+                f_objDriver.Click("Homebtn_Click");
+                f_objDriver.Form.m_objMainFormPresenter.AddFile(Data("a.pst"));
+                f_objDriver.Get<RadioButton>("radioButtonJoin").Checked = true;
+                f_objDriver.Click("btnNext_Click");
+                f_objDriver.WaitUntil(() => !f_objDriver.Get<bool>("m_folderprocess"));
+                string f_strNew = f_objDriver.Form.m_DestinationPath;
+                try
+                {
+                    f_objDriver.Get<RadioButton>("rdobtnMergePst").Checked = true;
+                    f_objDriver.Click("btnselectNext_Click");
+                    Start(f_objDriver);
+
+                    Assert.Equal("a.pst", (string)XDocument.Load(Path.Combine(f_strNew, "a.pst")).Root.Element("Folder").Attribute("Name"));
+                    Assert.True(File.Exists(Path.Combine(f_strNew, "Report", "Export Report", "a.pst.csv")));
+                }
+                finally
+                {
+                    if (Directory.Exists(f_strNew))
+                        Directory.Delete(f_strNew, true);
+                }
             }
         }
 

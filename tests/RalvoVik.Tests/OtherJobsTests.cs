@@ -170,7 +170,7 @@ namespace RalvoVik.Tests
         }
 
         [Fact]
-        public void JoinThroughNextWritesEachSourceUnderAFolderOfItsName()
+        public void JoinThroughNextWritesEachSourceWholeUnderAFolderOfItsNameAndMergePstAfterHomeMergesEveryFolder()
         {
             using (FormDriver f_objDriver = new FormDriver())
             {
@@ -185,7 +185,18 @@ namespace RalvoVik.Tests
 
                 foreach (string f_strSource in new[] { "a.pst", "b.pst" })
                     Assert.Equal(f_strSource, (string)XDocument.Load(Path.Combine(m_strDir, f_strSource)).Root.Element("Folder").Attribute("Name"));
+                Assert.Equal(new[] { "Budget", "Budget", "Report" }, XDocument.Load(Path.Combine(m_strDir, "a.pst")).Root.Element("Folder").Element("Folder").Elements("Mail").Select(e => (string)e.Attribute("Subject")));
                 Assert.Equal(new[] { "Completed", "Completed" }, Statuses(f_objDriver.Form.dataGridView_ExportDisplyReport));
+
+                // Home, then the add tab's Merge PST with Merge chosen: no folder is left out as the demo's Join does.
+                f_objDriver.Click("Homebtn_Click");
+                AddAB(f_objDriver);
+                f_objDriver.Get<RadioButton>("radioButtonMerge").Checked = true;
+                f_objDriver.Get<TextBox>("txtSavePst").Text = "\\" + Path.Combine(m_strDir, "m").Replace('/', '\\');
+                f_objDriver.Click("btn_MergePST_Click");
+                f_objDriver.WaitUntil(() => f_objDriver.Get<Button>("btn_stopMerge").Text == "Close");
+
+                Assert.Equal(new[] { "Inbox", "Projects", "Calendar", "Contacts", "Deleted Items", "Junk E-mail" }, XDocument.Load(Path.Combine(m_strDir, "m", "Merged.pst")).Root.Descendants("Folder").Select(e => (string)e.Attribute("Name")));
             }
         }
 

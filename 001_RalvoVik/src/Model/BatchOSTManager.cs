@@ -1853,6 +1853,12 @@ namespace RalvoVik.Model
 		{
 			try
 			{
+				// The writer counts on the worker thread; the grid is changed on the form's thread.
+				if (m_objMainForm.InvokeRequired)
+				{
+					m_objMainForm.Invoke(new Action(() => UpdateExportReportCell(p_ColumnName, p_Count, p_strMailBoxName, p_MethName)));
+					return;
+				}
 				foreach (DataGridViewRow row in m_objMainForm.dataGridView_ExportDisplyReport.Rows)
 				{
 					if (row.Cells["Column_PST_file_name"].Value.ToString() == p_strMailBoxName)
@@ -2019,10 +2025,12 @@ namespace RalvoVik.Model
 				if (mergejoinoption.Equals("Merge"))
 				{
 					m_objWriterManager.m_bIsMerge = true;
+					m_objWriterManager.m_bJoin = false;
 				}
 				else if (mergejoinoption.Equals("Join"))
 				{
 					m_objWriterManager.m_bJoin = true;
+					m_objWriterManager.m_bIsMerge = false;
 				}
 				// A non-null but empty folder-path list ends the call at once. A null list goes
 				// on, and if p_folderList is also empty, m_folderLists becomes null and the loop
@@ -2396,7 +2404,7 @@ namespace RalvoVik.Model
 
 					if (this.FailedReport != null)
 						m_obj_report.SaveReport(this.FailedReport);
-					m_objMainForm.dataGridView_DisplayExport.Rows[f_Index].Cells[3].Value = "Completed";
+					m_objMainForm.Invoke(new Action(() => m_objMainForm.dataGridView_DisplayExport.Rows[f_Index].Cells[3].Value = "Completed"));
 					m_objWriterManager.m_IWriterObj.Release();
 				}
 				if (m_ProcessStopped)

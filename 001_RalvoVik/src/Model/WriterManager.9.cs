@@ -449,39 +449,19 @@ namespace RalvoVik.Model
 
         /// <summary>
         /// Reads the form options into flags and builds a destination PST path that does not
-        /// overwrite an existing file. The flags are only ever set to true here.
+        /// overwrite an existing file.
         /// </summary>
         public void mergePst()
         {
             try
             {
-                if (m_objMainForm.radioButtonJoin.Checked)
-                {
-                    m_bIsMerge = false;
-                    m_bJoin = true;
-                }
-
-                if (m_objMainForm.radioButtonMerge.Checked)
-                {
-                    m_bIsMerge = true;
-                }
-
-                if (m_objMainForm.radioButtonMergecontact.Checked)
-                {
-                    // Contacts are merged as items are: into the destination's own folders.
-                    m_bIsMerge = true;
-                    m_bMergeContacts = true;
-                }
-
-                if (m_objMainForm.chkBox_RemoveDuplicates.Checked)
-                {
-                    m_bRemoveDuplicates = true;
-                }
-
-                if (m_objMainForm.chkBox_ExcludeDelItems.Checked)
-                {
-                    m_bExcludeDeletedItems = true;
-                }
+                // Each flag takes the choice made for this run, so no earlier run's mode is kept.
+                // Contacts are merged as items are: into the destination's own folders.
+                m_bJoin = m_objMainForm.radioButtonJoin.Checked;
+                m_bIsMerge = m_objMainForm.radioButtonMerge.Checked || m_objMainForm.radioButtonMergecontact.Checked;
+                m_bMergeContacts = m_objMainForm.radioButtonMergecontact.Checked;
+                m_bRemoveDuplicates = m_objMainForm.chkBox_RemoveDuplicates.Checked;
+                m_bExcludeDeletedItems = m_objMainForm.chkBox_ExcludeDelItems.Checked;
 
                 try
                 {
