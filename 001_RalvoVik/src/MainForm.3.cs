@@ -356,6 +356,9 @@ namespace RalvoVik
                     }
                     else
                     {
+                        // The run goes into the file the box shows, with its reports beside it.
+                        this.m_DestinationPath = this.txbDestExistingpst.Text;
+                        this.m_destinationDirPath = Path.GetDirectoryName(this.txbDestExistingpst.Text);
                         this.sysSplitPSTChkb.Enabled = true;
                         this.m_OutlookProfName = "";
                     }

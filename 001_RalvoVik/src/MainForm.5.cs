@@ -244,7 +244,10 @@ namespace RalvoVik
                     // The table is replaced, not cleared, so it must get its date columns again
                     // before use.
                     this.dataTable = new DataTable();
-                    MessageClass.IsAllDuplicate = false;
+                    // The next run's action list starts again at its first entry, which acts on all copies,
+                    // and the Filter tab's duplicate choice is read again only by a run through Next.
+                    MessageClass.IsAllDuplicate = true;
+                    m_removeDuplicateFlag = false;
                     this.dataGridView_Display.Columns[1].Visible = true;
                     ToolStripMenuItem_AddFile.Enabled = true;
                     ToolStripMenuItem_AddFolder.Enabled = true;

@@ -106,6 +106,23 @@ namespace RalvoVik.Tests
                 Assert.Equal(100, f_objDriver.Form.progressBarMeregJoin.Value);
                 Assert.Equal("Completed", f_objDriver.Get<Label>("lblProgressbar").Text);
                 Assert.Contains("Duplicate Removed successfully.", f_objDriver.Alerts);
+
+                // Home, then the add tab's Merge PST leaves out what its own criteria find, not what the Filter tab chose.
+                f_objDriver.Click("Homebtn_Click");
+                f_objDriver.Form.m_objMainFormPresenter.AddFile(Data("a.pst"));
+                f_objDriver.Form.m_objMainFormPresenter.AddFile(Data("b.pst"));
+                f_objDriver.Get<TextBox>("txtSavePst").Text = "\\" + Path.Combine(m_strDest, "m").Replace('/', '\\');
+                f_objDriver.Dialog = f =>
+                {
+                    FormDriver.Field<CheckBox>(f, "m_chkSubject").Checked = true;
+                    FormDriver.Invoke(f, "m_btnOK_Click");
+                };
+                f_objDriver.Get<CheckBox>("chkBox_RemoveDuplicates").Checked = true;
+                f_objDriver.Click("btn_MergePST_Click");
+                f_objDriver.WaitUntil(() => f_objDriver.Get<Button>("btn_stopMerge").Text == "Close");
+                Classes.MessageClass.Subject = false;
+                Assert.Equal(new[] { "Budget", "Report", "Minutes" }, Subjects(Path.Combine(m_strDest, "m", "Merged.pst"), "Inbox"));
+                Assert.Equal(new[] { "9/1", "5/5" }, f_objDriver.Form.dataGridView_DisplayExport.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[1].Value + "/" + r.Cells[2].Value));
             }
         }
 
@@ -148,12 +165,21 @@ namespace RalvoVik.Tests
             {
                 f_objDriver.Get<RadioButton>("rdobtnMergeExistingPst").Checked = true;
                 f_objDriver.Get<TextBox>("txbDestExistingpst").Text = f_strExisting;
-                f_objDriver.Form.m_DestinationPath = f_strExisting;
-                f_objDriver.Form.m_destinationDirPath = m_strDest;
                 f_objDriver.Click("btnselectNext_Click");
                 Start(f_objDriver);
 
                 Assert.Equal(new[] { "Kept", "Report" }, Subjects(f_strExisting, "Inbox"));
+
+                // Home, then a run that leaves the file shown in the box goes into it, reports beside it.
+                f_objDriver.Click("Homebtn_Click");
+                f_objDriver.Form.m_objMainFormPresenter.AddFile(Data("b.pst"));
+                f_objDriver.Click("btnNext_Click");
+                f_objDriver.WaitUntil(() => !f_objDriver.Get<bool>("m_folderprocess"));
+                f_objDriver.Click("btnselectNext_Click");
+                Start(f_objDriver);
+
+                Assert.Equal(new[] { "Kept", "Report", "Minutes" }, Subjects(f_strExisting, "Inbox"));
+                Assert.True(File.Exists(Path.Combine(m_strDest, "Report", "Export Report", "b.pst.csv")));
 
                 // Home, then a Join into the default new destination: its items sit under the source's
                 // name and its reports beside that destination, not beside the earlier file.

@@ -1859,11 +1859,17 @@ namespace RalvoVik.Model
 					m_objMainForm.Invoke(new Action(() => UpdateExportReportCell(p_ColumnName, p_Count, p_strMailBoxName, p_MethName)));
 					return;
 				}
-				foreach (DataGridViewRow row in m_objMainForm.dataGridView_ExportDisplyReport.Rows)
+				// A run from the add tab lists its files in that tab's grid, whose columns stand
+				// in the same order; the Progress tab's grid is empty then.
+				DataGridView f_Grid = m_objMainForm.dataGridView_ExportDisplyReport;
+				int f_Column = f_Grid.Columns[p_ColumnName].Index;
+				if (f_Grid.RowCount == 0)
+					f_Grid = m_objMainForm.dataGridView_DisplayExport;
+				foreach (DataGridViewRow row in f_Grid.Rows)
 				{
-					if (row.Cells["Column_PST_file_name"].Value.ToString() == p_strMailBoxName)
+					if (row.Cells[0].Value.ToString() == p_strMailBoxName)
 					{
-						row.Cells[p_ColumnName].Value = p_Count;
+						row.Cells[f_Column].Value = p_Count;
 						break;
 					}
 				}

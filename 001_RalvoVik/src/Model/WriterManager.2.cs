@@ -180,8 +180,10 @@ namespace RalvoVik.Model
                     else
                     {
                         objCrtPrm.objGenericMsgItem = f_objMail;
-                        // The add-tab merge leaves out the mails that its own criteria find again.
-                        if (m_IWriterObj != null && !(m_bRemoveDuplicates && mergeMailItems(objfolderTo, f_objMail)))
+                        // The add-tab merge leaves out, and counts, the mails that its own criteria find again.
+                        if (m_bRemoveDuplicates && mergeMailItems(objfolderTo, f_objMail))
+                            m_objBatchOSTManager.updateDuplicateCount(++m_FolderDuplicateCntGridV, m_MailBoxName);
+                        else if (m_IWriterObj != null)
                             m_IWriterObj.AddItem(objfolderTo, objCrtPrm);
                     }
                     #endregion

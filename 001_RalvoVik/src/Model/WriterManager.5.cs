@@ -536,8 +536,10 @@ namespace RalvoVik.Model
                     else
                     {
                         // With duplicate removal off, every item is passed to the writer as is,
-                        // but for the contacts that the add-tab merge's own criteria find again.
-                        if (m_IWriterObj != null && !(m_bRemoveDuplicates && mergeContactItems(f_objContactItem, objFolder)))
+                        // but for the contacts that the add-tab merge's own criteria find again, which are counted.
+                        if (m_bRemoveDuplicates && mergeContactItems(f_objContactItem, objFolder))
+                            m_objBatchOSTManager.updateDuplicateCount(++m_FolderDuplicateCntGridV, m_MailBoxName);
+                        else if (m_IWriterObj != null)
                             m_IWriterObj.AddItem(objFolder, f_ObjCreateParam);
                     }
                 }

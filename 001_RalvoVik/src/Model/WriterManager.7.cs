@@ -499,8 +499,10 @@ namespace RalvoVik.Model
                             if (newfolder.m_folderPath.Equals("\\")) return;
                         }
                     }
-                    // The add-tab merge leaves out the lists that its own criteria find again.
-                    if (m_IWriterObj != null && !(m_bRemoveDuplicates && mergeDistributionItems(p_distListItem, newfolder)))
+                    // The add-tab merge leaves out, and counts, the lists that its own criteria find again.
+                    if (m_bRemoveDuplicates && mergeDistributionItems(p_distListItem, newfolder))
+                        m_objBatchOSTManager.updateDuplicateCount(++m_FolderDuplicateCntGridV, m_MailBoxName);
+                    else if (m_IWriterObj != null)
                         m_IWriterObj.AddItem(newfolder, oCreateParams);
                 } // To Join Manager
                 else if (m_bJoin == true)

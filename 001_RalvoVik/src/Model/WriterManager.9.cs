@@ -462,6 +462,8 @@ namespace RalvoVik.Model
                 m_bMergeContacts = m_objMainForm.radioButtonMergecontact.Checked;
                 m_bRemoveDuplicates = m_objMainForm.chkBox_RemoveDuplicates.Checked;
                 m_bExcludeDeletedItems = m_objMainForm.chkBox_ExcludeDelItems.Checked;
+                // Every item the run writes is counted, whatever an earlier run's duplicate actions left.
+                flagMailReport = flagCalReport = flagContactReport = flagTaskReport = flageNoteReport = flagJournalReport = false;
 
                 try
                 {

@@ -626,8 +626,8 @@ namespace RalvoVik.Model
                     m_NewMailBoxName = Path.GetFileName(strTempPath);
                 }
 
-                // Counters start from zero for each mailbox. This reset does not clear the static
-                // m_FolderDuplicateCntGridV, but resetToZero does.
+                // Counters start from zero for each mailbox, the static grid duplicate count too.
+                m_FolderDuplicateCntGridV = 0;
                 m_MailCnt = 0;
                 m_ConCount = 0;
                 m_CalCount = 0;
