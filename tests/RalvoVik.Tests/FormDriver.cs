@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -82,6 +83,23 @@ namespace RalvoVik.Tests
         public static void Invoke(Form p_objForm, string p_strHandler)
         {
             p_objForm.GetType().GetMethod(p_strHandler, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(p_objForm, new object[] { p_objForm, EventArgs.Empty });
+        }
+
+        /// <summary>Ticks the add tab's Remove Duplicates, choosing Subject in the criteria dialog it opens.</summary>
+        public void RemoveDuplicatesBySubject()
+        {
+            Dialog = f =>
+            {
+                Field<CheckBox>(f, "m_chkSubject").Checked = true;
+                Invoke(f, "m_btnOK_Click");
+            };
+            Get<CheckBox>("chkBox_RemoveDuplicates").Checked = true;
+        }
+
+        /// <summary>The add tab's Merge Report rows as "item count/duplicate items".</summary>
+        public IEnumerable<string> MergeReportCounts()
+        {
+            return Form.dataGridView_DisplayExport.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[1].Value + "/" + r.Cells[2].Value);
         }
 
         public void Pump(int p_iMilliseconds)

@@ -112,17 +112,12 @@ namespace RalvoVik.Tests
                 f_objDriver.Form.m_objMainFormPresenter.AddFile(Data("a.pst"));
                 f_objDriver.Form.m_objMainFormPresenter.AddFile(Data("b.pst"));
                 f_objDriver.Get<TextBox>("txtSavePst").Text = "\\" + Path.Combine(m_strDest, "m").Replace('/', '\\');
-                f_objDriver.Dialog = f =>
-                {
-                    FormDriver.Field<CheckBox>(f, "m_chkSubject").Checked = true;
-                    FormDriver.Invoke(f, "m_btnOK_Click");
-                };
-                f_objDriver.Get<CheckBox>("chkBox_RemoveDuplicates").Checked = true;
+                f_objDriver.RemoveDuplicatesBySubject();
                 f_objDriver.Click("btn_MergePST_Click");
                 f_objDriver.WaitUntil(() => f_objDriver.Get<Button>("btn_stopMerge").Text == "Close");
                 Classes.MessageClass.Subject = false;
                 Assert.Equal(new[] { "Budget", "Report", "Minutes" }, Subjects(Path.Combine(m_strDest, "m", "Merged.pst"), "Inbox"));
-                Assert.Equal(new[] { "9/1", "5/5" }, f_objDriver.Form.dataGridView_DisplayExport.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[1].Value + "/" + r.Cells[2].Value));
+                Assert.Equal(new[] { "9/1", "5/5" }, f_objDriver.MergeReportCounts());
             }
         }
 

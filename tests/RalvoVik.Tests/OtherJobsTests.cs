@@ -207,12 +207,7 @@ namespace RalvoVik.Tests
             {
                 AddAB(f_objDriver);
                 f_objDriver.Get<TextBox>("txtSavePst").Text = "\\" + m_strDir.Replace('/', '\\');
-                f_objDriver.Dialog = f =>
-                {
-                    FormDriver.Field<CheckBox>(f, "m_chkSubject").Checked = true;
-                    FormDriver.Invoke(f, "m_btnOK_Click");
-                };
-                f_objDriver.Get<CheckBox>("chkBox_RemoveDuplicates").Checked = true;
+                f_objDriver.RemoveDuplicatesBySubject();
                 Assert.True(MessageClass.Subject);
                 f_objDriver.Get<CheckBox>("chkBox_ExcludeDelItems").Checked = true;
                 f_objDriver.Click("btn_MergePST_Click");
@@ -228,7 +223,7 @@ namespace RalvoVik.Tests
                 Assert.Equal(new[] { "a.pst", "b.pst", "b.pst", "b.pst", "b.pst" }, f_strDuplicates.Skip(1).Select(l => Path.GetFileName(l.Split(',')[0])));
                 Assert.True(File.Exists(Path.Combine(m_strDir, "Report", "Export Report", "b.pst.csv")));
                 Assert.Equal(new[] { "Completed", "Completed" }, Statuses(f_objDriver.Form.dataGridView_DisplayExport));
-                Assert.Equal(new[] { "8/1", "5/4" }, f_objDriver.Form.dataGridView_DisplayExport.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[1].Value + "/" + r.Cells[2].Value));
+                Assert.Equal(new[] { "8/1", "5/4" }, f_objDriver.MergeReportCounts());
                 Assert.Contains("The OST files have been merged successfully.", f_objDriver.Alerts);
                 Assert.Equal(f_strMerged, f_objDriver.Get<LinkLabel>("lnklbl_MergedPSTPathvalue").Text);
                 Assert.Equal(m_strDir + "\\Report", f_objDriver.Get<LinkLabel>("lnklbl_ReportPathvalue").Text);
@@ -307,7 +302,7 @@ namespace RalvoVik.Tests
                 string[] f_strDuplicates = File.ReadAllLines(Path.Combine(m_strDir, "Duplicate.csv"));
                 Assert.Equal("FileName,FolderName,Name", f_strDuplicates[0]);
                 Assert.Equal(new[] { "a.pst", "dup_kinds.pst", "dup_kinds.pst", "dup_kinds.pst" }, f_strDuplicates.Skip(1).Select(l => Path.GetFileName(l.Split(',')[0])));
-                Assert.Equal(new[] { "1/1", "2/3" }, f_objDriver.Form.dataGridView_DisplayExport.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[1].Value + "/" + r.Cells[2].Value));
+                Assert.Equal(new[] { "1/1", "2/3" }, f_objDriver.MergeReportCounts());
             }
         }
 
