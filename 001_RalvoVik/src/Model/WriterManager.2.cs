@@ -363,13 +363,15 @@ namespace RalvoVik.Model
                         m_FolderDuplicateCntGridV++;
                         m_objBatchOSTManager.updateDuplicateCount(m_FolderDuplicateCntGridV, m_MailBoxName);
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        m_objLogFile.Error(CLASS_NAME + " ->" + functionname, ex);
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                m_objLogFile.Error(CLASS_NAME + " ->" + functionname, ex);
             }
         }
 
@@ -904,9 +906,8 @@ namespace RalvoVik.Model
                 string destinationpathnew;
                 destinationpathnew = strDestinationPath + m_strFileNameWithoutExtension + ".pdf";
 
-                // Only one "(1)" suffix is tried; nAppendCnt starts at 1 on every call, so a
-                // second clash is not renamed here.
-                if (File.Exists(destinationpathnew))
+                // "(1)", "(2)" and so on are tried until the name is free.
+                while (File.Exists(destinationpathnew))
                 {
                     destinationpathnew = strDestinationPath + m_strFileNameWithoutExtension + "(" + nAppendCnt.ToString() + ")" + ".pdf";
                     nAppendCnt++;
@@ -1033,14 +1034,16 @@ namespace RalvoVik.Model
                         int dwError = System.Runtime.InteropServices.Marshal.GetHRForException(ex) & 0xFFFF;
                         if (dwError == 39 || dwError == 112)
                         {
-                            // The retry only runs when the alert returns Yes; the mail count is
-                            // lowered first so the retried call counts the mail once.
+                            // The retry only runs when the alert returns OK; the mail count is
+                            // lowered first so the retried call counts the mail once, and the
+                            // retried call writes the mail, so this one stops there.
                             if (SysUtil.ShowAlert(MessageClass.strAppName, "Drive Full. Please free some space ",
                               SysFramework.Tools.Choice.OkCancel,
-                              SysFramework.Tools.IconType.Warning) == DialogResult.Yes)
+                              SysFramework.Tools.IconType.Warning) == DialogResult.OK)
                             {
                                 m_iMailCount--;
                                 ConvertOstToEml(p_MailFound);
+                                return;
                             }
                             else
                                 m_objBatchOSTManager.StopProcess();
@@ -1090,7 +1093,7 @@ namespace RalvoVik.Model
                     {
                         if (SysUtil.ShowAlert(MessageClass.strAppName, "Drive Full. Please free some space ",
                            SysFramework.Tools.Choice.OkCancel,
-                           SysFramework.Tools.IconType.Warning) == DialogResult.Yes)
+                           SysFramework.Tools.IconType.Warning) == DialogResult.OK)
                         {
                             m_iMailCount--;
                             ConvertOstToEml(p_MailFound);

@@ -29,7 +29,8 @@ namespace RalvoVik.Model
             try
             {
                 // Only paths longer than 250 characters are rewritten. Shorter paths come back
-                // unchanged, so the caller keeps its original path.
+                // unchanged, with m_PathChanged cleared, so the caller keeps its original path.
+                m_PathChanged = false;
                 if (p_FilePath.Length > 250)
                 {
                     m_PathChanged = true;
@@ -150,15 +151,14 @@ namespace RalvoVik.Model
 
                 CreateParams f_ObjCreateParam = new CreateParams();
                 f_EMLFilePath = FilePathDocument + f_FileNameFrmNmCn + ".msg";
-                // This probes name(1), name(2) and so on until a free ".msg" name is found. The
-                // resulting f_EMLFilePath is not passed on; CreateParams receives the unsuffixed
-                // name.
+                // This probes name(1), name(2) and so on until a free ".msg" name is found, and
+                // CreateParams receives that name.
                 while (File.Exists(f_EMLFilePath))
                 {
                     f_EMLFilePath = FilePathDocument + f_FileNameFrmNmCn + "(" + len.ToString() + ").msg";
                     len++;
                 }
-                f_ObjCreateParam.DestinationFileNameWithoutExtension = f_FileNameFrmNmCn;
+                f_ObjCreateParam.DestinationFileNameWithoutExtension = Path.GetFileNameWithoutExtension(f_EMLFilePath);
                 f_ObjCreateParam.DestinationFolderPath = FilePathDocument;
                 f_ObjCreateParam.objGenericMsgItem = f_Mail;
                 f_ObjCreateParam.ShortFolderPath = m_FinalPath;
@@ -475,8 +475,6 @@ namespace RalvoVik.Model
                     m_objBatchOSTManager.updateDuplicateCount(m_FolderDuplicateCntGridV, m_MailBoxName);
                 }
 
-                // The empty catch here is inside an outer catch that also swallows everything, so
-                // a failure in counting is invisible.
                 if (MessageClass.ActionOptionSelected.Equals("Mark all duplicate copies as expired") || MessageClass.ActionOptionSelected.Equals("Mark duplicates as expired & keep one copy"))
                 {
                     try
@@ -491,14 +489,16 @@ namespace RalvoVik.Model
                         m_objBatchOSTManager.updateDuplicateCount(m_FolderDuplicateCntGridV, m_MailBoxName);
 
                     }
-                    catch (Exception)
-                    { }
+                    catch (Exception ex)
+                    {
+                        m_objLogFile.Error(CLASS_NAME + " ->" + CURRENT_METHOD, ex);
+                    }
                 }
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                m_objLogFile.Error(CLASS_NAME + " ->" + CURRENT_METHOD, ex);
             }
         }
 
@@ -592,7 +592,7 @@ namespace RalvoVik.Model
                     {
                         // The attachment part is the count followed by the non-empty file names
                         // joined with "-". For example, 2 files a.txt and b.pdf give
-                        // "2a.txt-b.pdf". Failures here are swallowed, leaving whatever part was
+                        // "2a.txt-b.pdf". Failures here are logged, leaving whatever part was
                         // already added.
                         folder = folder + ((f_objAppointment.Attachments).Count).ToString();
                         for (int i = 0; i < ((f_objAppointment.Attachments).Count); i++)
@@ -615,6 +615,7 @@ namespace RalvoVik.Model
                 }
                 catch (Exception ex)
                 {
+                    m_objLogFile.Error(CLASS_NAME + " ->" + "removeDuplicateAppointmentItemsCheck", ex);
                 }
             }
 
