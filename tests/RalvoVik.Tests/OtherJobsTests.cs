@@ -201,6 +201,26 @@ namespace RalvoVik.Tests
         }
 
         [Fact]
+        public void JoinThroughNextCopiesTasksAndJournalItemsToo()
+        {
+            using (FormDriver f_objDriver = new FormDriver())
+            {
+                f_objDriver.Form.m_objMainFormPresenter.AddFile(Data("dup_kinds.pst"));
+                f_objDriver.Get<RadioButton>("radioButtonJoin").Checked = true;
+                f_objDriver.Click("btnNext_Click");
+                f_objDriver.WaitUntil(() => !f_objDriver.Get<bool>("m_folderprocess"));
+                f_objDriver.Form.m_DestinationPath = m_strDir;
+                f_objDriver.Click("btnselectNext_Click");
+                f_objDriver.Click("btnNextafterFilter_Click");
+                f_objDriver.WaitUntil(() => f_objDriver.Get<Button>("btnstop").Text == "Close");
+            }
+
+            XElement f_objSource = XDocument.Load(Path.Combine(m_strDir, "dup_kinds.pst")).Root.Element("Folder");
+            Assert.Equal(new[] { "1", "2", "odd" }, f_objSource.Descendants("TaskItem").Select(e => (string)e.Attribute("Categories")));
+            Assert.Equal(new[] { "1", "2", "odd" }, f_objSource.Descendants("JournalItem").Select(e => (string)e.Attribute("Categories")));
+        }
+
+        [Fact]
         public void MergePstWritesBothSourcesIntoOneFileWithoutDeletedItemsWithReportsAndDuplicateCsv()
         {
             using (FormDriver f_objDriver = new FormDriver())

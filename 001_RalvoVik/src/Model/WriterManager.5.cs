@@ -653,12 +653,14 @@ namespace RalvoVik.Model
                         m_objBatchOSTManager.updateDuplicateCount(m_FolderDuplicateCntGridV, m_MailBoxName);
                     }
                     catch (Exception ex)
-                    {}
+                    {
+                        m_objLogFile.Error(CLASS_NAME + " ->" + methodName, ex);
+                    }
                 }
             }
             catch(Exception ex)
             {
-
+                m_objLogFile.Error(CLASS_NAME + " ->" + methodName, ex);
             }
         }
 

@@ -110,13 +110,15 @@ namespace RalvoVik.Model
                         m_FolderDuplicateCntGridV++;
                         m_objBatchOSTManager.updateDuplicateCount(m_FolderDuplicateCntGridV, m_MailBoxName);
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        m_objLogFile.Error(CLASS_NAME + " ->" + CURRENT_METHOD, ex);
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                m_objLogFile.Error(CLASS_NAME + " ->" + CURRENT_METHOD, ex);
             }
         }
 
@@ -527,13 +529,15 @@ namespace RalvoVik.Model
                         m_FolderDuplicateCntGridV++;
                         m_objBatchOSTManager.updateDuplicateCount(m_FolderDuplicateCntGridV, m_MailBoxName);
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        m_objLogFile.Error(CLASS_NAME + " ->" + CURRENT_METHOD, ex);
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                m_objLogFile.Error(CLASS_NAME + " ->" + CURRENT_METHOD, ex);
             }
         }
 

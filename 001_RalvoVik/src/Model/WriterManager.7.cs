@@ -118,14 +118,16 @@ namespace RalvoVik.Model
                         m_FolderDuplicateCntGridV++;
                         m_objBatchOSTManager.updateDuplicateCount(m_FolderDuplicateCntGridV, m_MailBoxName);
                     }
-                    catch (Exception)
-                    { }
+                    catch (Exception ex)
+                    {
+                        m_objLogFile.Error(CLASS_NAME + " ->" + strsmethodname, ex);
+                    }
                 }
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                m_objLogFile.Error(CLASS_NAME + " ->" + strsmethodname, ex);
             }
         }
         //To Remove Duplicate With Time in Task items
