@@ -175,6 +175,7 @@ namespace RalvoVik.Tests
             using (FormDriver f_objDriver = new FormDriver())
             {
                 AddAB(f_objDriver);
+                f_objDriver.Form.m_objMainFormPresenter.AddFile(Data("dup_kinds.pst"));
                 f_objDriver.Get<RadioButton>("radioButtonJoin").Checked = true;
                 f_objDriver.Click("btnNext_Click");
                 f_objDriver.WaitUntil(() => !f_objDriver.Get<bool>("m_folderprocess"));
@@ -186,7 +187,10 @@ namespace RalvoVik.Tests
                 foreach (string f_strSource in new[] { "a.pst", "b.pst" })
                     Assert.Equal(f_strSource, (string)XDocument.Load(Path.Combine(m_strDir, f_strSource)).Root.Element("Folder").Attribute("Name"));
                 Assert.Equal(new[] { "Budget", "Budget", "Report" }, XDocument.Load(Path.Combine(m_strDir, "a.pst")).Root.Element("Folder").Element("Folder").Elements("Mail").Select(e => (string)e.Attribute("Subject")));
-                Assert.Equal(new[] { "Completed", "Completed" }, Statuses(f_objDriver.Form.dataGridView_ExportDisplyReport));
+                XElement f_objKinds = XDocument.Load(Path.Combine(m_strDir, "dup_kinds.pst")).Root.Element("Folder");
+                Assert.Equal(new[] { "1", "2", "odd" }, f_objKinds.Descendants("TaskItem").Select(e => (string)e.Attribute("Categories")));
+                Assert.Equal(new[] { "1", "2", "odd" }, f_objKinds.Descendants("JournalItem").Select(e => (string)e.Attribute("Categories")));
+                Assert.Equal(new[] { "Completed", "Completed", "Completed" }, Statuses(f_objDriver.Form.dataGridView_ExportDisplyReport));
 
                 // Home, then the add tab's Merge PST with Merge chosen: no folder is left out as the demo's Join does.
                 f_objDriver.Click("Homebtn_Click");
@@ -198,26 +202,6 @@ namespace RalvoVik.Tests
 
                 Assert.Equal(new[] { "Inbox", "Projects", "Calendar", "Contacts", "Deleted Items", "Junk E-mail" }, XDocument.Load(Path.Combine(m_strDir, "m", "Merged.pst")).Root.Descendants("Folder").Select(e => (string)e.Attribute("Name")));
             }
-        }
-
-        [Fact]
-        public void JoinThroughNextCopiesTasksAndJournalItemsToo()
-        {
-            using (FormDriver f_objDriver = new FormDriver())
-            {
-                f_objDriver.Form.m_objMainFormPresenter.AddFile(Data("dup_kinds.pst"));
-                f_objDriver.Get<RadioButton>("radioButtonJoin").Checked = true;
-                f_objDriver.Click("btnNext_Click");
-                f_objDriver.WaitUntil(() => !f_objDriver.Get<bool>("m_folderprocess"));
-                f_objDriver.Form.m_DestinationPath = m_strDir;
-                f_objDriver.Click("btnselectNext_Click");
-                f_objDriver.Click("btnNextafterFilter_Click");
-                f_objDriver.WaitUntil(() => f_objDriver.Get<Button>("btnstop").Text == "Close");
-            }
-
-            XElement f_objSource = XDocument.Load(Path.Combine(m_strDir, "dup_kinds.pst")).Root.Element("Folder");
-            Assert.Equal(new[] { "1", "2", "odd" }, f_objSource.Descendants("TaskItem").Select(e => (string)e.Attribute("Categories")));
-            Assert.Equal(new[] { "1", "2", "odd" }, f_objSource.Descendants("JournalItem").Select(e => (string)e.Attribute("Categories")));
         }
 
         [Fact]
