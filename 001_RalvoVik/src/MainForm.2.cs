@@ -119,11 +119,13 @@ namespace RalvoVik
                 if (IsOS64Bit)
                 {
                     strBitFormat = GetOutlookBitFormat();
-                    // The folder name gets the "(x86)" suffix only when the registry reports
-                    // 32-bit Outlook. If the bitness is x64 or unknown, strPath stays empty, and
-                    // the returned path starts at "\Common Files".
+                    // The folder name gets the " (x86)" suffix only when the registry reports
+                    // 32-bit Outlook. If the bitness is x64 or unknown, the plain program files
+                    // folder is used.
                     if (strBitFormat == "x86")
-                        strPath = strFilepath + "(" + strBitFormat + ")"; //for X86 Redemption BitFormat
+                        strPath = strFilepath + " (" + strBitFormat + ")"; //for X86 Redemption BitFormat
+                    else
+                        strPath = strFilepath;
                 }
                 else
                     strPath = strFilepath;
@@ -179,6 +181,7 @@ namespace RalvoVik
                                     break;
                             }
                         }
+                        outlookBitnessKey.Close();
                     }
                     if (string.IsNullOrEmpty(m_strBitFormat))
                     {
@@ -200,6 +203,7 @@ namespace RalvoVik
                                         break;
                                 }
                             }
+                            outlookBitnessKey.Close();
                         }
                     }
 
@@ -223,6 +227,7 @@ namespace RalvoVik
                                         break;
                                 }
                             }
+                            outlookBitnessKey.Close();
                         }
                     }
                 }
@@ -465,9 +470,12 @@ namespace RalvoVik
                                 }
                                 m_strmwrFile.Flush();
                             }
-                            catch (Exception)
+                            catch (Exception objException)
                             {
-
+                                // Without its duplicate report the merge does not start.
+                                m_objLogFile.Error("MainForm Class ->btn_MergePST_Click() :: " + objException.Message);
+                                SysUtil.ShowAlert(MessageClass.strAppTitle, "Access denied on selected destination.", Choice.Ok, IconType.Error);
+                                return;
                             }
                         }
                         Application.DoEvents();                        
@@ -547,7 +555,7 @@ namespace RalvoVik
                         }
                         freeSpace = GetFreeSpace(txtSavePst.Text);
                         //If disk space is still too low then again the same message box will display 
-                        while ((freeSpace * 1024) < 1)
+                        while ((freeSpace * 1024) < 10)
                         {
                             if (SysUtil.ShowAlert(MessageClass.strAppTitle, "Please free up drive space and click YES to continue or NO to cancel.", Choice.YesNo, IconType.Warning) == DialogResult.No)
                             {

@@ -51,7 +51,7 @@ namespace RalvoVik
                 if (MessageClass.Contact_Location) { result += "Location" + ",".Trim(); }
                 if (MessageClass.Contact_BusinessFaxNo) { result += "Business Fax Number" + ",".Trim(); }
                 if (MessageClass.Contact_BusinessPhoneNo) { result += "Business Phone Number" + ",".Trim(); }
-                if (MessageClass.Mail_BillingInformation) { result += "Billing Information" + ",".Trim(); }
+                if (MessageClass.Contact_BillingInfo) { result += "Billing Information" + ",".Trim(); }
 
                 // The space goes in before the labels, so TrimEnd(',') removes only the trailing
                 // comma of the last label. For example, "Birthday,Company," becomes "...are :
@@ -168,16 +168,18 @@ namespace RalvoVik
 
             try
             {
-                // The destination folder may not exist yet, and File.CreateText would fail without
-                // it.
-                if (!Directory.Exists(m_DestinationPath))
+                // The file goes beside a chosen existing PST, as the reports do, else into the
+                // destination folder. That folder may not exist yet, and File.CreateText would
+                // fail without it.
+                string strSettingDir = String.IsNullOrEmpty(m_destinationDirPath) ? m_DestinationPath : m_destinationDirPath;
+                if (!Directory.Exists(strSettingDir))
                 {
-                    Directory.CreateDirectory(m_DestinationPath);
+                    Directory.CreateDirectory(strSettingDir);
                 }
                 // bflags records whether any item type wrote a criteria line. If none did, a
                 // single notice line is written instead.
                 bool bflags = false;
-                string filePath = m_DestinationPath + "\\DuplicateCriteriaSettings.txt";
+                string filePath = strSettingDir + "\\DuplicateCriteriaSettings.txt";
 
                 if (File.Exists(filePath))
                 {
@@ -191,9 +193,8 @@ namespace RalvoVik
                     // check the duplicate check folder is selected
                     if (m_removeDuplicateFlag)
                     {
-                        // The header shows whatever MessageClass.AccrossFolders holds at the
-                        // moment this method runs.
-                        if (MessageClass.AccrossFolders)
+                        // The header shows the mode chosen on the filter tab for this run.
+                        if (rdobtnAcrossFldr.Checked)
                         {
                             strwrt.WriteLine("================================ Accross Folder(s) =============================");
                         }
@@ -291,8 +292,8 @@ namespace RalvoVik
             // A fresh CheckItemType is created on each click, so item types ticked on an earlier
             // click are cleared before this click's boxes are read.
             this.checkItemType = new CheckItemType();
-            // The settings file is written before the across-folders radio button is copied into
-            // MessageClass below.
+            // The settings file reads the across-folders radio button itself, as it is copied into
+            // MessageClass only below.
             createSettingFile();
 
             if (rdobtnAcrossFldr.Checked)
@@ -487,15 +488,16 @@ namespace RalvoVik
         }
 
         /// <summary>
-        /// Runs after the worker ends, whether it finished or was stopped. The success message and
-        /// the "Completed" label are skipped when the user pressed Stop.
+        /// Runs after the worker ends, whether it finished, failed or was stopped. The success
+        /// message and the "Completed" label are skipped when the user pressed Stop or the run
+        /// failed; a failure is logged and shown instead.
         /// </summary>
         private void F_objBGWork_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             try
             {
 
-                if (!IsStopCliked)
+                if (!IsStopCliked && e.Error == null)
                 {
                     this.lblProgressbar.Text = "Completed";
                 }
@@ -518,7 +520,7 @@ namespace RalvoVik
 
                 }
 
-                if (!IsStopCliked)
+                if (!IsStopCliked && e.Error == null)
                 {
                     processCompleted = true;
                     if (processCompleted)
@@ -533,6 +535,11 @@ namespace RalvoVik
 
                         }
                     }
+                }
+                else if (e.Error != null)
+                {
+                    m_objLogFile.Error("F_objBGWork_RunWorkerCompleted()-> :" + e.Error.Message);
+                    SysUtil.ShowAlert(MessageClass.strAppName, e.Error.Message, Choice.OK, IconType.Error);
                 }
 
                 try
@@ -966,14 +973,13 @@ namespace RalvoVik
                     IsStopCliked = true;
                     m_objMainFormPresenter.m_objBatchOSTManager.StopProcess();
 
-                    // ActiveItemIndex moves forward once per grid row, starting from its current
-                    // value. Rows shown as "In Progress" from that point on are relabelled
-                    // "Stopped".
+                    // Every row still shown as "In Progress" is relabelled "Stopped"; ActiveItemIndex
+                    // counts the rows passed.
                     foreach (DataGridViewRow row in dataGridView_ExportDisplyReport.Rows)
                     {
-                        if (dataGridView_ExportDisplyReport.Rows[ActiveItemIndex].Cells[3].Value == "In Progress")
+                        if (row.Cells[3].Value == "In Progress")
                         {
-                            dataGridView_ExportDisplyReport.Rows[ActiveItemIndex].Cells[3].Value = "Stopped";
+                            row.Cells[3].Value = "Stopped";
                             dataGridView_ExportDisplyReport.Refresh();
                         }
                         else

@@ -46,6 +46,7 @@ namespace RalvoVik
                 SearchFilesForm searchFilesForm = new SearchFilesForm();
                 searchFilesForm.EventAddDataTableLstOfFiles += new SearchFilesForm.AddDataTableLstOfFiles(SearchFilesForm_EventAddDataTableLstOfFiles);
                 searchFilesForm.ShowDialog();
+                searchFilesForm.Dispose();
             }
             catch (Exception ex)
             {
@@ -203,6 +204,7 @@ namespace RalvoVik
                 {
                     txbFolderPathforCopy.Text = fbdPSTFilePath.SelectedPath.ToString();
                 }
+                fbdPSTFilePath.Dispose();
             }
             catch (Exception)
             {
@@ -215,16 +217,16 @@ namespace RalvoVik
         {
             if (SysUtil.ShowAlert(MessageClass.strAppName, "Are you sure that you want to go home?", Choice.YesNo, IconType.Warning) == DialogResult.Yes)
             {
-                // These static counters outlive the form state, so they must be zeroed or the next
-                // run would start from old totals.
-                BatchOSTManager.m_iPercentage = 0;
-                WriterManager.m_AllItemcnt = 0;
-                WriterManager.m_FolderDuplicateCntGridV = 0;
                 // The stop button reads "Close" only once a run has ended. While it runs, going
-                // home is refused so the reader and writer are not reset mid-process.
+                // home is refused so the reader, the writer and the counters are not reset
+                // mid-process.
                 if (btnstop.Text == "Close")
                 {
-                    
+                    // These static counters outlive the form state, so they must be zeroed or the
+                    // next run would start from old totals.
+                    BatchOSTManager.m_iPercentage = 0;
+                    WriterManager.m_AllItemcnt = 0;
+                    WriterManager.m_FolderDuplicateCntGridV = 0;
                     processCompleted = false;
                     this.dataGridView_Display.Rows.Clear();
                     this.dataGridView_Display.Refresh();

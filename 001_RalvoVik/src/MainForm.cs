@@ -397,23 +397,30 @@ namespace RalvoVik
                 m_MD5_PropertiesObj = new View.MD5_Properties();
                 InitializeDedupeSpinner();
                 InitializeComboBoxDropDownWidth();
-                // The IsFirstRun key must exist in appSettings. If it is missing, ToUpper throws
-                // and the catch below skips the rest of the launch, including creating the
-                // presenter.
-                string firstRun = System.Configuration.ConfigurationManager.AppSettings["IsFirstRun"].ToUpper();
-
-                // The prerequisite check runs only on the first start. The flag is then written
-                // back as "false" to the executable's own config file, so later starts skip it.
-                if (firstRun.ToUpper() == "TRUE".ToUpper()) //system is running for the first time
+                // The IsFirstRun key must exist in appSettings, and saving the flag needs write
+                // access to the install folder. If either fails, the failure is logged and the
+                // launch goes on, so the presenter below is still created.
+                try
                 {
-                    CallPrerequisite();
-                    //now write the settings to the file
-                    System.Configuration.Configuration config =
-                   ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
-                    config.AppSettings.Settings["IsFirstRun"].Value = "false";
-                    // Save writes the executable's .config file, so the process needs write access
-                    // to the install folder for the flag to persist.
-                    config.Save();
+                    string firstRun = System.Configuration.ConfigurationManager.AppSettings["IsFirstRun"].ToUpper();
+
+                    // The prerequisite check runs only on the first start. The flag is then written
+                    // back as "false" to the executable's own config file, so later starts skip it.
+                    if (firstRun.ToUpper() == "TRUE".ToUpper()) //system is running for the first time
+                    {
+                        CallPrerequisite();
+                        //now write the settings to the file
+                        System.Configuration.Configuration config =
+                       ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+                        config.AppSettings.Settings["IsFirstRun"].Value = "false";
+                        // Save writes the executable's .config file, so the process needs write access
+                        // to the install folder for the flag to persist.
+                        config.Save();
+                    }
+                }
+                catch (Exception objException)
+                {
+                    m_objLogFile.Error(CLASS_NAME + " ->LaunchApplication", objException);
                 }
                 // Logging is configured only after the first-run work, so anything logged during
                 // that work goes through log4net before it has been configured here.
@@ -435,6 +442,7 @@ namespace RalvoVik
             }
             catch (Exception objException)
             {
+                m_objLogFile.Error(CLASS_NAME + " ->LaunchApplication", objException);
             }
         }
 

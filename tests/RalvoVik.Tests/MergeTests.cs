@@ -202,6 +202,24 @@ namespace RalvoVik.Tests
         }
 
         [Fact]
+        public void AMergeThatFailsIsNotShownAsCompleted()
+        {
+            Directory.CreateDirectory(m_strDest);
+            string f_strExisting = Path.Combine(m_strDest, "old.pst");
+            File.Copy(Data("broken.pst"), f_strExisting);
+            using (FormDriver f_objDriver = Scan(Data("a.pst")))
+            {
+                f_objDriver.Get<RadioButton>("rdobtnMergeExistingPst").Checked = true;
+                f_objDriver.Get<TextBox>("txbDestExistingpst").Text = f_strExisting;
+                f_objDriver.Click("btnselectNext_Click");
+                Start(f_objDriver);
+
+                Assert.DoesNotContain("Duplicate Removed successfully.", f_objDriver.Alerts);
+                Assert.NotEqual("Completed", f_objDriver.Get<Label>("lblProgressbar").Text);
+            }
+        }
+
+        [Fact]
         public void OutlookProfileDestinationAsksForAProfileAndBackClearsTheTree()
         {
             using (FormDriver f_objDriver = Scan(Data("a.pst")))
@@ -279,6 +297,20 @@ namespace RalvoVik.Tests
                 Assert.Same(f_objDriver.Get<TabPage>("tpAdd"), f_objDriver.Get<TabControl>("tabMergeOST").SelectedTab);
                 Assert.Equal(0, f_objDriver.Form.dataGridView_Display.RowCount);
                 Assert.Equal(0, f_objDriver.Form.dataGridView_ExportDisplyReport.RowCount);
+
+                // Another run: Home pressed while it runs is refused and leaves its counts alone.
+                f_objDriver.Form.m_objMainFormPresenter.AddFile(f_strBig);
+                f_objDriver.Click("btnNext_Click");
+                f_objDriver.WaitUntil(() => !f_objDriver.Get<bool>("m_folderprocess"));
+                f_objDriver.Form.m_DestinationPath = Path.Combine(m_strDest, "out2");
+                f_objDriver.Click("btnselectNext_Click");
+                f_objDriver.Get<CheckBox>("sysChbSkipDuplicateItems").Checked = false;
+                FormDriver.Invoke(f_objDriver.Form, "btnNextafterFilter_Click");
+                f_objDriver.WaitUntil(() => Model.WriterManager.m_AllItemcnt > 0);
+                f_objDriver.Click("Homebtn_Click");
+                f_objDriver.WaitUntil(() => f_objDriver.Get<Button>("btnstop").Text == "Close");
+                Assert.Contains("Please wait removing duplicate item in process.", f_objDriver.Alerts);
+                Assert.Equal(60 * 15, f_objDriver.Form.dataGridView_ExportDisplyReport.Rows[0].Cells["Column_Item_count"].Value);
             }
         }
     }

@@ -334,7 +334,41 @@ namespace RalvoVik.Tests
                 Assert.True(f_objPresenter.fileAlredyAdded);
                 Assert.Equal(new[] { Data("a.pst") }, Rows(f_objDriver));
                 Assert.Empty(f_objDriver.Alerts);
+
+                // A list file adds each data file it names once, whichever way it came in first.
+                string f_strList = Path.Combine(m_strDir, "list.txt");
+                File.WriteAllLines(f_strList, new[] { Data("a.pst"), Data("b.pst") });
+                f_objPresenter.fileAlredyAdded = false;
+                f_objPresenter.AddCSVFile(f_strList);
+                f_objPresenter.AddFile(Data("b.pst"));
+                Assert.True(f_objPresenter.fileAlredyAdded);
+                Assert.Equal(new[] { Data("a.pst"), Data("b.pst") }, Rows(f_objDriver));
             }
+        }
+
+        [Fact]
+        public void AStartWithoutTheFirstRunSettingStillMakesTheWindowWork()
+        {
+            // Settings are read once a domain, so the start runs in a domain of its own.
+            string f_strConfig = Path.Combine(m_strDir, "NoFirstRun.config");
+            File.WriteAllText(f_strConfig, File.ReadAllText(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile).Replace("<add key=\"IsFirstRun\" value=\"false\" />", ""));
+            Assert.DoesNotContain("IsFirstRun", File.ReadAllText(f_strConfig));
+            AppDomain f_objDomain = AppDomain.CreateDomain("NoFirstRun", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = f_strConfig });
+            try
+            {
+                f_objDomain.DoCallBack(StartWithoutDriver);
+                Assert.Equal(true, f_objDomain.GetData("presenter"));
+            }
+            finally
+            {
+                AppDomain.Unload(f_objDomain);
+            }
+        }
+
+        private static void StartWithoutDriver()
+        {
+            using (MainForm f_objForm = new MainForm("DEMO", "100"))
+                AppDomain.CurrentDomain.SetData("presenter", f_objForm.m_objMainFormPresenter != null);
         }
 
         [Fact]

@@ -118,7 +118,7 @@ namespace RalvoVik.Presenter
                             {
                                 // Opening the store and disposing it at once is the check that the
                                 // file can be read; the row is added only if this succeeds, so a
-                                // locked or unreadable file is silently left out here.
+                                // locked or unreadable file is logged and left out here.
                                 personalStorage = PersonalStorage.FromFile(_objFileInfo.FullName);
                                 personalStorage.Dispose();
                                 personalStorage = null;
@@ -127,8 +127,9 @@ namespace RalvoVik.Presenter
                                 // bytes shows 0.
                                 m_objMainFormView.dataGridView_Display.Rows.Add(Properties.Resources.Outlook_16, _objFileInfo.FullName, filesize / 1024);
                             }
-                            catch (Exception)
+                            catch (Exception ex)
                             {
+                                m_objLogFile.Error(CLASS_NAME + " ->" + strMethodName, ex);
                                 personalStorage = null;
                             }
                             finally
@@ -153,8 +154,9 @@ namespace RalvoVik.Presenter
                             personalStorage = null;
                             m_objMainFormView.dataGridView_Display.Rows.Add(Properties.Resources.Outlook_16, _objFileInfo.FullName, filesize / 1024);
                         }
-                        catch (Exception)
+                        catch (Exception ex)
                         {
+                            m_objLogFile.Error(CLASS_NAME + " ->" + strMethodName, ex);
                             personalStorage = null;
                         }
                         finally
@@ -241,8 +243,8 @@ namespace RalvoVik.Presenter
                     }
                     else
                     {
-                        // With an empty grid no duplicate check is needed, and a failure to open
-                        // shows no alert, unlike the branch above.
+                        // With an empty grid no duplicate check is needed; a failure to open shows
+                        // the same alert as the branch above.
                         PersonalStorage personalStorage = null;
                         try
                         {
@@ -251,8 +253,16 @@ namespace RalvoVik.Presenter
                             personalStorage = null;
                             m_objMainFormView.dataGridView_Display.Rows.Add(Properties.Resources.Outlook_16, file.FullName, filesize / 1024);
                         }
-                        catch (Exception)
-                        {                           
+                        catch (Exception ex)
+                        {
+                            if (ex.Message.Contains("The process cannot access the file"))
+                            {
+                                SysUtil.ShowAlert(MessageClass.strAppTitle, " Please make sure that file is not opened in Outlook or any other application.", Choice.okonly, IconType.Information);
+                            }
+                            else
+                            {
+                                SysUtil.ShowAlert(MessageClass.strAppTitle, " The PST file you have added is corrupted and cannot be processed. Please add a valid PST file.", Choice.okonly, IconType.Information);
+                            }
                             personalStorage = null;
                         }
                         finally
@@ -344,10 +354,9 @@ namespace RalvoVik.Presenter
                             {
                                 try
                                 {
-                                    // This list compares against column 3, where rows added from
-                                    // the list file keep the full path. Column 1 of those rows
-                                    // holds only the file name.
-                                    if (dr.Cells[3].Value.ToString() == line)
+                                    // Column 1 holds the full path of every row, whichever way it
+                                    // was added.
+                                    if (dr.Cells[1].Value.ToString() == _objFileInfo.FullName)
                                     {
                                         record = record + 1;
                                     }
@@ -360,15 +369,14 @@ namespace RalvoVik.Presenter
 
                             if (record == 0)
                             {
-                                // Rows from the list file carry four cells (icon, name, size text
-                                // in KB, full path), unlike the three-cell rows added by AddFile
-                                // and AddFolder.
-                                m_objMainFormView.dataGridView_Display.Rows.Add(Properties.Resources.Outlook_16, filename, ((filesize / 1024)).ToString() + " KB", line);
+                                // Rows from the list file carry the same three cells (icon, full
+                                // path, size in KB) as the rows added by AddFile and AddFolder.
+                                m_objMainFormView.dataGridView_Display.Rows.Add(Properties.Resources.Outlook_16, _objFileInfo.FullName, filesize / 1024);
                             }
                         }
                         else
                         {
-                            m_objMainFormView.dataGridView_Display.Rows.Add(Properties.Resources.Outlook_16, filename, ((filesize / 1024)).ToString() + " KB", line);
+                            m_objMainFormView.dataGridView_Display.Rows.Add(Properties.Resources.Outlook_16, _objFileInfo.FullName, filesize / 1024);
                         }
                     }
                     // The loop ends at the first null line, which is end of stream. Blank or
@@ -391,7 +399,7 @@ namespace RalvoVik.Presenter
 
         /// <summary>
         /// Keeps the export settings in fields before handing them to the manager. Any exception
-        /// from the export is swallowed here, so the caller gets no failure signal.
+        /// from the export is logged here.
         /// </summary>
         public void StartExport(string p_ExportType, string p_NamingConvntn, string p_DestPath, int p_ConventionIndex)
         {
@@ -403,8 +411,10 @@ namespace RalvoVik.Presenter
             {
                 m_objBatchOSTManager.Export(p_ExportType, p_NamingConvntn, p_DestPath, m_CIndex);
             }
-            catch (Exception)
-            { }
+            catch (Exception ex)
+            {
+                m_objLogFile.Error(CLASS_NAME + " ->StartExport", ex);
+            }
 
         }
 

@@ -1,6 +1,7 @@
 using log4net;
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Xml.Serialization;
 
@@ -18,9 +19,10 @@ namespace RalvoVik.View
         internal static RemoveDuplicateOptionFormSettings Load(string appTitle)
         {
             var serializer = new XmlSerializer(typeof(RemoveDuplicateOptionFormSettings));
-            // The primary file wins whenever it exists and parses; the fallback is read only when
-            // the primary is missing, unreadable or not of this type.
-            foreach(var path in new[] { PrimaryPath, FallbackPath })
+            // The file saved last wins whenever it parses, as Save writes the fallback when the
+            // primary cannot be written; the other is read only when that one is unreadable or
+            // not of this type. A missing file sorts last and is skipped.
+            foreach(var path in new[] { PrimaryPath, FallbackPath }.OrderByDescending(File.GetLastWriteTimeUtc))
             {
                 if (!File.Exists(path))
                     continue;
