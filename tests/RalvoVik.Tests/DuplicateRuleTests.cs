@@ -35,11 +35,11 @@ namespace RalvoVik.Tests
         }
 
         /// <summary>Scans the file, picks the action and the folder rule on the filter tab, clicks Start and reads what was written.</summary>
-        private void Run(string p_strAction, bool p_bAcross, Action<FormDriver> p_objSetUp = null)
+        private void Run(string p_strAction, bool p_bAcross, Action<FormDriver> p_objSetUp = null, string p_strFile = "dup_kinds.pst")
         {
             using (FormDriver f_objDriver = new FormDriver())
             {
-                f_objDriver.Form.m_objMainFormPresenter.AddFile(Path.GetFullPath(Path.Combine("Data", "dup_kinds.pst")));
+                f_objDriver.Form.m_objMainFormPresenter.AddFile(Path.GetFullPath(Path.Combine("Data", p_strFile)));
                 f_objDriver.Click("btnNext_Click");
                 f_objDriver.WaitUntil(() => !f_objDriver.Get<bool>("m_folderprocess"));
                 f_objDriver.Get<TextBox>("txtdestMergeNew").Text = m_strDest;
@@ -53,9 +53,9 @@ namespace RalvoVik.Tests
                 f_objDriver.Click("btnNextafterFilter_Click");
                 f_objDriver.WaitUntil(() => f_objDriver.Get<Button>("btnstop").Text == "Close");
             }
-            m_objStore = XDocument.Load(Path.Combine(m_strDest, "dup_kinds.pst")).Root;
+            m_objStore = XDocument.Load(Path.Combine(m_strDest, p_strFile)).Root;
             m_lstDuplicates = Csv("Duplicate Report", "Duplicate.csv");
-            m_lstExport = Csv("Export Report", "dup_kinds.pst.csv");
+            m_lstExport = Csv("Export Report", p_strFile + ".csv");
         }
 
         private List<string[]> Csv(string p_strFolder, string p_strFile)
@@ -149,6 +149,27 @@ namespace RalvoVik.Tests
                     Assert.Null(f_objMail.Attribute("ExpiryTime"));
                 }
             }
+        }
+
+        [Fact]
+        public void KeysAreComparedWithTheSizeAlreadySetAndNonLatinBodiesKeepTheirCharacters()
+        {
+            // Mails 1 and 2 are copies; "ru1" and "ru2" differ only in their Cyrillic bodies of one length.
+            long f_lMax = MessageClass.Max_sizeSupportedByOutlook;
+            MessageClass.SetMaxPSTFileSize = true;
+            MessageClass.Max_sizeSupportedByOutlook = 50;
+            try
+            {
+                Run(KEEP_DELETE, false, null, "fix-h3_dups.pst");
+            }
+            finally
+            {
+                MessageClass.SetMaxPSTFileSize = false;
+                MessageClass.Max_sizeSupportedByOutlook = f_lMax;
+            }
+
+            Assert.Equal("1,ru1,ru2", Marks("Inbox", "Mail"));
+            Assert.Single(m_lstDuplicates);
         }
 
         [Theory]

@@ -179,8 +179,8 @@ namespace RalvoVik.Model
                         blnReturn = true;
                         isDuplicate = 2;
                         // Commas are replaced with underscores because each report line is
-                        // comma-separated. Only SrcPath and Subject reach the report line, and
-                        // SrcPath is changed for every later call.
+                        // comma-separated. SrcPath, the folder path and Subject reach the report
+                        // line, and SrcPath is changed for every later call.
                         if (m_objBatchOSTManager.m_SrcPath != null)
                         {
                             if (m_objBatchOSTManager.m_SrcPath.Contains(","))
@@ -217,9 +217,9 @@ namespace RalvoVik.Model
                                 str_FirstName = str_FirstName.Replace(',', '_');
                         }
                         // Each duplicate writes one report line: source path, the contact's folder
-                        // path, then its subject. Flushing after every line keeps the file current
-                        // if the run stops.
-                        MainForm.m_strmwrFile.WriteLine(m_objBatchOSTManager.m_SrcPath + "," + ObjContact.FoldePath + "," + ObjContact.Subject);
+                        // path with its commas replaced, then its subject. Flushing after every line
+                        // keeps the file current if the run stops.
+                        MainForm.m_strmwrFile.WriteLine(m_objBatchOSTManager.m_SrcPath + "," + strFolderpath + "," + ObjContact.Subject);
                         MainForm.m_strmwrFile.Flush();
                     }
                     catch (Exception ex)
@@ -236,12 +236,13 @@ namespace RalvoVik.Model
             {
                 m_objLogFile.Error(" RedemptionLibrary class -> mergecontactItems() : " + exp.Message);
                 m_objLogFile.Error("StackTrace:" + exp.StackTrace);
-                // When the disk is full, the user is asked to free space. The answer does not
-                // change the result; the method still returns false.
+                // When the disk is full, the user is asked to free space. NO stops the process;
+                // either way the method returns false.
                 if (exp.Message.Contains("STG_E_MEDIUMFULL") || (exp.Message.Contains("MAPI_E_NOT_ENOUGH_DISK")))
                 {
                     if (SysUtil.ShowAlert(MessageClass.strAppTitle, "Please free up drive space and click YES to continue or NO to cancel.", Choice.YesNo, IconType.Question) == DialogResult.No)
                     {
+                        m_objBatchOSTManager.StopProcess();
                     }
                 }
             }
@@ -288,13 +289,14 @@ namespace RalvoVik.Model
                         int i = 0;
                         foreach (DistListEntry entity in ObjDistList.Members)
                         {
-                            // Name and EmailID keep their values from the previous member, so a
-                            // member with an empty name reuses the name of the one before it.
+                            // Name and EmailID start empty for each member, so a member with an
+                            // empty name does not take the name of the one before it.
+                            Name = EmailID = string.Empty;
                             if (!(string.IsNullOrEmpty(entity.Name))) Name = entity.Name;
                             if (!(string.IsNullOrEmpty(entity.EmailID))) EmailID = entity.EmailID;
-                            // Each entry is name plus email with no separator, so "ab"+"c" and
-                            // "a"+"bc" give the same entry.
-                            list[i] = Name + EmailID;
+                            // Each entry is name, a comma and email, so "ab"+"c" and "a"+"bc" give
+                            // different entries.
+                            list[i] = Name + "," + EmailID;
                             i++;
                         }
                         // Sorting makes two groups holding the same members in a different order
@@ -355,9 +357,11 @@ namespace RalvoVik.Model
                                 strFolderpath = strFolderpath.Replace(',', '_');
                             }
                         }
-                        // Only SrcPath has commas replaced here; FolderPath and DLName go into the
-                        // report line unchanged.
-                        MainForm.m_strmwrFile.WriteLine(m_objBatchOSTManager.m_SrcPath + "," + ObjDistList.FolderPath + "," + ObjDistList.DLName);
+                        // SrcPath, the folder path and DLName have their commas replaced before
+                        // they go into the report line.
+                        if (ObjDistList.DLName != null && ObjDistList.DLName.Contains(","))
+                            ObjDistList.DLName = ObjDistList.DLName.Replace(',', '_');
+                        MainForm.m_strmwrFile.WriteLine(m_objBatchOSTManager.m_SrcPath + "," + strFolderpath + "," + ObjDistList.DLName);
                         MainForm.m_strmwrFile.Flush();
                     }
                     catch (Exception ex)
@@ -377,6 +381,7 @@ namespace RalvoVik.Model
                 {
                     if (SysUtil.ShowAlert(MessageClass.strAppTitle, "Please free up drive space and click YES to continue or NO to cancel.", Choice.YesNo, IconType.Question) == DialogResult.No)
                     {
+                        m_objBatchOSTManager.StopProcess();
                     }
                 }
             }

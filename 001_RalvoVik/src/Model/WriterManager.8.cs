@@ -19,14 +19,14 @@ namespace RalvoVik.Model
         /// the layout. The Mail and Contact branches read m_ConventionIndex, while Appointment,
         /// Journal and Task read m_NewConventionIndex. The type check uses exact GetType equality,
         /// so a subclass instance does not match. An unknown kind, a type that does not match, or a
-        /// null Subject leaves m_NamingConv with its value from the previous call. That value still
-        /// passes through the final character replacement.
+        /// null Subject gives "No Subject", never the name from the previous call.
         /// </summary>
         public void SelectNamingConvention(object p_MailType, string p_NamingConvention)
         {
             string FUNCTION_NAME = "SelectNamingConvention";
             try
             {
+                m_NamingConv = "No Subject";
                 switch (p_NamingConvention)
                 {
                     case "Mail":
@@ -120,17 +120,16 @@ namespace RalvoVik.Model
                                         break;
 
                                     case 4:
-                                        // Layout 4 is year_month_day and then the sender. When the
-                                        // sender is empty, both later branches give the same
-                                        // result, and the name ends in "_" followed by the
-                                        // subject, for example "2021_3_5__Report".
+                                        // Layout 4 is year_month_day, then the sender and the
+                                        // subject. When the sender is empty, only the subject
+                                        // follows the date, for example "2021_3_5_Report".
                                         if (m_NamingConv == "")
                                         {
                                             m_NamingConv = str3 + "_" + str2 + "_" + str1 + "_" + ((Mail)p_MailType).SenderName;
                                         }
                                         else if (m_NamingConv1 == "")
                                         {
-                                            m_NamingConv = str3 + "_" + str2 + "_" + str1 + "_" + ((Mail)p_MailType).SenderName + "_" + ((Mail)p_MailType).Subject;
+                                            m_NamingConv = str3 + "_" + str2 + "_" + str1 + "_" + ((Mail)p_MailType).Subject;
                                         }
                                         else
                                         {
@@ -262,7 +261,7 @@ namespace RalvoVik.Model
                                         }
                                         else if (m_NamingConv1 == "")
                                         {
-                                            m_NamingConv = str3 + "_" + str2 + "_" + str1 + "_" + ((AppointmentItem)p_MailType).SenderName + "_" + ((AppointmentItem)p_MailType).Subject;
+                                            m_NamingConv = str3 + "_" + str2 + "_" + str1 + "_" + ((AppointmentItem)p_MailType).Subject;
                                         }
                                         else
                                         {
@@ -387,7 +386,7 @@ namespace RalvoVik.Model
                                         }
                                         else if (m_NamingConv1 == "")
                                         {
-                                            m_NamingConv = str3 + "_" + str2 + "_" + str1 + "_" + ((JournalItem)p_MailType).SenderName + "_" + ((JournalItem)p_MailType).Subject;
+                                            m_NamingConv = str3 + "_" + str2 + "_" + str1 + "_" + ((JournalItem)p_MailType).Subject;
                                         }
                                         else
                                         {
@@ -508,7 +507,7 @@ namespace RalvoVik.Model
                                         }
                                         else if (m_NamingConv1 == "")
                                         {
-                                            m_NamingConv = str3 + "_" + str2 + "_" + str1 + "_" + ((TaskItem)p_MailType).SenderName + "_" + ((TaskItem)p_MailType).Subject;
+                                            m_NamingConv = str3 + "_" + str2 + "_" + str1 + "_" + ((TaskItem)p_MailType).Subject;
                                         }
                                         else
                                         {
@@ -632,7 +631,7 @@ namespace RalvoVik.Model
                                         }
                                         else if (m_NamingConv1 == "")
                                         {
-                                            m_NamingConv = str3 + "_" + str2 + "_" + str1 + "_" + ((ContactItem)p_MailType).SenderName + "_" + ((ContactItem)p_MailType).Subject;
+                                            m_NamingConv = str3 + "_" + str2 + "_" + str1 + "_" + ((ContactItem)p_MailType).Subject;
                                         }
                                         else
                                         {
@@ -683,15 +682,13 @@ namespace RalvoVik.Model
                         break;
                 }
 
-                // This runs for every path, including when no branch matched. A stale name from an
-                // earlier call is therefore cleaned again, which leaves it unchanged.
+                // This runs for every path, including when no branch matched.
                 m_NamingConv = ReplaceFileNameChars(m_NamingConv);
             }
             catch (Exception ex)
             {
                 // Errors are only logged and are not rethrown. The caller cannot tell a failure
-                // from success, and m_NamingConv may still hold the previous name or a partly
-                // built one.
+                // from success, and m_NamingConv may hold "No Subject" or a partly built name.
                 m_objLogFile.Error(CLASS_NAME + " ->" + FUNCTION_NAME, ex);
             }
         }

@@ -106,10 +106,10 @@ namespace RalvoVik.Model
 
         }
         /// <summary>
-        /// Cuts the file name by as many characters as the path is over 248, then adds ".EML" again
-        /// under p_DestPath. Example: a 270-character path with a 60-character file name keeps the
-        /// first 38 characters. If the excess is larger than the name, Substring throws and the
-        /// input path is returned.
+        /// Cuts the file name, without its extension, by as many characters as the path is over
+        /// 248, then adds ".EML" again under p_DestPath. Example: a 270-character path with a
+        /// 60-character name keeps the first 38 characters. If the excess is larger than the name,
+        /// Substring throws and the input path is returned.
         /// </summary>
         public string ProcessFinalPath(string p_FinalPath, string p_DestPath)
         {
@@ -117,7 +117,7 @@ namespace RalvoVik.Model
             string p_strFinalPath = p_FinalPath;
             try
             {
-                string strFileName = Path.GetFileName(p_strFinalPath);
+                string strFileName = Path.GetFileNameWithoutExtension(p_strFinalPath);
                 string strFilePath = p_DestPath;
 
                 int length1 = strFileName.Length;
@@ -190,10 +190,13 @@ namespace RalvoVik.Model
                                 // give "4" plus the extension.
                                 int count = Directory.GetFiles(strRemainingPath).Length;
                                 strRemainingPath = m_FinalPath + @"\CDTPL\" + (++count).ToString() + strExtension;
+                                DestinationFolderPath = strRemainingPath;
                             }
                             else
                             {
-                                strRemainingPath = m_FinalPath + @"\CDTPL" + strRename + strExtension;
+                                if (!Directory.Exists(m_FinalPath + "\\CDTPL"))
+                                    Directory.CreateDirectory(m_FinalPath + "\\CDTPL");
+                                strRemainingPath = m_FinalPath + @"\CDTPL\" + strRename + strExtension;
                                 DestinationFolderPath = strRemainingPath;
                             }
                         }
@@ -429,7 +432,6 @@ namespace RalvoVik.Model
                                     {
                                         p_FactoryClassName = Node.Attributes[RdrWriXMlAttributes.ClassName].Value;
                                         p_DllName = Node.Attributes[RdrWriXMlAttributes.Dll].Value;
-                                        p_DllName = strWriterXMLpath;
                                         break;
                                     }
                                 }
@@ -505,7 +507,7 @@ namespace RalvoVik.Model
                 // The name gets ".pst" only after the path is built. It is the display name passed
                 // to LogonPstStore.
                 m_strDestPstName += ".pst";
-                m_strDestPstName.Trim();
+                m_strDestPstName = m_strDestPstName.Trim();
 
                 //Check if the file exists. If the file is alreay present then do not overwrite the file user selcted
                 try
@@ -940,6 +942,7 @@ namespace RalvoVik.Model
                 {
                     if (SysUtil.ShowAlert(MessageClass.strAppName, "Please free up drive space and click YES to continue or NO to cancel.", Choice.YesNo, IconType.Warning) == DialogResult.No)
                     {
+                        m_objBatchOSTManager.StopProcess();
                     }
                 }
             }
@@ -952,10 +955,10 @@ namespace RalvoVik.Model
         {
             // Use input string to calculate MD5 hash
             MD5 md5 = System.Security.Cryptography.MD5.Create();
-            // ASCII encoding turns every non-ASCII character into '?', so texts that differ only
-            // in such characters hash the same. The result is 32 hex digits, two per byte of the
-            // 16-byte hash.
-            byte[] inputBytes = System.Text.Encoding.ASCII.GetBytes(input.ToLower());
+            // UTF-8 keeps every character, so texts that differ only in non-ASCII characters
+            // hash differently; ASCII text gives the same bytes as before. The result is 32 hex
+            // digits, two per byte of the 16-byte hash.
+            byte[] inputBytes = System.Text.Encoding.UTF8.GetBytes(input.ToLower());
             byte[] hash = md5.ComputeHash(inputBytes);
 
             // Convert the byte array to hexadecimal string
@@ -980,12 +983,15 @@ namespace RalvoVik.Model
             {
                 long tempSize = 0;
                 string tempVar = ConfigurationManager.AppSettings["MaxPstSize"];
+                // The duplicate key column is added first, whatever the size setting holds. Adding
+                // it a second time throws a duplicate-name exception, so this must run once per
+                // table.
+                m_DupItemsDataTable.Columns.Add("DuplicateStr", typeof(string));
 
                 if (!MessageClass.SetMaxPSTFileSize)
                 {
                     // Convert.ToInt16 returns 0 for a null setting and throws for non-numbers or
-                    // values over 32767. A throw is swallowed below, so the duplicate column is
-                    // then not added either.
+                    // values over 32767. A throw is swallowed below.
                     tempSize = Convert.ToInt16(tempVar);
                     MessageClass.Max_sizeSupportedByOutlook = tempSize;
 
@@ -993,9 +999,6 @@ namespace RalvoVik.Model
                     // 1024 × 1024 × 1024 = 48,318,382,080.
                     MessageClass.MaxPSTSize = tempSize * 1024 * 1024 * 1024;
 
-                    // Adding the column a second time throws a duplicate-name exception, which the
-                    // empty catch swallows, so this must run once per table.
-                    m_DupItemsDataTable.Columns.Add("DuplicateStr", typeof(string));
                     Configuration configuration = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
                     configuration.AppSettings.Settings["MaxPstSize"].Value = tempSize.ToString();
                     configuration.Save();

@@ -149,6 +149,8 @@ namespace RalvoVik.Model
             CDT.WriterManager.WriterManager WriterManager = new CDT.WriterManager.WriterManager();
             try
             {
+                // Each call answers for its own writer, so an earlier success is not returned.
+                m_IsWrtObj = m_IsWrtResult = false;
                 m_objWriterParams = null;
                 m_objWriterParams = new CDT.Writer.SysWriterCommon.CreateWriterParams();
                 if (p_ExportType == "pst")
@@ -194,9 +196,9 @@ namespace RalvoVik.Model
             }
             catch (Exception ex)
             {
+                m_objLogFile.Error(CLASS_NAME + " ->" + METHOD_NAME, ex);
             }
-            // The return value is m_IsWrtObj. It is set to true here and is never set back to
-            // false in this class.
+            // The return value is m_IsWrtObj: true only when this call created the writer.
             return m_IsWrtObj;
         }
 
@@ -227,6 +229,7 @@ namespace RalvoVik.Model
             CDT.WriterManager.WriterManager WriterManager = new CDT.WriterManager.WriterManager();
             try
             {
+                m_IsWrtObj = m_IsWrtResult = false;
                 m_objWriterParams = null;
                 m_objWriterParams = new CDT.Writer.SysWriterCommon.CreateWriterParams();
 
@@ -616,7 +619,7 @@ namespace RalvoVik.Model
 
                     while (Directory.Exists(strTempPath))
                     {
-                        strTempFileName = System.IO.Path.GetFileNameWithoutExtension(m_MailBoxName);
+                        strTempFileName = System.IO.Path.GetFileNameWithoutExtension(p_SrcPath);
                         strTempPath = m_FinalPath + "\\" + strTempFileName + "(" + iFileCounter.ToString() + ")";
                         iFileCounter++;
                     }
@@ -788,7 +791,8 @@ namespace RalvoVik.Model
                         }
                     }
                     catch (Exception ex)
-                    { 
+                    {
+                        m_objLogFile.Error(CLASS_NAME + " ->" + METHOD_NAME, ex);
                     }
                 }
             }
