@@ -119,7 +119,7 @@ namespace CDT.SysMessagingItems
         public List<DistListEntry> Members { get; set; }
     }
 
-    public class JournalItem : GenericMessageItem { public string EntryID { get; set; } }
+    public class JournalItem : GenericMessageItem { public string Type { get; set; } }
 
     public class NoteItem : GenericMessageItem { public int Size { get; set; } }
 

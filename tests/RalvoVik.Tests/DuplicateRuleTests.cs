@@ -172,6 +172,23 @@ namespace RalvoVik.Tests
             Assert.Single(m_lstDuplicates);
         }
 
+        [Fact]
+        public void JournalItemsAreComparedOnTheirEntryTypeWhenItIsChosen()
+        {
+            // Copies "1" and "2" are phone calls; "odd" is a meeting, at another time that is not compared here.
+            try
+            {
+                Run(KEEP_DELETE, false, d => { MessageClass.Journal_Start = false; MessageClass.Journal_EntryType = true; });
+            }
+            finally
+            {
+                MessageClass.Journal_Start = true;
+                MessageClass.Journal_EntryType = false;
+            }
+
+            Assert.Equal("1,odd", Marks("Journal", "JournalItem"));
+        }
+
         [Theory]
         [InlineData(false)]
         [InlineData(true)]

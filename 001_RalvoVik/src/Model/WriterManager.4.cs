@@ -961,11 +961,11 @@ namespace RalvoVik.Model
             }
             if (RalvoVik.Classes.MessageClass.Journal_EntryType)
             {
-                // Under the Journal_EntryType flag, the EntryID is what gets appended. When it is
+                // Under the Journal_EntryType flag, the entry type is what gets appended. When it is
                 // empty, nothing is added.
-                if (!String.IsNullOrEmpty(f_objJrnlItem.EntryID))
+                if (!String.IsNullOrEmpty(f_objJrnlItem.Type))
                 {
-                    EntryID = f_objJrnlItem.EntryID.Trim();
+                    EntryID = f_objJrnlItem.Type.Trim();
                 }
                 FolderPath = FolderPath + EntryID;
             }

@@ -666,11 +666,10 @@ namespace RalvoVik.Model
             }
             if (MessageClass.Journal_EntryType)
             {
-                // Under the EntryType option the EntryID is appended, which differs between items,
-                // so choosing it makes matches rare.
-                if (!string.IsNullOrEmpty(f_objJrnlItem.EntryID))
+                // Under the EntryType option the item's entry type is appended.
+                if (!string.IsNullOrEmpty(f_objJrnlItem.Type))
                 {
-                    sJournalEntryType = f_objJrnlItem.EntryID.Trim();
+                    sJournalEntryType = f_objJrnlItem.Type.Trim();
                 }
                 sJournalFolderpath = sJournalFolderpath + sJournalEntryType;
             }
