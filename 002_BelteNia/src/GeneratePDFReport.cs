@@ -78,6 +78,12 @@ namespace BelteNia
                 if (!string.IsNullOrEmpty(p_reportDetails.m_reportPath))
                 {
                     l_filepath = GetHtmlPath(p_reportDetails);
+                    // A report already converted has no HTML file left, and closing it again would
+                    // replace its PDF with an empty one.
+                    if (end && !File.Exists(l_filepath))
+                    {
+                        return true;
+                    }
                     foreach (DataRow l_dataRow in p_dataTable.Rows)
                     {
                         l_Tablebody += "<tr>";
@@ -95,7 +101,10 @@ namespace BelteNia
                         l_Tablebody += "</table></body></html>";
                         stremWriter.Write(l_Tablebody);
                         stremWriter.Close();
-                        ConvertHTMLtoPDF(l_filepath, p_reportDetails.m_reportPath);
+                        if (!ConvertHTMLtoPDF(l_filepath, p_reportDetails.m_reportPath))
+                        {
+                            return false;
+                        }
                     }
                     else
                     {
@@ -112,16 +121,16 @@ namespace BelteNia
             return true;
         }
 
-        /// <summary>
-        /// Any conversion failure is swallowed without logging, and the HTML file is then left on
-        /// disk.
-        /// </summary>
         private string GetHtmlPath(CDT.MailExaminerCommon.ReportDetails p_reportDetails)
         {
             return Path.ChangeExtension(p_reportDetails.m_reportPath, ".html");
         }
 
-        private void ConvertHTMLtoPDF(string p_temp_htmlPath, string p_pdfReportPath)
+        /// <summary>
+        /// A conversion failure is logged and returns false, and the HTML file is then left on
+        /// disk.
+        /// </summary>
+        private bool ConvertHTMLtoPDF(string p_temp_htmlPath, string p_pdfReportPath)
         {
             try
             {
@@ -140,9 +149,12 @@ namespace BelteNia
                     File.Delete(p_temp_htmlPath);
                 }
             }
-            catch (Exception)
+            catch (Exception exp)
             {
+                m_objLogFile.LogError("GeneratePDFReport", "ConvertHTMLtoPDF", exp);
+                return false;
             }
+            return true;
         }
 
         #endregion

@@ -26,11 +26,12 @@ namespace BelteNia
         /// <summary>
         /// The path is made unique first and written back into p_reportDetails. Later AddDetails
         /// and SaveReport calls must reuse this same object so that they write to the renamed file.
-        /// Always returns true, even when an exception was logged.
+        /// Returns false when no path could be made or the report file could not be created.
         /// </summary>
         bool IReport.GenerateReport(ReportDetails p_reportDetails, List<string> p_ColumnNames)
         {
             string FilePath = string.Empty;
+            bool retVal = false;
 
             try
             {
@@ -41,13 +42,13 @@ namespace BelteNia
                     case m_ReportFormat.CSV:
                         {
                             GenerateCSVReport l_objGenerateCSVReport = new GenerateCSVReport();
-                            l_objGenerateCSVReport.GenerateReport(FilePath, p_ColumnNames);
+                            retVal = l_objGenerateCSVReport.GenerateReport(FilePath, p_ColumnNames);
                         }
                         break;
                     case m_ReportFormat.PDF:
                         {
                             GeneratePDFReport l_objGeneratePDFReport = new GeneratePDFReport();
-                            l_objGeneratePDFReport.GenerateReport(p_reportDetails, p_ColumnNames);
+                            retVal = l_objGeneratePDFReport.GenerateReport(p_reportDetails, p_ColumnNames);
                         }
                         break;
                 }
@@ -58,8 +59,9 @@ namespace BelteNia
             catch (System.Exception exp)
             {
                 m_objLogFile.LogError("ReportGenerator", "GenerateReport", exp);
+                return false;
             }
-            return true;
+            return retVal && !string.IsNullOrEmpty(FilePath);
         }
 
         private void InitializeDataTable(ReportDetails p_reportDetails, List<string> p_ColumnNames)
@@ -223,8 +225,9 @@ namespace BelteNia
 
         /// <summary>
         /// Flush thresholds: for CSV, more than 10 rows for export and failure, and at least 1 for
-        /// name change; for PDF, more than 50 rows. Every table is written to the path in
-        /// p_reportDetails, whichever report type it belongs to.
+        /// name change; for PDF, more than 50 rows. Only the table of p_reportDetails' report type
+        /// is written, and it is cleared only once written, so rows whose write failed are kept for
+        /// the next flush.
         /// </summary>
         private void SaveReport(ReportDetails p_reportDetails)
         {
@@ -238,17 +241,20 @@ namespace BelteNia
                             if (p_reportDetails.m_ReportType == ReportType.EWSCloudReport && m_ExportReportTable != null && m_ExportReportTable.Rows.Count > 10)
                             {
                                 bool retVal = l_objGenerateCSVReport.SaveReport(p_reportDetails.m_reportPath, m_ExportReportTable);
-                                m_ExportReportTable.Clear();
+                                if (retVal)
+                                    m_ExportReportTable.Clear();
                             }
                             if (p_reportDetails.m_ReportType == ReportType.FailureReport && m_FailureReportTable != null && m_FailureReportTable.Rows.Count > 10)
                             {
                                 bool retVal = l_objGenerateCSVReport.SaveReport(p_reportDetails.m_reportPath, m_FailureReportTable);
-                                m_FailureReportTable.Clear();
+                                if (retVal)
+                                    m_FailureReportTable.Clear();
                             }
                             if (p_reportDetails.m_ReportType == ReportType.NameChangeReport && m_NameChangeRepportTable != null && m_NameChangeRepportTable.Rows.Count >= 1)
                             {
                                 bool retVal = l_objGenerateCSVReport.SaveReport(p_reportDetails.m_reportPath, m_NameChangeRepportTable);
-                                m_NameChangeRepportTable.Clear();
+                                if (retVal)
+                                    m_NameChangeRepportTable.Clear();
                             }
                             break;
                         }
@@ -261,17 +267,20 @@ namespace BelteNia
                                 // end is false, so the HTML stays open; only IReport.SaveReport
                                 // closes it and produces the PDF.
                                 bool retVal = l_objGeneratePDFReport.SaveReport(p_reportDetails, m_ExportReportTable, false);
-                                m_ExportReportTable.Clear();
+                                if (retVal)
+                                    m_ExportReportTable.Clear();
                             }
                             if (p_reportDetails.m_ReportType == ReportType.FailureReport && m_FailureReportTable !=null && m_FailureReportTable.Rows.Count > 50)
                             {
                                 bool retVal = l_objGeneratePDFReport.SaveReport(p_reportDetails, m_FailureReportTable, false);
-                                m_FailureReportTable.Clear();
+                                if (retVal)
+                                    m_FailureReportTable.Clear();
                             }
                             if (p_reportDetails.m_ReportType == ReportType.NameChangeReport && m_NameChangeRepportTable != null && m_NameChangeRepportTable.Rows.Count > 50)
                             {
                                 bool retVal = l_objGeneratePDFReport.SaveReport(p_reportDetails, m_NameChangeRepportTable, false);
-                                m_NameChangeRepportTable.Clear();
+                                if (retVal)
+                                    m_NameChangeRepportTable.Clear();
                             }
                             break;
                         }
@@ -284,7 +293,8 @@ namespace BelteNia
         }
 
         /// <summary>
-        /// Returns a path that does not yet exist, creating the directory if needed. For example,
+        /// Returns a path that does not yet exist, creating the directory if needed; a bare file
+        /// name is taken in the current directory. For example,
         /// with r.csv and r(1).csv present, "D:\Out\r.csv" becomes "D:\Out\r(2).csv". Returns null
         /// for an empty input or on error.
         /// </summary>
@@ -300,7 +310,7 @@ namespace BelteNia
             {
                 if (!string.IsNullOrEmpty(p_filepath))
                 {
-                    l_DirectoryPath = Path.GetDirectoryName(p_filepath);
+                    l_DirectoryPath = Path.GetDirectoryName(Path.GetFullPath(p_filepath));
                     if (!Directory.Exists(l_DirectoryPath))
                     {
                         Directory.CreateDirectory(l_DirectoryPath);

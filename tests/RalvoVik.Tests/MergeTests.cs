@@ -279,6 +279,20 @@ namespace RalvoVik.Tests
                 Assert.Same(f_objDriver.Get<TabPage>("tpAdd"), f_objDriver.Get<TabControl>("tabMergeOST").SelectedTab);
                 Assert.Equal(0, f_objDriver.Form.dataGridView_Display.RowCount);
                 Assert.Equal(0, f_objDriver.Form.dataGridView_ExportDisplyReport.RowCount);
+
+                // A Join stopped in its turn reads no folder after the stop.
+                f_objDriver.Form.m_objMainFormPresenter.AddFile(f_strBig);
+                f_objDriver.Get<RadioButton>("radioButtonJoin").Checked = true;
+                f_objDriver.Click("btnNext_Click");
+                f_objDriver.WaitUntil(() => !f_objDriver.Get<bool>("m_folderprocess"));
+                f_objDriver.Form.m_DestinationPath = Path.Combine(m_strDest, "join");
+                f_objDriver.Click("btnselectNext_Click");
+                f_objDriver.Get<CheckBox>("sysChbSkipDuplicateItems").Checked = false;
+                FormDriver.Invoke(f_objDriver.Form, "btnNextafterFilter_Click");
+                f_objDriver.Pump(300);
+                f_objDriver.Click("btnstop_Click");
+                f_objDriver.WaitUntil(() => f_objDriver.Get<Button>("btnstop").Text == "Close");
+                Assert.True(XDocument.Load(Path.Combine(m_strDest, "join", "big.pst")).Root.Descendants("Folder").Count(f => ((string)f.Attribute("Name")).StartsWith("F")) < 60);
             }
         }
     }

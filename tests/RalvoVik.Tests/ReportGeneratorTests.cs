@@ -55,6 +55,10 @@ namespace RalvoVik.Tests
             byte[] f_bytPdf = File.ReadAllBytes(f_objDetails.m_reportPath);
             Assert.Equal("%PDF", System.Text.Encoding.ASCII.GetString(f_bytPdf, 0, 4));
             Assert.Empty(Directory.GetFiles(Environment.CurrentDirectory, "r.html", SearchOption.AllDirectories));
+
+            // Saved again, as closing after the run does, the PDF stays as it is.
+            f_objReport.SaveReport(f_objDetails);
+            Assert.Equal(f_bytPdf, File.ReadAllBytes(f_objDetails.m_reportPath));
         }
 
         [Fact]
@@ -77,6 +81,26 @@ namespace RalvoVik.Tests
             Assert.Equal(12, f_strFail.Length);
             Assert.All(f_strFail.Skip(1), l => Assert.StartsWith("Inbox,Mail,Failed", l));
             Assert.Equal(new[] { "FileName,FolderName,Subject,Sender Address", "a.pst,Inbox,Budget,bob@example.com", "a.pst,Inbox,Plan,eve@example.com" }, f_strDuplicate);
+        }
+
+        [Fact]
+        public void PdfReportThatCannotBeConvertedIsNotSaved()
+        {
+            IReport f_objReport = new ReportGenerator();
+            ReportDetails f_objDetails = Details("r.pdf", m_ReportFormat.PDF, ReportType.EWSCloudReport);
+            f_objReport.GenerateReport(f_objDetails, new List<string> { "Folder", "Items" });
+            f_objReport.AddDetails(f_objDetails, new List<string> { "Inbox", "3" });
+            string f_strPath = Environment.GetEnvironmentVariable("PATH");
+            // No converter can be found.
+            Environment.SetEnvironmentVariable("PATH", m_strDir);
+            try
+            {
+                Assert.False(f_objReport.SaveReport(f_objDetails));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", f_strPath);
+            }
         }
     }
 }

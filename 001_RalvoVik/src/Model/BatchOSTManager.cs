@@ -168,8 +168,8 @@ namespace RalvoVik.Model
 
 		#region Export
 		/// <summary>
-		/// The scan-complete handler is added once for each row and is never removed. A later
-		/// Export call therefore attaches more copies of it.
+		/// The scan-complete handler is removed before it is added for each row, so it is attached
+		/// once however many rows or Export calls there are.
 		/// </summary>
 		public void Export(string p_ExportType, string p_NamingConvntn, string p_DestPath, int p_ConvntnIndex)
 		{
@@ -202,10 +202,8 @@ namespace RalvoVik.Model
 					if (f_rowCount.ContainsKey(currentRow.Cells[1].Value.ToString()))
 					{
 							f_rowCount[(currentRow.Cells[1].Value.ToString())] = f_rowCount[(currentRow.Cells[1].Value.ToString())] + 1;
-							// Sets the value of the column-1 key from the column-3 key. A path in
-							// column 3 that is not already a key throws KeyNotFoundException, and
-							// the outer catch stops the whole loop.
-							rowCount[currentRow.Cells[1].Value.ToString()] = rowCount[currentRow.Cells[3].Value.ToString()] + 1.ToString();
+							// Keeps the column-1 key's count as text as well.
+							rowCount[currentRow.Cells[1].Value.ToString()] = f_rowCount[currentRow.Cells[1].Value.ToString()].ToString();
 					}
 					else
 					{
@@ -219,7 +217,7 @@ namespace RalvoVik.Model
 					m_FileCount = m_CountFile - 1;
 					m_DestPath = p_DestPath;
 
-					m_SrcPath = (string)currentRow.Cells[3].Value;
+					m_SrcPath = (string)currentRow.Cells[1].Value;
 					m_NamingConvention = p_NamingConvntn;
 
 					m_ConventionIndex = p_ConvntnIndex;
@@ -241,6 +239,7 @@ namespace RalvoVik.Model
 						m_objWriterManager.GetWriter(p_ExportType, m_SrcPath, p_DestPath, m_NamingConvention, m_ConventionIndex);
 						m_objReaderManager.GetReader(m_SrcPath, m_DestPath);
 					}
+					m_objReaderManager.eveScanComplete -= new ReaderManager.ScanComplete(m_objReaderManager_eveScanComplete);
 					m_objReaderManager.eveScanComplete += new ReaderManager.ScanComplete(m_objReaderManager_eveScanComplete);
 				}
 			}
@@ -301,6 +300,7 @@ namespace RalvoVik.Model
 
 		public void GetFolderItems()
 		{
+			string CURR_METH_NAME = "GetFolderItems";
 			Folder f_folderObj = null;
 			// The demo joins the first folders of each file, so each file counts afresh.
 			m_JoinedFolderCount = 0;
@@ -383,10 +383,8 @@ namespace RalvoVik.Model
 							}
 							else
 							{
-								// The mailbox name must contain a dot. Otherwise Substring(0, -1)
-								// throws, and the ArgumentException handler skips only this
-								// folder.
-								string parentname = parentNode + "\\" + objFolder.m_strMailboxName.Substring(0, objFolder.m_strMailboxName.LastIndexOf('.'));
+								// The mailbox name is taken without its extension, if it has one.
+								string parentname = parentNode + "\\" + Path.GetFileNameWithoutExtension(objFolder.m_strMailboxName);
 								addNodesToTreeView(objFolder.m_strFolderName, i, parentname, parentNode + "\\" + objFolder.m_folderPath.TrimEnd('\\'), objFolder.FolderItemCount);
 							}
 							m_currentFolderPath = objFolder.m_folderPath;
@@ -394,9 +392,11 @@ namespace RalvoVik.Model
 						}
 						catch (ArgumentException p_objEx)
 						{
+							m_objLogFile.Error(CLASS_NAME + " ->" + CURR_METH_NAME, p_objEx);
 						}
 						catch (Exception p_objEx)
 						{
+							m_objLogFile.Error(CLASS_NAME + " ->" + CURR_METH_NAME, p_objEx);
 						}
 					}
 					else
@@ -406,8 +406,9 @@ namespace RalvoVik.Model
 					}
 				}
 			}
-			catch (Exception)
+			catch (Exception p_objEx)
 			{
+				m_objLogFile.Error(CLASS_NAME + " ->" + CURR_METH_NAME, p_objEx);
 			}
 		}
 
@@ -624,12 +625,11 @@ namespace RalvoVik.Model
 		#region MailBoxEvents
 
 		/// <summary>
-		/// mailboxCnt and the folder-map clear run on the calling thread before the re-invoke. When
-		/// the call comes from a worker thread, both run twice.
+		/// The folder-map clear runs on the calling thread before the re-invoke, so a call from a
+		/// worker thread clears it twice. mailboxCnt is counted after the re-invoke, once a mailbox.
 		/// </summary>
 		private void m_objReaderManager_eveMailBoxFound(Object p_obj)
 		{
-			mailboxCnt++;
 			string CURR_METH_NAME = "m_objReaderManager_eveMailBoxFound";
 			try
 			{
@@ -640,6 +640,7 @@ namespace RalvoVik.Model
 					m_objMainForm.tveFolderList.Invoke(new ReaderManager.MailboxFound(m_objReaderManager_eveMailBoxFound), new object[] { p_obj });
 					return;
 				}
+				mailboxCnt++;
 				try
 				{
 					Mailbox f_objMailBoxObj1 = (Mailbox)p_obj;
@@ -1142,18 +1143,19 @@ namespace RalvoVik.Model
 			{
 				if (!p_rootName.Equals(mailboxName))
 				{
-					m_objMainForm.Invoke(new updateTreeSubNoteView(this.updateViewSubnode));
+					m_objMainForm.Invoke(new updateTreeSubNoteView(this.updateViewSubnode), new object[] { p_rootName });
 				}
 			}
 			catch (Exception ex)
 			{
-
+				m_objLogFile.Error(" RecieverClass - addMainRootNode() : " + ex.Message);
+				m_objLogFile.Error("StackTrace : " + ex.StackTrace);
 			}
 		}
 
 		public void updateViewSubnode(string subnode)
 		{
-			m_objMainForm.tveFolderList.Nodes.Add(m_mainRootNode.Nodes.Add(subnode));
+			m_mainRootNode.Nodes.Add(subnode);
 		}
 
 
@@ -2074,7 +2076,7 @@ namespace RalvoVik.Model
 					{
 						// TryGetValue leaves targetReader null for a path that has no reader. The
 						// pre-pass returns early on null, but the main loop's GetFolderItems
-						// throws, and that exception is swallowed per folder.
+						// throws, and that exception is logged per folder.
 						m_objReaderManager.ReaderList.TryGetValue(fname, out targetReader);
 
 						string fileName = Path.GetFileName(fname);
@@ -2152,7 +2154,7 @@ namespace RalvoVik.Model
 								}
 								catch (Exception ex)
 								{
-
+									m_objLogFile.Error(CLASS_NAME + " ->" + CURR_METH_NAME, ex);
 								}
 							}
 						}
@@ -2164,6 +2166,10 @@ namespace RalvoVik.Model
 								Folder f_folderObj = null;
 								try
 								{
+									if (m_objMainForm.IsStopCliked)
+									{
+										break;
+									}
 									if (m_objMainForm.m_ExcludeJunksFolder && paths.Contains(MessageClass.JunkFolders))
 									{
 										continue;
@@ -2191,7 +2197,7 @@ namespace RalvoVik.Model
 								}
 								catch (Exception ex)
 								{
-
+									m_objLogFile.Error(CLASS_NAME + " ->" + CURR_METH_NAME, ex);
 								}
 							}
 						}
@@ -2213,7 +2219,7 @@ namespace RalvoVik.Model
 			}
 			catch (Exception ex)
 			{
-
+				m_objLogFile.Error(CLASS_NAME + " ->" + CURR_METH_NAME, ex);
 			}
 			finally
 			{
@@ -2284,6 +2290,7 @@ namespace RalvoVik.Model
 		// Reads only the given item type from the selected folders so the writer can count duplicates before the real pass.
 		private void RunDuplicatePrepass(CDT.Reader.Reader2.IReader2 reader, string fileName, bool isMerge, CheckItemType p_ItemType, Action p_BeginCount, Action p_EndCount)
 		{
+			string CURR_METH_NAME = "RunDuplicatePrepass";
 			// If the reader or scan parameters are missing, the pass is skipped and neither the
 			// begin callback nor the end callback runs.
 			if (reader == null || m_objReaderManager == null || m_objReaderManager.m_objGetScanParams == null)
@@ -2338,8 +2345,9 @@ namespace RalvoVik.Model
 						reader.GetFolderItems(m_objReaderManager.m_objGetScanParams.m_objGetParams, f_folderObj.m_objFolderID);
 					}
 				}
-				catch (Exception)
+				catch (Exception p_objEx)
 				{
+					m_objLogFile.Error(CLASS_NAME + " ->" + CURR_METH_NAME, p_objEx);
 				}
 			}
 			p_EndCount();
