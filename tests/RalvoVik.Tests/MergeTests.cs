@@ -280,13 +280,28 @@ namespace RalvoVik.Tests
                 Enumerable.Range(0, 15).Select(i => new XElement("Mail", new XAttribute("Subject", f + "-" + i)))))).Save(f_strBig);
             using (FormDriver f_objDriver = Scan(f_strBig))
             {
-                f_objDriver.Form.m_DestinationPath = Path.Combine(m_strDest, "out");
-                f_objDriver.Click("btnselectNext_Click");
-                f_objDriver.Get<CheckBox>("sysChbSkipDuplicateItems").Checked = false;
-                FormDriver.Invoke(f_objDriver.Form, "btnNextafterFilter_Click");
-                f_objDriver.Pump(300);
-                f_objDriver.Click("btnstop_Click");
-                f_objDriver.WaitUntil(() => f_objDriver.Get<Button>("btnstop").Text == "Close");
+                // Starts a run of the scanned file into that folder, writing every copy, and leaves it running.
+                Action<string> f_objStart = p_strOut =>
+                {
+                    f_objDriver.Form.m_DestinationPath = Path.Combine(m_strDest, p_strOut);
+                    f_objDriver.Click("btnselectNext_Click");
+                    f_objDriver.Get<CheckBox>("sysChbSkipDuplicateItems").Checked = false;
+                    FormDriver.Invoke(f_objDriver.Form, "btnNextafterFilter_Click");
+                };
+                Action f_objStop = () =>
+                {
+                    f_objDriver.Pump(300);
+                    f_objDriver.Click("btnstop_Click");
+                    f_objDriver.WaitUntil(() => f_objDriver.Get<Button>("btnstop").Text == "Close");
+                };
+                Action f_objScanAgain = () =>
+                {
+                    f_objDriver.Form.m_objMainFormPresenter.AddFile(f_strBig);
+                    f_objDriver.Click("btnNext_Click");
+                    f_objDriver.WaitUntil(() => !f_objDriver.Get<bool>("m_folderprocess"));
+                };
+                f_objStart("out");
+                f_objStop();
 
                 Assert.Contains("Are you sure that you want to stop the process ?", f_objDriver.Alerts);
                 Assert.Equal("Stopped", f_objDriver.Form.dataGridView_ExportDisplyReport.Rows[0].Cells[3].Value);
@@ -299,13 +314,8 @@ namespace RalvoVik.Tests
                 Assert.Equal(0, f_objDriver.Form.dataGridView_ExportDisplyReport.RowCount);
 
                 // Another run: Home pressed while it runs is refused and leaves its counts alone.
-                f_objDriver.Form.m_objMainFormPresenter.AddFile(f_strBig);
-                f_objDriver.Click("btnNext_Click");
-                f_objDriver.WaitUntil(() => !f_objDriver.Get<bool>("m_folderprocess"));
-                f_objDriver.Form.m_DestinationPath = Path.Combine(m_strDest, "out2");
-                f_objDriver.Click("btnselectNext_Click");
-                f_objDriver.Get<CheckBox>("sysChbSkipDuplicateItems").Checked = false;
-                FormDriver.Invoke(f_objDriver.Form, "btnNextafterFilter_Click");
+                f_objScanAgain();
+                f_objStart("out2");
                 f_objDriver.WaitUntil(() => Model.WriterManager.m_AllItemcnt > 0);
                 f_objDriver.Click("Homebtn_Click");
                 f_objDriver.WaitUntil(() => f_objDriver.Get<Button>("btnstop").Text == "Close");
@@ -314,17 +324,10 @@ namespace RalvoVik.Tests
 
                 // A Join stopped in its turn reads no folder after the stop.
                 f_objDriver.Click("Homebtn_Click");
-                f_objDriver.Form.m_objMainFormPresenter.AddFile(f_strBig);
                 f_objDriver.Get<RadioButton>("radioButtonJoin").Checked = true;
-                f_objDriver.Click("btnNext_Click");
-                f_objDriver.WaitUntil(() => !f_objDriver.Get<bool>("m_folderprocess"));
-                f_objDriver.Form.m_DestinationPath = Path.Combine(m_strDest, "join");
-                f_objDriver.Click("btnselectNext_Click");
-                f_objDriver.Get<CheckBox>("sysChbSkipDuplicateItems").Checked = false;
-                FormDriver.Invoke(f_objDriver.Form, "btnNextafterFilter_Click");
-                f_objDriver.Pump(300);
-                f_objDriver.Click("btnstop_Click");
-                f_objDriver.WaitUntil(() => f_objDriver.Get<Button>("btnstop").Text == "Close");
+                f_objScanAgain();
+                f_objStart("join");
+                f_objStop();
                 Assert.True(XDocument.Load(Path.Combine(m_strDest, "join", "big.pst")).Root.Descendants("Folder").Count(f => ((string)f.Attribute("Name")).StartsWith("F")) < 60);
             }
         }
