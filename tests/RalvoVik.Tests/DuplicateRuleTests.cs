@@ -160,7 +160,7 @@ namespace RalvoVik.Tests
             MessageClass.Max_sizeSupportedByOutlook = 50;
             try
             {
-                Run(KEEP_DELETE, false, null, "fix-h3_dups.pst");
+                Run(KEEP_DELETE, false, null, "cyrillic_dups.pst");
             }
             finally
             {
