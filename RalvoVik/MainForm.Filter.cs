@@ -87,8 +87,8 @@ namespace RalvoVik
                 if (MessageClass.Task_Attachment) { result += "Attachment" + ",".Trim(); }
                 if (MessageClass.Task_ActualWork) { result += "Actual Work" + ",".Trim(); }
                 if (MessageClass.Task_BillInfo) { result += "Billing Information" + ",".Trim(); }
-                if (MessageClass.Task_ConversionIndex) { result += "Conversion Index" + ",".Trim(); }
-                if (MessageClass.Task_ConversionTop) { result += "Conversion Topic" + ",".Trim(); }
+                if (MessageClass.Task_ConversationIndex) { result += "Conversion Index" + ",".Trim(); }
+                if (MessageClass.Task_ConversationTopic) { result += "Conversion Topic" + ",".Trim(); }
                 if (MessageClass.Task_CreationTime) { result += "Creation Time" + ",".Trim(); }
                 if (MessageClass.Task_LastModificationTime) { result += "Last Modification Time" + ",".Trim(); }
 
@@ -143,7 +143,7 @@ namespace RalvoVik
                 if (MessageClass.Journal_EntryType) { result += "Entry Type" + ",".Trim(); }
                 if (MessageClass.Journal_End) { result += "End" + ",".Trim(); }
                 if (MessageClass.Journal_LastModTime) { result += "Last Modification Time" + ",".Trim(); }
-                if (MessageClass.Journal_ConversionTopic) { result += "Conversion Topic" + ",".Trim(); }
+                if (MessageClass.Journal_ConversationTopic) { result += "Conversion Topic" + ",".Trim(); }
                 if (MessageClass.Journal_BillInfo) { result += "Billing Information" + ",".Trim(); }
                 if (MessageClass.Journal_CreationTime) { result += "Creation Time" + ",".Trim(); }
 
@@ -580,7 +580,7 @@ namespace RalvoVik
             // Everything the merge needs is passed in here: the checked folders, the merge option,
             // the item types and the date-range table. These must be filled in before
             // RunWorkerAsync is called.
-            m_objMainFormPresenter.m_objBatchOSTManager.MergePSTStart(m_FolderList, mergejoinoption, m_objMainFormPresenter.m_objBatchOSTManager.f_folderPath, checkItemType, dataTable);
+            m_objMainFormPresenter.m_objBatchOSTManager.MergePSTStart(m_FolderList, mergejoinoption, m_objMainFormPresenter.m_objBatchOSTManager.m_ScannedFolderPaths, checkItemType, dataTable);
         }
 
         #endregion

@@ -95,11 +95,11 @@ namespace RalvoVik
         #region Advance Checkbox
         private void chkboxUseOutlookMode_CheckedChanged(object sender, EventArgs e)
         {
-            // withoutlook follows the check box, and the help links and labels about Outlook are
+            // m_WithOutlook follows the check box, and the help links and labels about Outlook are
             // shown only while this mode is on.
             if (chkboxUseOutlookMode.Checked)
             {
-                withoutlook = true;
+                m_WithOutlook = true;
                 linkLblMSOutlook.Visible = true;
                 label3.Visible = true;
                 label7.Visible = true;
@@ -107,7 +107,7 @@ namespace RalvoVik
             }
             else
             {
-                withoutlook = false;
+                m_WithOutlook = false;
                 linkLblMSOutlook.Visible = false;
                 label3.Visible = false;
                 label7.Visible = false;

@@ -1028,7 +1028,7 @@ namespace RalvoVik
                     strMailProps = strMailProps + "SenderName" + ",".Trim();
                 }
 
-                if (MessageClass.Mail_Form)
+                if (MessageClass.Mail_From)
                 {
                     strMailProps = strMailProps + "From" + ",".Trim();
                 }

@@ -61,7 +61,7 @@ namespace RalvoVik
         public bool m_newpstcreate = false;
         public bool m_ExcludeJunksFolder = false;
         public string m_OutlookProfName;
-        public bool withoutlook = false;
+        public bool m_WithOutlook = false;
         public bool m_flagSelectedFolder = false;
         public bool m_ExcludeDeletedItems = false;
         public bool m_bInitialProcessFlag = false;

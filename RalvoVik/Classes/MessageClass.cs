@@ -116,7 +116,7 @@ namespace RalvoVik.Classes
         internal static bool Mail_Subject;
         internal static bool Mail_body;
         internal static bool Mail_To;
-        internal static bool Mail_Form;
+        internal static bool Mail_From;
         internal static bool Mail_CC;
         internal static bool Mail_Attachment;
         internal static bool Mail_InternetMsgId;
@@ -171,8 +171,8 @@ namespace RalvoVik.Classes
         internal static bool Task_Attachment;
         internal static bool Task_ActualWork;
         internal static bool Task_BillInfo;
-        internal static bool Task_ConversionIndex;
-        internal static bool Task_ConversionTop;
+        internal static bool Task_ConversationIndex;
+        internal static bool Task_ConversationTopic;
         internal static bool Task_CreationTime;
         internal static bool Task_LastModificationTime;
 
@@ -193,7 +193,7 @@ namespace RalvoVik.Classes
         internal static bool Journal_EntryType;
         internal static bool Journal_End;
         internal static bool Journal_LastModTime;
-        internal static bool Journal_ConversionTopic;
+        internal static bool Journal_ConversationTopic;
         internal static bool Journal_BillInfo;
         internal static bool Journal_CreationTime;
 

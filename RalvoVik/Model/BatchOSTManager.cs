@@ -36,7 +36,7 @@ namespace RalvoVik.Model
 		public ReaderManager m_objReaderManager = new ReaderManager();
 
 		public WriterManager m_objWriterManager = null;
-		public delegate void updateTreeSubNoteView(string treenode);
+		public delegate void updateTreeSubNodeView(string treenode);
 		MainForm m_objMainForm = null;
 		public delegate void AllowSortingAfterExport();
 		public delegate void updateTreeView();
@@ -49,7 +49,7 @@ namespace RalvoVik.Model
 
 		public PrinoVexReport.IReport m_obj_report = null;
 
-		public PrinoVexReport.IReport m_obj_report1 = null;
+		public PrinoVexReport.IReport m_obj_duplicateReport = null;
 
 		public string m_FileNameReport = "";
 		public delegate void ButtonEnabling();
@@ -294,7 +294,7 @@ namespace RalvoVik.Model
 
 		public Dictionary<string, Folder> m_FolderInfo = new Dictionary<string, Folder>();
 		public Dictionary<string, Folder> m_FolderList = new Dictionary<string, Folder>();
-		public ArrayList f_folderPath = new ArrayList();
+		public ArrayList m_ScannedFolderPaths = new ArrayList();
 		public Dictionary<int, string> m_FileInfo = new Dictionary<int, string>();
 		#region Folder Events
 
@@ -565,9 +565,9 @@ namespace RalvoVik.Model
 				// rather than to the whole run.
 				m_DemoCount = 0;
 				// Progress equals completed folders divided by the number of distinct scanned
-				// paths. For example, 3 of 12 folders gives 25. If f_folderPath is empty, float
+				// paths. For example, 3 of 12 folders gives 25. If m_ScannedFolderPaths is empty, float
 				// division gives Infinity or NaN rather than throwing.
-				m_percentage_Completed = (float)m_FolderCompleted / (float)f_folderPath.Count * 100;
+				m_percentage_Completed = (float)m_FolderCompleted / (float)m_ScannedFolderPaths.Count * 100;
 				CalculatePercentage(m_percentage_Completed);
 
 			}
@@ -789,9 +789,9 @@ namespace RalvoVik.Model
 					m_FolderInfo.Add(objFolder.m_objFolderID.m_strFolderID, objFolder);
 					// m_FolderList is keyed by path, so a second folder with the same cleaned path
 					// keeps the first folder object.
-					if (!f_folderPath.Contains(FolderPath))
+					if (!m_ScannedFolderPaths.Contains(FolderPath))
 					{
-						f_folderPath.Add(FolderPath);
+						m_ScannedFolderPaths.Add(FolderPath);
 						m_FolderList.Add(FolderPath, objFolder);
 					}
 						
@@ -1143,7 +1143,7 @@ namespace RalvoVik.Model
 			{
 				if (!p_rootName.Equals(mailboxName))
 				{
-					m_objMainForm.Invoke(new updateTreeSubNoteView(this.updateViewSubnode), new object[] { p_rootName });
+					m_objMainForm.Invoke(new updateTreeSubNodeView(this.updateViewSubnode), new object[] { p_rootName });
 				}
 			}
 			catch (Exception ex)
@@ -1948,7 +1948,7 @@ namespace RalvoVik.Model
 				}
 				filePath.Clear();
 				m_objReaderManager.ReaderList.Clear();
-				f_folderPath.Clear();
+				m_ScannedFolderPaths.Clear();
 				m_FolderList.Clear();
 				foreach (DataGridViewRow OSTrow in m_objMainForm.dataGridView_Display.Rows)
 				{
@@ -1997,7 +1997,7 @@ namespace RalvoVik.Model
 					{
 						filePath.Clear();
 						m_objReaderManager.ReaderList.Clear();
-						f_folderPath.Clear();
+						m_ScannedFolderPaths.Clear();
 						m_FolderList.Clear();
 					}
 					catch (Exception e)
@@ -2021,7 +2021,7 @@ namespace RalvoVik.Model
 			string CURR_METH_NAME = "MergePSTStart";
 			CDT.Reader.Reader2.IReader2 targetReader = null;
 
-			bool withoutolook = m_objMainForm.withoutlook;
+			bool withOutlook = m_objMainForm.m_WithOutlook;
 			string OutlookProfName = m_objMainForm.m_OutlookProfName;
 
 			int filepathCnt = filePath.Count;
@@ -2069,7 +2069,7 @@ namespace RalvoVik.Model
 				// finally block still resets the counters and releases the writer.
 				if (m_objReaderManager.ReaderList.Count > 0)
 				{
-					m_obj_report1 = new ReportGenerator();
+					m_obj_duplicateReport = new ReportGenerator();
 					// One duplicate report a run, written through the generator just created.
 					DuplicateItemsReport = null;
 					foreach (String fname in filePath)
@@ -2088,7 +2088,7 @@ namespace RalvoVik.Model
 						if (!m_objMainForm.m_newpstcreate && !m_objMainForm.m_MergeInOutlookProfile)
 							destinationPath = Path.ChangeExtension(m_destinationPath, null);
 
-						m_objWriterManager.GetWriter("pst", "sourcepath", destinationPath, withoutolook, OutlookProfName);
+						m_objWriterManager.GetWriter("pst", "sourcepath", destinationPath, withOutlook, OutlookProfName);
 						m_obj_report = new ReportGenerator();
 						// The reports are reset for each file. The first folder-completion event
 						// then creates a new export report named after m_FileNameReport.
@@ -2490,7 +2490,7 @@ namespace RalvoVik.Model
 
 		/// <summary>
 		/// The source name is always replaced with "Duplicate", so every run writes to the same CSV
-		/// path. This uses m_obj_report1, which MergePSTStart creates.
+		/// path. This uses m_obj_duplicateReport, which MergePSTStart creates.
 		/// </summary>
 		public void InitializeDuplicateItemsReport(string p_str_Source, string p_str_Destination)
 		{
@@ -2511,7 +2511,7 @@ namespace RalvoVik.Model
 				reportValues.Add("FolderName");
 				reportValues.Add("Subject");
 				reportValues.Add("Sender Address");
-				m_obj_report1.GenerateReport(DuplicateItemsReport, reportValues);
+				m_obj_duplicateReport.GenerateReport(DuplicateItemsReport, reportValues);
 			}
 			catch (Exception p_objEx)
 			{

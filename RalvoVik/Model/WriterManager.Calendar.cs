@@ -20,9 +20,9 @@ namespace RalvoVik.Model
         /// </summary>
         /// <param name="p_FilePath"></param>
         /// <param name="p_ShortFolderPath"></param>
-        /// <param name="f_FileNameFrmNmCn"></param>
+        /// <param name="p_FileNameFromNamingConv"></param>
         /// <returns>New Path</returns>
-        public string CheckIfFilePathIsLongEML(string p_FilePath, string p_ShortFolderPath, string f_FileNameFrmNmCn)
+        public string CheckIfFilePathIsLongEML(string p_FilePath, string p_ShortFolderPath, string p_FileNameFromNamingConv)
         {
             string CURRENT_METHOD = "CheckIfFilePathIsLongEML";
 
@@ -52,23 +52,23 @@ namespace RalvoVik.Model
 
                     // The 4 reserves room for the ".eml" extension. The check measures folder plus
                     // name plus extension, leaving out the backslash that is added below.
-                    if (p_FilePath.Length + f_FileNameFrmNmCn.Length + 4 > 250)
+                    if (p_FilePath.Length + p_FileNameFromNamingConv.Length + 4 > 250)
                     {
                         // u is how far the full path would go past 250. For example, a folder of
                         // 200 characters and a name of 60 give 200 + 60 + 4 - 250 = 14.
-                        int u = (p_FilePath.Length + f_FileNameFrmNmCn.Length + 4) - 250;
+                        int u = (p_FilePath.Length + p_FileNameFromNamingConv.Length + 4) - 250;
                         // This cuts u + 4 characters from the name. In the example above, 60 - 14
                         // - 4 leaves a 42-character name. If the name is shorter than u + 4,
                         // Substring throws, and the catch below returns whatever path had been
                         // built up to that point.
-                        f_FileNameFrmNmCn = f_FileNameFrmNmCn.Substring(0, f_FileNameFrmNmCn.Length - u - 4);
+                        p_FileNameFromNamingConv = p_FileNameFromNamingConv.Substring(0, p_FileNameFromNamingConv.Length - u - 4);
 
                     }
 
 
                     // The returned value is a full file path ending in ".eml", not a folder.
                     // Callers that treat the result as a file name must allow for this.
-                    p_FilePath = p_FilePath + @"\" + f_FileNameFrmNmCn + ".eml";
+                    p_FilePath = p_FilePath + @"\" + p_FileNameFromNamingConv + ".eml";
                 }
             }
             catch (Exception ex)
@@ -91,7 +91,7 @@ namespace RalvoVik.Model
             {
                 string f_FilePath = null;
                 string FilePathDocument = null;
-                string f_FileNameFrmNmCn = null;
+                string f_FileNameFromNamingConv = null;
 
                 string f_EMLFilePath = null;
 
@@ -118,7 +118,7 @@ namespace RalvoVik.Model
                 // SelectNamingConvention fills m_NamingConv as a side effect. The file name is
                 // read from that field on the next line, so the order of these two calls matters.
                 SelectNamingConvention(f_Mail, "Mail");
-                f_FileNameFrmNmCn = RemoveInvalidCharsFromFileName(m_NamingConv);
+                f_FileNameFromNamingConv = RemoveInvalidCharsFromFileName(m_NamingConv);
 
                 FilePathDocument = f_Mail.FolderPath;
                 FilePathDocument = FilePathDocument.TrimStart('\\');
@@ -132,12 +132,12 @@ namespace RalvoVik.Model
                 FilePathDocument = m_strFinalPath + FilePathDocument;
                 m_iMailCount++;
                 // Only naming convention 7 goes through the long-path check. After this,
-                // f_FileNameFrmNmCn holds whatever CheckIfFilePathIsLong returned, in place of the
+                // f_FileNameFromNamingConv holds whatever CheckIfFilePathIsLong returned, in place of the
                 // bare name.
                 if (m_ConventionIndex == 7)
                 {
-                    f_FilePath = CheckIfFilePathIsLong(FilePathDocument, m_FinalPath, f_FileNameFrmNmCn);
-                    f_FileNameFrmNmCn = f_FilePath;
+                    f_FilePath = CheckIfFilePathIsLong(FilePathDocument, m_FinalPath, f_FileNameFromNamingConv);
+                    f_FileNameFromNamingConv = f_FilePath;
                 }
 
                 string FolderID = f_Mail.m_objMail_ID.m_objFolderID.m_strFolderID;
@@ -150,12 +150,12 @@ namespace RalvoVik.Model
                 }
 
                 CreateParams f_ObjCreateParam = new CreateParams();
-                f_EMLFilePath = FilePathDocument + f_FileNameFrmNmCn + ".msg";
+                f_EMLFilePath = FilePathDocument + f_FileNameFromNamingConv + ".msg";
                 // This probes name(1), name(2) and so on until a free ".msg" name is found, and
                 // CreateParams receives that name.
                 while (File.Exists(f_EMLFilePath))
                 {
-                    f_EMLFilePath = FilePathDocument + f_FileNameFrmNmCn + "(" + len.ToString() + ").msg";
+                    f_EMLFilePath = FilePathDocument + f_FileNameFromNamingConv + "(" + len.ToString() + ").msg";
                     len++;
                 }
                 f_ObjCreateParam.DestinationFileNameWithoutExtension = Path.GetFileNameWithoutExtension(f_EMLFilePath);
@@ -401,7 +401,7 @@ namespace RalvoVik.Model
                         // the report row is lost, because the inner catch handles it.
                         rowData.Add(f_objAppointment.Subject.Replace(',', ' ').Trim());
                         rowData.Add(f_objAppointment.SenderEmailAddress);
-                        m_objBatchOSTManager.m_obj_report1.AddDetails(m_objBatchOSTManager.DuplicateItemsReport, rowData);
+                        m_objBatchOSTManager.m_obj_duplicateReport.AddDetails(m_objBatchOSTManager.DuplicateItemsReport, rowData);
                         #endregion
                     }
                     catch (Exception ex)
@@ -977,9 +977,9 @@ namespace RalvoVik.Model
                 }
             }
 
-            // Mail_Form and Mail_SenderEmail both use SenderEmailAddress. When both are selected,
+            // Mail_From and Mail_SenderEmail both use SenderEmailAddress. When both are selected,
             // the address appears twice in the key.
-            if (MessageClass.Mail_Form)
+            if (MessageClass.Mail_From)
             {
                 if (!string.IsNullOrEmpty(p_Mail.SenderEmailAddress))
                 {

@@ -244,7 +244,7 @@ namespace RalvoVik.Model
                 }
             }
 
-            if (MessageClass.Task_ConversionIndex)
+            if (MessageClass.Task_ConversationIndex)
             {
                 if (!string.IsNullOrEmpty(f_objTaskItem.ConversationIndex))
                 {
@@ -258,7 +258,7 @@ namespace RalvoVik.Model
                     strFolder = strFolder.Trim();
                 }
             }
-            if (MessageClass.Task_ConversionTop)
+            if (MessageClass.Task_ConversationTopic)
             {
                 if (!string.IsNullOrEmpty(f_objTaskItem.ConversationTopic))
                 {
@@ -361,7 +361,7 @@ namespace RalvoVik.Model
                 printStr.Add(f_objMail.Subject.Replace(',', ' ').Trim());
                 printStr.Add(f_objMail.SenderEmailAddress);
 
-                m_objBatchOSTManager.m_obj_report1.AddDetails(m_objBatchOSTManager.DuplicateItemsReport, printStr);
+                m_objBatchOSTManager.m_obj_duplicateReport.AddDetails(m_objBatchOSTManager.DuplicateItemsReport, printStr);
             }
             catch (Exception ex)
             {
@@ -582,7 +582,7 @@ namespace RalvoVik.Model
                         printStr.Add(objFolder.m_folderPath);
                         printStr.Add(f_objContactItem.Subject.Replace(',', ' ').Trim());
                         printStr.Add(f_objContactItem.SenderEmailAddress);
-                        m_objBatchOSTManager.m_obj_report1.AddDetails(m_objBatchOSTManager.DuplicateItemsReport, printStr);
+                        m_objBatchOSTManager.m_obj_duplicateReport.AddDetails(m_objBatchOSTManager.DuplicateItemsReport, printStr);
                     }
                     catch (Exception ex)
                     {
@@ -1093,7 +1093,7 @@ namespace RalvoVik.Model
                                     {
                                         // The flag is cleared so the writer stores this note as a
                                         // unique item.
-                                        flageNoteReport = false;
+                                        flagNoteReport = false;
                                         m_IWriterObj.AddItem(objFolder, f_ObjCreateParam);
                                     }
                                 }
@@ -1111,7 +1111,7 @@ namespace RalvoVik.Model
                                         f_ObjCreateParam.objGenericMsgItem = f_objNoteItem;
                                         if (m_IWriterObj != null)
                                         {
-                                            flageNoteReport = false;
+                                            flagNoteReport = false;
                                             m_IWriterObj.AddItem(objFolder, f_ObjCreateParam);
                                         }
                                     }

@@ -993,7 +993,7 @@ namespace RalvoVik.Model
                 LastModTime = createDateTime(f_objJrnlItem.LastModificationTime.Day, f_objJrnlItem.LastModificationTime.Month, f_objJrnlItem.LastModificationTime.Second, f_objJrnlItem.LastModificationTime.Minute, f_objJrnlItem.LastModificationTime.Hour, f_objJrnlItem.LastModificationTime.Year);
                 FolderPath = FolderPath + LastModTime;
             }
-            if (RalvoVik.Classes.MessageClass.Journal_ConversionTopic)
+            if (RalvoVik.Classes.MessageClass.Journal_ConversationTopic)
             {
                 if (!String.IsNullOrEmpty(f_objJrnlItem.ConversationTopic))
                 {

@@ -64,15 +64,15 @@ namespace RalvoVik.Model
                     // belongs to the root itself and is skipped.
                     if (m_MailBoxName.ToLower().Contains(".pst"))
                     {
-                        var strFolderPath = "Top of Personal Folders";
-                        var strFolderPath2 = "Top of Outlook data file";
+                        var strTopOfPersonalFolder = "Top of Personal Folders";
+                        var strTopOfPersonalFolder2013 = "Top of Outlook data file";
 
                         // objfolderTo is null when folderpath was not in m_FolderList; the
                         // resulting exception is caught and logged, and the mail is not written.
-                        if (objfolderTo.m_folderPath.Contains(strFolderPath))
+                        if (objfolderTo.m_folderPath.Contains(strTopOfPersonalFolder))
                         {
-                            int len = strFolderPath.Length;
-                            int indexOf = objfolderTo.m_folderPath.IndexOf(strFolderPath) + len;
+                            int len = strTopOfPersonalFolder.Length;
+                            int indexOf = objfolderTo.m_folderPath.IndexOf(strTopOfPersonalFolder) + len;
                             // This changes the shared Folder object, so a later mail in the same
                             // folder sees the already-trimmed path and no longer matches the root
                             // name.
@@ -81,10 +81,10 @@ namespace RalvoVik.Model
                             if (objfolderTo.m_folderPath.Equals("\\"))
                                 return;
                         }
-                        else if (objfolderTo.m_folderPath.Contains(strFolderPath2))
+                        else if (objfolderTo.m_folderPath.Contains(strTopOfPersonalFolder2013))
                         {
-                            int len = strFolderPath2.Length;
-                            int indexOf = objfolderTo.m_folderPath.IndexOf(strFolderPath2) + len;
+                            int len = strTopOfPersonalFolder2013.Length;
+                            int indexOf = objfolderTo.m_folderPath.IndexOf(strTopOfPersonalFolder2013) + len;
                             objfolderTo.m_folderPath = objfolderTo.m_folderPath.Substring(indexOf);
 
                             if (objfolderTo.m_folderPath.Equals("\\"))
@@ -93,11 +93,11 @@ namespace RalvoVik.Model
                     }
                     if (m_MailBoxName.ToLower().Contains(".ost"))
                     {
-                        var strFolderPath = "IPMRoot";
-                        if (objfolderTo.m_folderPath.Contains(strFolderPath))
+                        var strOst = "IPMRoot";
+                        if (objfolderTo.m_folderPath.Contains(strOst))
                         {
-                            int len = strFolderPath.Length;
-                            int indexOf = objfolderTo.m_folderPath.IndexOf(strFolderPath) + len;
+                            int len = strOst.Length;
+                            int indexOf = objfolderTo.m_folderPath.IndexOf(strOst) + len;
                             objfolderTo.m_folderPath = objfolderTo.m_folderPath.Substring(indexOf);
 
                             if (objfolderTo.m_folderPath.Equals("\\"))
@@ -273,7 +273,7 @@ namespace RalvoVik.Model
                         // still runs the action.
                         rowData.Add(f_objMail.Subject.Replace(',',' ').Trim());
                         rowData.Add(f_objMail.SenderEmailAddress);
-                        m_objBatchOSTManager.m_obj_report1.AddDetails(m_objBatchOSTManager.DuplicateItemsReport,rowData);
+                        m_objBatchOSTManager.m_obj_duplicateReport.AddDetails(m_objBatchOSTManager.DuplicateItemsReport,rowData);
                     }
                     catch (Exception ex)
                     {
@@ -331,8 +331,7 @@ namespace RalvoVik.Model
                     f_objMail.FlagStatus = OlFlagStatus.olFlagMarked;
                     f_objMail.FlagIcon = OlFlagIcon.olBlue;
                     f_objMail.UnRead = true;
-                    date = DateTime.Today;
-                    f_objMail.FlagDueBy = date;
+                    f_objMail.FlagDueBy = DateTime.Today;
                     f_objMail.FlagStartBy = null;
                     f_ObjCreateParam.objGenericMsgItem = f_objMail;
                     if (m_IWriterObj != null)
@@ -351,8 +350,7 @@ namespace RalvoVik.Model
                     {
                         // Expiry is set to the current local time, so the mail is already expired
                         // once written.
-                        DateTime dt = System.DateTime.Now;
-                        f_objMail.ExpiryTime = dt;
+                        f_objMail.ExpiryTime = System.DateTime.Now;
                         f_ObjCreateParam.objGenericMsgItem = f_objMail;
                         if (m_IWriterObj != null)
                         {
@@ -388,7 +386,7 @@ namespace RalvoVik.Model
             string f_strMail_datetime = "";
             string f_strRecipient_email = "";
             string f_strMail_datetime2 = "";
-            string f_strMail_Form = "";
+            string f_strMail_From = "";
             string f_strMail_CC = "";
             string f_str_mailbilling_information = "";
             string f_str_mailtransport_header_details = "";
@@ -477,17 +475,17 @@ namespace RalvoVik.Model
                 }
             }
 
-            if (MessageClass.Mail_Form)
+            if (MessageClass.Mail_From)
             {
                 if (!string.IsNullOrEmpty(p_Mail.SenderEmailAddress))
                 {
-                    f_strMail_Form = p_Mail.SenderEmailAddress.Trim();
-                    strcombined = strcombined + f_strMail_Form;
+                    f_strMail_From = p_Mail.SenderEmailAddress.Trim();
+                    strcombined = strcombined + f_strMail_From;
                 }
                 else
                 {
-                    f_strMail_Form = "mailForm";
-                    strcombined = strcombined + f_strMail_Form;
+                    f_strMail_From = "mailForm";
+                    strcombined = strcombined + f_strMail_From;
                 }
             }
 
@@ -611,7 +609,7 @@ namespace RalvoVik.Model
                 strcombined = strcombined + f_strMail_datetime2;
             }
 
-            // Sender address is added here a second time if both this flag and Mail_Form are set.
+            // Sender address is added here a second time if both this flag and Mail_From are set.
             if (MessageClass.Mail_SenderEmail)
             {
                 if (!string.IsNullOrEmpty(p_Mail.SenderEmailAddress))
@@ -857,9 +855,9 @@ namespace RalvoVik.Model
             try
             {
                 String strDestinationPath = null;
-                String m_strFileNameWithoutExtension = null;
-                Mail m_objMail = (Mail)p_MailFound;
-                m_TempFolderPath = m_objMail.m_strFolderPath;
+                String strFileNameWithoutExtension = null;
+                Mail objMail = (Mail)p_MailFound;
+                m_TempFolderPath = objMail.m_strFolderPath;
                 Folder objFolderTo = null;
                 int nAppendCnt = 1;
                 if (m_FinalFolderPath == null)
@@ -875,11 +873,11 @@ namespace RalvoVik.Model
                     m_FinalFolderPath = m_TempFolderPath;
                 }
 
-                SelectNamingConvention(m_objMail, "Mail");
+                SelectNamingConvention(objMail, "Mail");
 
-                m_strFileNameWithoutExtension = RemoveInvalidCharsFromFileName(m_NamingConv);
+                strFileNameWithoutExtension = RemoveInvalidCharsFromFileName(m_NamingConv);
 
-                strDestinationPath = m_objMail.FolderPath;
+                strDestinationPath = objMail.FolderPath;
                 strDestinationPath = strDestinationPath.TrimStart(new char[] { '\\' });
                 // Drops the mailbox name from the start of the folder path. Example: "Box\Inbox\"
                 // with mailbox "Box" leaves "\Inbox\". A path shorter than the mailbox name throws
@@ -893,45 +891,45 @@ namespace RalvoVik.Model
 
                 m_iMailCount++;
 
-                string m_strFolderName = m_objMail.m_objMail_ID.m_objFolderID.m_strFolderID;
+                string strFolderID = objMail.m_objMail_ID.m_objFolderID.m_strFolderID;
 
-                if (m_objBatchOSTManager.m_FolderInfo.ContainsKey(m_strFolderName))
+                if (m_objBatchOSTManager.m_FolderInfo.ContainsKey(strFolderID))
                 {
-                    objFolderTo = m_objBatchOSTManager.m_FolderInfo[m_strFolderName];
+                    objFolderTo = m_objBatchOSTManager.m_FolderInfo[strFolderID];
                 }
 
                 CreateParams objCrtPrm = new CreateParams();
 
               
                 string destinationpathnew;
-                destinationpathnew = strDestinationPath + m_strFileNameWithoutExtension + ".pdf";
+                destinationpathnew = strDestinationPath + strFileNameWithoutExtension + ".pdf";
 
                 // "(1)", "(2)" and so on are tried until the name is free.
                 while (File.Exists(destinationpathnew))
                 {
-                    destinationpathnew = strDestinationPath + m_strFileNameWithoutExtension + "(" + nAppendCnt.ToString() + ")" + ".pdf";
+                    destinationpathnew = strDestinationPath + strFileNameWithoutExtension + "(" + nAppendCnt.ToString() + ")" + ".pdf";
                     nAppendCnt++;
                     m_iCount++;
                 }
 
-                m_strFileNameWithoutExtension = Path.GetFileNameWithoutExtension(destinationpathnew);
+                strFileNameWithoutExtension = Path.GetFileNameWithoutExtension(destinationpathnew);
 
                 // Naming convention 7 replaces the file name with a counter when the path is too
                 // long.
                 if (m_ConventionIndex == 7)
                 {
-                    string strReturndVal = CheckIfFilePathIsLong(strDestinationPath, m_FinalPath, m_strFileNameWithoutExtension);
-                    m_strFileNameWithoutExtension = strReturndVal;
+                    string strReturndVal = CheckIfFilePathIsLong(strDestinationPath, m_FinalPath, strFileNameWithoutExtension);
+                    strFileNameWithoutExtension = strReturndVal;
                 }
-                objCrtPrm.DestinationFileNameWithoutExtension = m_strFileNameWithoutExtension;
+                objCrtPrm.DestinationFileNameWithoutExtension = strFileNameWithoutExtension;
 
                 objCrtPrm.DestinationFolderPath = strDestinationPath;
-                objCrtPrm.objGenericMsgItem = m_objMail;
+                objCrtPrm.objGenericMsgItem = objMail;
                 objCrtPrm.ShortFolderPath = m_FinalPath;
 
 
-                String m_EMLPath = m_objMail.m_strEMLFilePath;
-                m_EMLPath = Path.GetDirectoryName(m_EMLPath);
+                String strEMLFolderPath = objMail.m_strEMLFilePath;
+                strEMLFolderPath = Path.GetDirectoryName(strEMLFolderPath);
 
                 CDT.Writer.SysWriterCommon.PDFSettings objPDFSettings = new CDT.Writer.SysWriterCommon.PDFSettings();
                 objPDFSettings.Top_Margin = "2.0";
@@ -951,10 +949,10 @@ namespace RalvoVik.Model
                 objCrtPrm.ShowReceiver = true;
                 objCrtPrm.ShowAttachment = true;
                 objCrtPrm.ShowRfcHeaders = true;
-                objCrtPrm.HtmlContent = m_objMail.Body;
-                objCrtPrm.DestinationFileNameWithoutExtension = m_strFileNameWithoutExtension;
+                objCrtPrm.HtmlContent = objMail.Body;
+                objCrtPrm.DestinationFileNameWithoutExtension = strFileNameWithoutExtension;
                 objCrtPrm.DestinationFolderPath = strDestinationPath;
-                objCrtPrm.objGenericMsgItem = m_objMail;
+                objCrtPrm.objGenericMsgItem = objMail;
 
                 objCrtPrm.ShortFolderPath = m_FinalPath;
                 objCrtPrm.ExportMode = Export_Mode.Toal_Source_To_Multiple_Destination;
@@ -970,7 +968,7 @@ namespace RalvoVik.Model
 
                 // Runs after the writer has the item, since the EML's directory is handed off
                 // here.
-                ProcessTempPath(m_EMLPath);
+                ProcessTempPath(strEMLFolderPath);
 
             }
             catch (Exception ex)
@@ -988,10 +986,10 @@ namespace RalvoVik.Model
             try
             {
                 String strDestinationPath = null;
-                String m_strFileNameWithoutExtension = null;
-                Mail m_objMail = (Mail)p_MailFound;
-                String strTempSourcepath = m_objMail.m_strEMLFilePath;
-                m_TempFolderPath = m_objMail.FolderPath;
+                String strFileNameWithoutExtension = null;
+                Mail objMail = (Mail)p_MailFound;
+                String strTempSourcepath = objMail.m_strEMLFilePath;
+                m_TempFolderPath = objMail.FolderPath;
                 int nAppendCnt = 1;
 
                 if (m_FinalFolderPath == null)
@@ -1003,10 +1001,10 @@ namespace RalvoVik.Model
                     Count = 1;
                     m_FinalFolderPath = m_TempFolderPath;
                 }
-                SelectNamingConvention(m_objMail, "Mail");
-                m_strFileNameWithoutExtension = RemoveInvalidCharsFromFileName(m_NamingConv);
+                SelectNamingConvention(objMail, "Mail");
+                strFileNameWithoutExtension = RemoveInvalidCharsFromFileName(m_NamingConv);
 
-                strDestinationPath = m_objMail.FolderPath;
+                strDestinationPath = objMail.FolderPath;
                 strDestinationPath = strDestinationPath.TrimStart(new char[] { '\\' });
                 int length = m_MailBoxName.Length;
                 strDestinationPath = strDestinationPath.Substring(length);
@@ -1014,7 +1012,7 @@ namespace RalvoVik.Model
                 strDestinationPath = m_strFinalPath + strDestinationPath;
 
                 m_iMailCount++;
-                String strTempDestinationpath = CheckIfFilePathIsLongEML(strDestinationPath, m_FinalPath, m_strFileNameWithoutExtension);
+                String strTempDestinationpath = CheckIfFilePathIsLongEML(strDestinationPath, m_FinalPath, strFileNameWithoutExtension);
 
           
                 // m_PathChanged is read after CheckIfFilePathIsLongEML; when false the normal
@@ -1051,19 +1049,19 @@ namespace RalvoVik.Model
 
                     }
 
-                    strTempDestinationpath = strDestinationPath.TrimEnd(new char[] { '\\' }) + "\\" + m_strFileNameWithoutExtension.TrimEnd(new char[] { ' ' }) + ".EML";
+                    strTempDestinationpath = strDestinationPath.TrimEnd(new char[] { '\\' }) + "\\" + strFileNameWithoutExtension.TrimEnd(new char[] { ' ' }) + ".EML";
                     while (System.IO.File.Exists(strTempDestinationpath))
                     {
-                        strTempDestinationpath = Path.GetDirectoryName(strTempDestinationpath) + "\\" + m_strFileNameWithoutExtension + "(" + nAppendCnt.ToString() + ").EML";
+                        strTempDestinationpath = Path.GetDirectoryName(strTempDestinationpath) + "\\" + strFileNameWithoutExtension + "(" + nAppendCnt.ToString() + ").EML";
                         nAppendCnt++;
                     }
 
                     // The temporary EML is recreated from the mail if it does not exist yet, using
                     // the same path as source and target.
-                    if (!File.Exists(m_objMail.m_strEMLFilePath))
+                    if (!File.Exists(objMail.m_strEMLFilePath))
                     {
-                        MailManipulator m_objMailManipulator = new MailManipulator();
-                        m_objMailManipulator.convertEmailItemToEml(ref m_objMail, strTempSourcepath, strTempSourcepath);
+                        MailManipulator objMailManipulator = new MailManipulator();
+                        objMailManipulator.convertEmailItemToEml(ref objMail, strTempSourcepath, strTempSourcepath);
                     }
                     strTempDestinationpath = GetValidPath(strDestinationPath, strTempDestinationpath, m_FinalPath);
                 }
@@ -1071,13 +1069,13 @@ namespace RalvoVik.Model
                 {
                     while (System.IO.File.Exists(strTempDestinationpath))
                     {
-                        strTempDestinationpath = Path.GetDirectoryName(strTempDestinationpath) + "\\" + m_strFileNameWithoutExtension + "(" + nAppendCnt.ToString() + ").EML";
+                        strTempDestinationpath = Path.GetDirectoryName(strTempDestinationpath) + "\\" + strFileNameWithoutExtension + "(" + nAppendCnt.ToString() + ").EML";
                         nAppendCnt++;
                     }
-                    if (!File.Exists(m_objMail.m_strEMLFilePath))
+                    if (!File.Exists(objMail.m_strEMLFilePath))
                     {
-                        MailManipulator m_objMailManipulator = new MailManipulator();
-                        m_objMailManipulator.convertEmailItemToEml(ref m_objMail, strTempSourcepath, strTempSourcepath);
+                        MailManipulator objMailManipulator = new MailManipulator();
+                        objMailManipulator.convertEmailItemToEml(ref objMail, strTempSourcepath, strTempSourcepath);
                     }
 
                 }
@@ -1145,7 +1143,7 @@ namespace RalvoVik.Model
         /// short folder path, and the returned name is a file counter; otherwise the name comes
         /// back unchanged. Errors are logged and the name as reached so far is returned.
         /// </summary>
-        public string CheckIfFilePathIsLong(string p_FilePath, string p_ShortFolderPath, string f_FileNameFrmNmCn)
+        public string CheckIfFilePathIsLong(string p_FilePath, string p_ShortFolderPath, string p_FileNameFromNamingConv)
         {
             String functionname = "CheckIfFilePathIsLong";
             try
@@ -1165,15 +1163,15 @@ namespace RalvoVik.Model
 
                     // The 4 covers the extension. Example: folder 200 and name 60 gives 264, so 14
                     // + 4 characters are cut, leaving 42.
-                    if ((p_FilePath.Length + f_FileNameFrmNmCn.Length + 4) > 250)
+                    if ((p_FilePath.Length + p_FileNameFromNamingConv.Length + 4) > 250)
                     {
-                        int indexlength = ((p_FilePath.Length + f_FileNameFrmNmCn.Length + 4) - 250);
-                        f_FileNameFrmNmCn = f_FileNameFrmNmCn.Substring(0, f_FileNameFrmNmCn.Length - indexlength - 4);
+                        int indexlength = ((p_FilePath.Length + p_FileNameFromNamingConv.Length + 4) - 250);
+                        p_FileNameFromNamingConv = p_FileNameFromNamingConv.Substring(0, p_FileNameFromNamingConv.Length - indexlength - 4);
                     }
 
                     // The counter replaces the shortened name, so the trimming above does not
                     // change the result.
-                    f_FileNameFrmNmCn = GetLastCounterFromDestination(p_FilePath);
+                    p_FileNameFromNamingConv = GetLastCounterFromDestination(p_FilePath);
                 }
             }
             catch (Exception ex)
@@ -1181,7 +1179,7 @@ namespace RalvoVik.Model
                 m_objLogFile.Error(CLASS_NAME + " ->" + functionname, ex);
 
             }
-            return f_FileNameFrmNmCn;
+            return p_FileNameFromNamingConv;
         }
     }
 }

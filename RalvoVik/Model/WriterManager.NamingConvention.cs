@@ -39,20 +39,20 @@ namespace RalvoVik.Model
                                 // Day 5 and month 3 give "5" and "3", not "05" and "03", so names
                                 // from different dates do not line up in width. Hour, minute and
                                 // second are computed but no layout uses them.
-                                string str1 = ((Mail)p_MailType).ReceivedDateTime.Day.ToString();
-                                string str2 = ((Mail)p_MailType).ReceivedDateTime.Month.ToString();
-                                string str3 = ((Mail)p_MailType).ReceivedDateTime.Year.ToString();
-                                string str4 = ((Mail)p_MailType).ReceivedDateTime.Hour.ToString();
-                                string str5 = ((Mail)p_MailType).ReceivedDateTime.Minute.ToString();
-                                string str6 = ((Mail)p_MailType).ReceivedDateTime.Second.ToString();
+                                string strDay = ((Mail)p_MailType).ReceivedDateTime.Day.ToString();
+                                string strMonth = ((Mail)p_MailType).ReceivedDateTime.Month.ToString();
+                                string strYear = ((Mail)p_MailType).ReceivedDateTime.Year.ToString();
+                                string strHr = ((Mail)p_MailType).ReceivedDateTime.Hour.ToString();
+                                string strMin = ((Mail)p_MailType).ReceivedDateTime.Minute.ToString();
+                                string strSec = ((Mail)p_MailType).ReceivedDateTime.Second.ToString();
 
-                                // m_NamingConv holds the subject and m_NamingConv1 holds the
+                                // m_NamingConv holds the subject and m_NamingConvSender holds the
                                 // sender at this point. The "" tests below read these two fields.
                                 // Empty and null are different here: a null SenderName is not
                                 // equal to "", so it takes the last branch. In string
                                 // concatenation a null adds nothing.
                                 m_NamingConv = ((Mail)p_MailType).Subject;
-                                m_NamingConv1 = ((Mail)p_MailType).SenderName;
+                                m_NamingConvSender = ((Mail)p_MailType).SenderName;
 
                                 switch (m_ConventionIndex)
                                 {
@@ -73,11 +73,11 @@ namespace RalvoVik.Model
                                         // received that day gets the same name.
                                         if (m_NamingConv == "")
                                         {
-                                            m_NamingConv = str1 + "_" + str2 + "_" + str3;
+                                            m_NamingConv = strDay + "_" + strMonth + "_" + strYear;
                                         }
                                         else
                                         {
-                                            m_NamingConv = ((Mail)p_MailType).Subject + "_" + str1 + "_" + str2 + "_" + str3;
+                                            m_NamingConv = ((Mail)p_MailType).Subject + "_" + strDay + "_" + strMonth + "_" + strYear;
                                         }
 
                                         break;
@@ -89,15 +89,15 @@ namespace RalvoVik.Model
                                         // underscore.
                                         if (m_NamingConv == "")
                                         {
-                                            m_NamingConv = ((Mail)p_MailType).SenderName + "_" + str3 + "_" + str2 + "_" + str1;
+                                            m_NamingConv = ((Mail)p_MailType).SenderName + "_" + strYear + "_" + strMonth + "_" + strDay;
                                         }
-                                        else if (m_NamingConv1 == "")
+                                        else if (m_NamingConvSender == "")
                                         {
-                                            m_NamingConv = ((Mail)p_MailType).Subject + "_" + str3 + "_" + str2 + "_" + str1;
+                                            m_NamingConv = ((Mail)p_MailType).Subject + "_" + strYear + "_" + strMonth + "_" + strDay;
                                         }
                                         else
                                         {
-                                            m_NamingConv = ((Mail)p_MailType).SenderName + "_" + ((Mail)p_MailType).Subject + "_" + str3 + "_" + str2 + "_" + str1;
+                                            m_NamingConv = ((Mail)p_MailType).SenderName + "_" + ((Mail)p_MailType).Subject + "_" + strYear + "_" + strMonth + "_" + strDay;
                                         }
                                         break;
 
@@ -107,15 +107,15 @@ namespace RalvoVik.Model
                                         // the sender follows the date.
                                         if (m_NamingConv == "")
                                         {
-                                            m_NamingConv = str1 + "_" + str2 + "_" + str3 + "_" + ((Mail)p_MailType).SenderName;
+                                            m_NamingConv = strDay + "_" + strMonth + "_" + strYear + "_" + ((Mail)p_MailType).SenderName;
                                         }
-                                        else if (m_NamingConv1 == "")
+                                        else if (m_NamingConvSender == "")
                                         {
-                                            m_NamingConv = str1 + "_" + str2 + "_" + str3 + "_" + ((Mail)p_MailType).Subject;
+                                            m_NamingConv = strDay + "_" + strMonth + "_" + strYear + "_" + ((Mail)p_MailType).Subject;
                                         }
                                         else
                                         {
-                                            m_NamingConv = str1 + "_" + str2 + "_" + str3 + "_" + ((Mail)p_MailType).SenderName + "_" + ((Mail)p_MailType).Subject;
+                                            m_NamingConv = strDay + "_" + strMonth + "_" + strYear + "_" + ((Mail)p_MailType).SenderName + "_" + ((Mail)p_MailType).Subject;
                                         }
                                         break;
 
@@ -125,15 +125,15 @@ namespace RalvoVik.Model
                                         // follows the date, for example "2021_3_5_Report".
                                         if (m_NamingConv == "")
                                         {
-                                            m_NamingConv = str3 + "_" + str2 + "_" + str1 + "_" + ((Mail)p_MailType).SenderName;
+                                            m_NamingConv = strYear + "_" + strMonth + "_" + strDay + "_" + ((Mail)p_MailType).SenderName;
                                         }
-                                        else if (m_NamingConv1 == "")
+                                        else if (m_NamingConvSender == "")
                                         {
-                                            m_NamingConv = str3 + "_" + str2 + "_" + str1 + "_" + ((Mail)p_MailType).Subject;
+                                            m_NamingConv = strYear + "_" + strMonth + "_" + strDay + "_" + ((Mail)p_MailType).Subject;
                                         }
                                         else
                                         {
-                                            m_NamingConv = str3 + "_" + str2 + "_" + str1 + "_" + ((Mail)p_MailType).SenderName + "_" + ((Mail)p_MailType).Subject;
+                                            m_NamingConv = strYear + "_" + strMonth + "_" + strDay + "_" + ((Mail)p_MailType).SenderName + "_" + ((Mail)p_MailType).Subject;
                                         }
                                         break;
 
@@ -143,15 +143,15 @@ namespace RalvoVik.Model
                                         // 2 to 4.
                                         if (m_NamingConv == "")
                                         {
-                                            m_NamingConv = str2 + "_" + str1 + "_" + str3 + "_" + ((Mail)p_MailType).SenderName;
+                                            m_NamingConv = strMonth + "_" + strDay + "_" + strYear + "_" + ((Mail)p_MailType).SenderName;
                                         }
-                                        else if (m_NamingConv1 == "")
+                                        else if (m_NamingConvSender == "")
                                         {
-                                            m_NamingConv = str2 + "_" + str1 + "_" + str3 + "_" + ((Mail)p_MailType).Subject;
+                                            m_NamingConv = strMonth + "_" + strDay + "_" + strYear + "_" + ((Mail)p_MailType).Subject;
                                         }
                                         else
                                         {
-                                            m_NamingConv = str2 + "_" + str1 + "_" + str3 + "_" + ((Mail)p_MailType).Subject + "_" + ((Mail)p_MailType).SenderName;
+                                            m_NamingConv = strMonth + "_" + strDay + "_" + strYear + "_" + ((Mail)p_MailType).Subject + "_" + ((Mail)p_MailType).SenderName;
                                         }
                                         break;
 
@@ -160,11 +160,11 @@ namespace RalvoVik.Model
                                         // only year_month_day.
                                         if (m_NamingConv == "")
                                         {
-                                            m_NamingConv = str3 + "_" + str2 + "_" + str1;
+                                            m_NamingConv = strYear + "_" + strMonth + "_" + strDay;
                                         }
                                         else
                                         {
-                                            m_NamingConv = str3 + "_" + str2 + "_" + str1 + "_" + ((Mail)p_MailType).Subject;
+                                            m_NamingConv = strYear + "_" + strMonth + "_" + strDay + "_" + ((Mail)p_MailType).Subject;
                                         }
                                         break;
 
@@ -190,15 +190,15 @@ namespace RalvoVik.Model
                         {
                             if (((AppointmentItem)p_MailType).Subject != null)
                             {
-                                string str1 = ((AppointmentItem)p_MailType).ReceivedTime.Day.ToString();
-                                string str2 = ((AppointmentItem)p_MailType).ReceivedTime.Month.ToString();
-                                string str3 = ((AppointmentItem)p_MailType).ReceivedTime.Year.ToString();
-                                string str4 = ((AppointmentItem)p_MailType).ReceivedTime.Hour.ToString();
-                                string str5 = ((AppointmentItem)p_MailType).ReceivedTime.Minute.ToString();
-                                string str6 = ((AppointmentItem)p_MailType).ReceivedTime.Second.ToString();
+                                string strDay = ((AppointmentItem)p_MailType).ReceivedTime.Day.ToString();
+                                string strMonth = ((AppointmentItem)p_MailType).ReceivedTime.Month.ToString();
+                                string strYear = ((AppointmentItem)p_MailType).ReceivedTime.Year.ToString();
+                                string strHr = ((AppointmentItem)p_MailType).ReceivedTime.Hour.ToString();
+                                string strMin = ((AppointmentItem)p_MailType).ReceivedTime.Minute.ToString();
+                                string strSec = ((AppointmentItem)p_MailType).ReceivedTime.Second.ToString();
 
                                 m_NamingConv = ((AppointmentItem)p_MailType).Subject;
-                                m_NamingConv1 = ((AppointmentItem)p_MailType).SenderName;
+                                m_NamingConvSender = ((AppointmentItem)p_MailType).SenderName;
 
                                 // This branch and the Journal and Task branches switch on
                                 // m_NewConventionIndex, not m_ConventionIndex. Changing one index
@@ -216,82 +216,82 @@ namespace RalvoVik.Model
                                     case 1:
                                         if (m_NamingConv == "")
                                         {
-                                            m_NamingConv = str1 + "_" + str2 + "_" + str3;
+                                            m_NamingConv = strDay + "_" + strMonth + "_" + strYear;
                                         }
                                         else
                                         {
-                                            m_NamingConv = ((AppointmentItem)p_MailType).Subject + "_" + str1 + "_" + str2 + "_" + str3;
+                                            m_NamingConv = ((AppointmentItem)p_MailType).Subject + "_" + strDay + "_" + strMonth + "_" + strYear;
                                         }
                                         break;
 
                                     case 2:
                                         if (m_NamingConv == "")
                                         {
-                                            m_NamingConv = ((AppointmentItem)p_MailType).SenderName + "_" + str3 + "_" + str2 + "_" + str1;
+                                            m_NamingConv = ((AppointmentItem)p_MailType).SenderName + "_" + strYear + "_" + strMonth + "_" + strDay;
                                         }
-                                        else if (m_NamingConv1 == "")
+                                        else if (m_NamingConvSender == "")
                                         {
-                                            m_NamingConv = ((AppointmentItem)p_MailType).Subject + "_" + str3 + "_" + str2 + "_" + str1;
+                                            m_NamingConv = ((AppointmentItem)p_MailType).Subject + "_" + strYear + "_" + strMonth + "_" + strDay;
                                         }
                                         else
                                         {
-                                            m_NamingConv = ((AppointmentItem)p_MailType).SenderName + "_" + ((AppointmentItem)p_MailType).Subject + "_" + str3 + "_" + str2 + "_" + str1;
+                                            m_NamingConv = ((AppointmentItem)p_MailType).SenderName + "_" + ((AppointmentItem)p_MailType).Subject + "_" + strYear + "_" + strMonth + "_" + strDay;
                                         }
                                         break;
 
                                     case 3:
                                         if (m_NamingConv == "")
                                         {
-                                            m_NamingConv = str1 + "_" + str2 + "_" + str3 + "_" + ((AppointmentItem)p_MailType).SenderName;
+                                            m_NamingConv = strDay + "_" + strMonth + "_" + strYear + "_" + ((AppointmentItem)p_MailType).SenderName;
                                         }
-                                        else if (m_NamingConv1 == "")
+                                        else if (m_NamingConvSender == "")
                                         {
-                                            m_NamingConv = str1 + "_" + str2 + "_" + str3 + "_" + ((AppointmentItem)p_MailType).Subject;
+                                            m_NamingConv = strDay + "_" + strMonth + "_" + strYear + "_" + ((AppointmentItem)p_MailType).Subject;
                                         }
                                         else
                                         {
-                                            m_NamingConv = str1 + "_" + str2 + "_" + str3 + "_" + ((AppointmentItem)p_MailType).SenderName + "_" + ((AppointmentItem)p_MailType).Subject;
+                                            m_NamingConv = strDay + "_" + strMonth + "_" + strYear + "_" + ((AppointmentItem)p_MailType).SenderName + "_" + ((AppointmentItem)p_MailType).Subject;
                                         }
                                         break;
 
                                     case 4:
                                         if (m_NamingConv == "")
                                         {
-                                            m_NamingConv = str3 + "_" + str2 + "_" + str1 + "_" + ((AppointmentItem)p_MailType).SenderName;
+                                            m_NamingConv = strYear + "_" + strMonth + "_" + strDay + "_" + ((AppointmentItem)p_MailType).SenderName;
                                         }
-                                        else if (m_NamingConv1 == "")
+                                        else if (m_NamingConvSender == "")
                                         {
-                                            m_NamingConv = str3 + "_" + str2 + "_" + str1 + "_" + ((AppointmentItem)p_MailType).Subject;
+                                            m_NamingConv = strYear + "_" + strMonth + "_" + strDay + "_" + ((AppointmentItem)p_MailType).Subject;
                                         }
                                         else
                                         {
-                                            m_NamingConv = str3 + "_" + str2 + "_" + str1 + "_" + ((AppointmentItem)p_MailType).SenderName + "_" + ((AppointmentItem)p_MailType).Subject;
+                                            m_NamingConv = strYear + "_" + strMonth + "_" + strDay + "_" + ((AppointmentItem)p_MailType).SenderName + "_" + ((AppointmentItem)p_MailType).Subject;
                                         }
                                         break;
 
                                     case 5:
                                         if (m_NamingConv == "")
                                         {
-                                            m_NamingConv = str2 + "_" + str1 + "_" + str3 + "_" + ((AppointmentItem)p_MailType).SenderName;
+                                            m_NamingConv = strMonth + "_" + strDay + "_" + strYear + "_" + ((AppointmentItem)p_MailType).SenderName;
                                         }
-                                        else if (m_NamingConv1 == "")
+                                        else if (m_NamingConvSender == "")
                                         {
-                                            m_NamingConv = str2 + "_" + str1 + "_" + str3 + "_" + ((AppointmentItem)p_MailType).Subject;
+                                            m_NamingConv = strMonth + "_" + strDay + "_" + strYear + "_" + ((AppointmentItem)p_MailType).Subject;
                                         }
                                         else
                                         {
-                                            m_NamingConv = str2 + "_" + str1 + "_" + str3 + "_" + ((AppointmentItem)p_MailType).Subject + "_" + ((AppointmentItem)p_MailType).SenderName;
+                                            m_NamingConv = strMonth + "_" + strDay + "_" + strYear + "_" + ((AppointmentItem)p_MailType).Subject + "_" + ((AppointmentItem)p_MailType).SenderName;
                                         }
                                         break;
 
                                     case 6:
                                         if (m_NamingConv == "")
                                         {
-                                            m_NamingConv = str3 + "_" + str2 + "_" + str1;
+                                            m_NamingConv = strYear + "_" + strMonth + "_" + strDay;
                                         }
                                         else
                                         {
-                                            m_NamingConv = str3 + "_" + str2 + "_" + str1 + "_" + ((AppointmentItem)p_MailType).Subject;
+                                            m_NamingConv = strYear + "_" + strMonth + "_" + strDay + "_" + ((AppointmentItem)p_MailType).Subject;
                                         }
                                         break;
 
@@ -318,15 +318,15 @@ namespace RalvoVik.Model
                         {
                             if (((JournalItem)p_MailType).Subject != null)
                             {
-                                string str1 = ((JournalItem)p_MailType).ReceivedTime.Day.ToString();
-                                string str2 = ((JournalItem)p_MailType).ReceivedTime.Month.ToString();
-                                string str3 = ((JournalItem)p_MailType).ReceivedTime.Year.ToString();
-                                string str4 = ((JournalItem)p_MailType).ReceivedTime.Hour.ToString();
-                                string str5 = ((JournalItem)p_MailType).ReceivedTime.Minute.ToString();
-                                string str6 = ((JournalItem)p_MailType).ReceivedTime.Second.ToString();
+                                string strDay = ((JournalItem)p_MailType).ReceivedTime.Day.ToString();
+                                string strMonth = ((JournalItem)p_MailType).ReceivedTime.Month.ToString();
+                                string strYear = ((JournalItem)p_MailType).ReceivedTime.Year.ToString();
+                                string strHr = ((JournalItem)p_MailType).ReceivedTime.Hour.ToString();
+                                string strMin = ((JournalItem)p_MailType).ReceivedTime.Minute.ToString();
+                                string strSec = ((JournalItem)p_MailType).ReceivedTime.Second.ToString();
 
                                 m_NamingConv = ((JournalItem)p_MailType).Subject;
-                                m_NamingConv1 = ((JournalItem)p_MailType).SenderName;
+                                m_NamingConvSender = ((JournalItem)p_MailType).SenderName;
 
                                 switch (m_NewConventionIndex)
                                 {
@@ -341,82 +341,82 @@ namespace RalvoVik.Model
                                     case 1:
                                         if (m_NamingConv == "")
                                         {
-                                            m_NamingConv = str1 + "_" + str2 + "_" + str3;
+                                            m_NamingConv = strDay + "_" + strMonth + "_" + strYear;
                                         }
                                         else
                                         {
-                                            m_NamingConv = ((JournalItem)p_MailType).Subject + "_" + str1 + "_" + str2 + "_" + str3;
+                                            m_NamingConv = ((JournalItem)p_MailType).Subject + "_" + strDay + "_" + strMonth + "_" + strYear;
                                         }
                                         break;
 
                                     case 2:
                                         if (m_NamingConv == "")
                                         {
-                                            m_NamingConv = ((JournalItem)p_MailType).SenderName + "_" + str3 + "_" + str2 + "_" + str1;
+                                            m_NamingConv = ((JournalItem)p_MailType).SenderName + "_" + strYear + "_" + strMonth + "_" + strDay;
                                         }
-                                        else if (m_NamingConv1 == "")
+                                        else if (m_NamingConvSender == "")
                                         {
-                                            m_NamingConv = ((JournalItem)p_MailType).Subject + "_" + str3 + "_" + str2 + "_" + str1;
+                                            m_NamingConv = ((JournalItem)p_MailType).Subject + "_" + strYear + "_" + strMonth + "_" + strDay;
                                         }
                                         else
                                         {
-                                            m_NamingConv = ((JournalItem)p_MailType).SenderName + "_" + ((JournalItem)p_MailType).Subject + "_" + str3 + "_" + str2 + "_" + str1;
+                                            m_NamingConv = ((JournalItem)p_MailType).SenderName + "_" + ((JournalItem)p_MailType).Subject + "_" + strYear + "_" + strMonth + "_" + strDay;
                                         }
                                         break;
 
                                     case 3:
                                         if (m_NamingConv == "")
                                         {
-                                            m_NamingConv = str1 + "_" + str2 + "_" + str3 + "_" + ((JournalItem)p_MailType).SenderName;
+                                            m_NamingConv = strDay + "_" + strMonth + "_" + strYear + "_" + ((JournalItem)p_MailType).SenderName;
                                         }
-                                        else if (m_NamingConv1 == "")
+                                        else if (m_NamingConvSender == "")
                                         {
-                                            m_NamingConv = str1 + "_" + str2 + "_" + str3 + "_" + ((JournalItem)p_MailType).Subject;
+                                            m_NamingConv = strDay + "_" + strMonth + "_" + strYear + "_" + ((JournalItem)p_MailType).Subject;
                                         }
                                         else
                                         {
-                                            m_NamingConv = str1 + "_" + str2 + "_" + str3 + "_" + ((JournalItem)p_MailType).SenderName + "_" + ((JournalItem)p_MailType).Subject;
+                                            m_NamingConv = strDay + "_" + strMonth + "_" + strYear + "_" + ((JournalItem)p_MailType).SenderName + "_" + ((JournalItem)p_MailType).Subject;
                                         }
                                         break;
 
                                     case 4:
                                         if (m_NamingConv == "")
                                         {
-                                            m_NamingConv = str3 + "_" + str2 + "_" + str1 + "_" + ((JournalItem)p_MailType).SenderName;
+                                            m_NamingConv = strYear + "_" + strMonth + "_" + strDay + "_" + ((JournalItem)p_MailType).SenderName;
                                         }
-                                        else if (m_NamingConv1 == "")
+                                        else if (m_NamingConvSender == "")
                                         {
-                                            m_NamingConv = str3 + "_" + str2 + "_" + str1 + "_" + ((JournalItem)p_MailType).Subject;
+                                            m_NamingConv = strYear + "_" + strMonth + "_" + strDay + "_" + ((JournalItem)p_MailType).Subject;
                                         }
                                         else
                                         {
-                                            m_NamingConv = str3 + "_" + str2 + "_" + str1 + "_" + ((JournalItem)p_MailType).SenderName + "_" + ((JournalItem)p_MailType).Subject;
+                                            m_NamingConv = strYear + "_" + strMonth + "_" + strDay + "_" + ((JournalItem)p_MailType).SenderName + "_" + ((JournalItem)p_MailType).Subject;
                                         }
                                         break;
 
                                     case 5:
                                         if (m_NamingConv == "")
                                         {
-                                            m_NamingConv = str2 + "_" + str1 + "_" + str3 + "_" + ((JournalItem)p_MailType).SenderName;
+                                            m_NamingConv = strMonth + "_" + strDay + "_" + strYear + "_" + ((JournalItem)p_MailType).SenderName;
                                         }
-                                        else if (m_NamingConv1 == "")
+                                        else if (m_NamingConvSender == "")
                                         {
-                                            m_NamingConv = str2 + "_" + str1 + "_" + str3 + "_" + ((JournalItem)p_MailType).Subject;
+                                            m_NamingConv = strMonth + "_" + strDay + "_" + strYear + "_" + ((JournalItem)p_MailType).Subject;
                                         }
                                         else
                                         {
-                                            m_NamingConv = str2 + "_" + str1 + "_" + str3 + "_" + ((JournalItem)p_MailType).Subject + "_" + ((JournalItem)p_MailType).SenderName;
+                                            m_NamingConv = strMonth + "_" + strDay + "_" + strYear + "_" + ((JournalItem)p_MailType).Subject + "_" + ((JournalItem)p_MailType).SenderName;
                                         }
                                         break;
 
                                     case 6:
                                         if (m_NamingConv == "")
                                         {
-                                            m_NamingConv = str3 + "_" + str2 + "_" + str1;
+                                            m_NamingConv = strYear + "_" + strMonth + "_" + strDay;
                                         }
                                         else
                                         {
-                                            m_NamingConv = str3 + "_" + str2 + "_" + str1 + "_" + ((JournalItem)p_MailType).Subject;
+                                            m_NamingConv = strYear + "_" + strMonth + "_" + strDay + "_" + ((JournalItem)p_MailType).Subject;
                                         }
                                         break;
 
@@ -439,15 +439,15 @@ namespace RalvoVik.Model
                         {
                             if (((TaskItem)p_MailType).Subject != null)
                             {
-                                string str1 = ((TaskItem)p_MailType).ReceivedTime.Day.ToString();
-                                string str2 = ((TaskItem)p_MailType).ReceivedTime.Month.ToString();
-                                string str3 = ((TaskItem)p_MailType).ReceivedTime.Year.ToString();
-                                string str4 = ((TaskItem)p_MailType).ReceivedTime.Hour.ToString();
-                                string str5 = ((TaskItem)p_MailType).ReceivedTime.Minute.ToString();
-                                string str6 = ((TaskItem)p_MailType).ReceivedTime.Second.ToString();
+                                string strDay = ((TaskItem)p_MailType).ReceivedTime.Day.ToString();
+                                string strMonth = ((TaskItem)p_MailType).ReceivedTime.Month.ToString();
+                                string strYear = ((TaskItem)p_MailType).ReceivedTime.Year.ToString();
+                                string strHr = ((TaskItem)p_MailType).ReceivedTime.Hour.ToString();
+                                string strMin = ((TaskItem)p_MailType).ReceivedTime.Minute.ToString();
+                                string strSec = ((TaskItem)p_MailType).ReceivedTime.Second.ToString();
 
                                 m_NamingConv = ((TaskItem)p_MailType).Subject;
-                                m_NamingConv1 = ((TaskItem)p_MailType).SenderName;
+                                m_NamingConvSender = ((TaskItem)p_MailType).SenderName;
 
                                 switch (m_NewConventionIndex)
                                 {
@@ -462,82 +462,82 @@ namespace RalvoVik.Model
                                     case 1:
                                         if (m_NamingConv == "")
                                         {
-                                            m_NamingConv = str1 + "_" + str2 + "_" + str3;
+                                            m_NamingConv = strDay + "_" + strMonth + "_" + strYear;
                                         }
                                         else
                                         {
-                                            m_NamingConv = ((TaskItem)p_MailType).Subject + "_" + str1 + "_" + str2 + "_" + str3;
+                                            m_NamingConv = ((TaskItem)p_MailType).Subject + "_" + strDay + "_" + strMonth + "_" + strYear;
                                         }
                                         break;
 
                                     case 2:
                                         if (m_NamingConv == "")
                                         {
-                                            m_NamingConv = ((TaskItem)p_MailType).SenderName + "_" + str3 + "_" + str2 + "_" + str1;
+                                            m_NamingConv = ((TaskItem)p_MailType).SenderName + "_" + strYear + "_" + strMonth + "_" + strDay;
                                         }
-                                        else if (m_NamingConv1 == "")
+                                        else if (m_NamingConvSender == "")
                                         {
-                                            m_NamingConv = ((TaskItem)p_MailType).Subject + "_" + str3 + "_" + str2 + "_" + str1;
+                                            m_NamingConv = ((TaskItem)p_MailType).Subject + "_" + strYear + "_" + strMonth + "_" + strDay;
                                         }
                                         else
                                         {
-                                            m_NamingConv = ((TaskItem)p_MailType).SenderName + "_" + ((TaskItem)p_MailType).Subject + "_" + str3 + "_" + str2 + "_" + str1;
+                                            m_NamingConv = ((TaskItem)p_MailType).SenderName + "_" + ((TaskItem)p_MailType).Subject + "_" + strYear + "_" + strMonth + "_" + strDay;
                                         }
                                         break;
 
                                     case 3:
                                         if (m_NamingConv == "")
                                         {
-                                            m_NamingConv = str1 + "_" + str2 + "_" + str3 + "_" + ((TaskItem)p_MailType).SenderName;
+                                            m_NamingConv = strDay + "_" + strMonth + "_" + strYear + "_" + ((TaskItem)p_MailType).SenderName;
                                         }
-                                        else if (m_NamingConv1 == "")
+                                        else if (m_NamingConvSender == "")
                                         {
-                                            m_NamingConv = str1 + "_" + str2 + "_" + str3 + "_" + ((TaskItem)p_MailType).Subject;
+                                            m_NamingConv = strDay + "_" + strMonth + "_" + strYear + "_" + ((TaskItem)p_MailType).Subject;
                                         }
                                         else
                                         {
-                                            m_NamingConv = str1 + "_" + str2 + "_" + str3 + "_" + ((TaskItem)p_MailType).SenderName + "_" + ((TaskItem)p_MailType).Subject;
+                                            m_NamingConv = strDay + "_" + strMonth + "_" + strYear + "_" + ((TaskItem)p_MailType).SenderName + "_" + ((TaskItem)p_MailType).Subject;
                                         }
                                         break;
 
                                     case 4:
                                         if (m_NamingConv == "")
                                         {
-                                            m_NamingConv = str3 + "_" + str2 + "_" + str1 + "_" + ((TaskItem)p_MailType).SenderName;
+                                            m_NamingConv = strYear + "_" + strMonth + "_" + strDay + "_" + ((TaskItem)p_MailType).SenderName;
                                         }
-                                        else if (m_NamingConv1 == "")
+                                        else if (m_NamingConvSender == "")
                                         {
-                                            m_NamingConv = str3 + "_" + str2 + "_" + str1 + "_" + ((TaskItem)p_MailType).Subject;
+                                            m_NamingConv = strYear + "_" + strMonth + "_" + strDay + "_" + ((TaskItem)p_MailType).Subject;
                                         }
                                         else
                                         {
-                                            m_NamingConv = str3 + "_" + str2 + "_" + str1 + "_" + ((TaskItem)p_MailType).SenderName + "_" + ((TaskItem)p_MailType).Subject;
+                                            m_NamingConv = strYear + "_" + strMonth + "_" + strDay + "_" + ((TaskItem)p_MailType).SenderName + "_" + ((TaskItem)p_MailType).Subject;
                                         }
                                         break;
 
                                     case 5:
                                         if (m_NamingConv == "")
                                         {
-                                            m_NamingConv = str2 + "_" + str1 + "_" + str3 + "_" + ((TaskItem)p_MailType).SenderName;
+                                            m_NamingConv = strMonth + "_" + strDay + "_" + strYear + "_" + ((TaskItem)p_MailType).SenderName;
                                         }
-                                        else if (m_NamingConv1 == "")
+                                        else if (m_NamingConvSender == "")
                                         {
-                                            m_NamingConv = str2 + "_" + str1 + "_" + str3 + "_" + ((TaskItem)p_MailType).Subject;
+                                            m_NamingConv = strMonth + "_" + strDay + "_" + strYear + "_" + ((TaskItem)p_MailType).Subject;
                                         }
                                         else
                                         {
-                                            m_NamingConv = str2 + "_" + str1 + "_" + str3 + "_" + ((TaskItem)p_MailType).Subject + "_" + ((TaskItem)p_MailType).SenderName;
+                                            m_NamingConv = strMonth + "_" + strDay + "_" + strYear + "_" + ((TaskItem)p_MailType).Subject + "_" + ((TaskItem)p_MailType).SenderName;
                                         }
                                         break;
 
                                     case 6:
                                         if (m_NamingConv == "")
                                         {
-                                            m_NamingConv = str3 + "_" + str2 + "_" + str1;
+                                            m_NamingConv = strYear + "_" + strMonth + "_" + strDay;
                                         }
                                         else
                                         {
-                                            m_NamingConv = str3 + "_" + str2 + "_" + str1 + "_" + ((TaskItem)p_MailType).Subject;
+                                            m_NamingConv = strYear + "_" + strMonth + "_" + strDay + "_" + ((TaskItem)p_MailType).Subject;
                                         }
                                         break;
 
@@ -560,15 +560,15 @@ namespace RalvoVik.Model
                         {
                             if (((ContactItem)p_MailType).Subject != null)
                             {
-                                string str1 = ((ContactItem)p_MailType).ReceivedTime.Day.ToString();
-                                string str2 = ((ContactItem)p_MailType).ReceivedTime.Month.ToString();
-                                string str3 = ((ContactItem)p_MailType).ReceivedTime.Year.ToString();
-                                string str4 = ((ContactItem)p_MailType).ReceivedTime.Hour.ToString();
-                                string str5 = ((ContactItem)p_MailType).ReceivedTime.Minute.ToString();
-                                string str6 = ((ContactItem)p_MailType).ReceivedTime.Second.ToString();
+                                string strDay = ((ContactItem)p_MailType).ReceivedTime.Day.ToString();
+                                string strMonth = ((ContactItem)p_MailType).ReceivedTime.Month.ToString();
+                                string strYear = ((ContactItem)p_MailType).ReceivedTime.Year.ToString();
+                                string strHr = ((ContactItem)p_MailType).ReceivedTime.Hour.ToString();
+                                string strMin = ((ContactItem)p_MailType).ReceivedTime.Minute.ToString();
+                                string strSec = ((ContactItem)p_MailType).ReceivedTime.Second.ToString();
 
                                 m_NamingConv = ((ContactItem)p_MailType).Subject;
-                                m_NamingConv1 = ((ContactItem)p_MailType).SenderName;
+                                m_NamingConvSender = ((ContactItem)p_MailType).SenderName;
 
                                 // Contacts switch on m_ConventionIndex, the same index as Mail,
                                 // not the index used by the other non-mail kinds.
@@ -585,11 +585,11 @@ namespace RalvoVik.Model
                                     case 1:
                                         if (m_NamingConv == "")
                                         {
-                                            m_NamingConv = str1 + "_" + str2 + "_" + str3;
+                                            m_NamingConv = strDay + "_" + strMonth + "_" + strYear;
                                         }
                                         else
                                         {
-                                            m_NamingConv = ((ContactItem)p_MailType).Subject + "_" + str1 + "_" + str2 + "_" + str3;
+                                            m_NamingConv = ((ContactItem)p_MailType).Subject + "_" + strDay + "_" + strMonth + "_" + strYear;
                                         }
 
                                         break;
@@ -597,60 +597,60 @@ namespace RalvoVik.Model
                                     case 2:
                                         if (m_NamingConv == "")
                                         {
-                                            m_NamingConv = ((ContactItem)p_MailType).SenderName + "_" + str3 + "_" + str2 + "_" + str1;
+                                            m_NamingConv = ((ContactItem)p_MailType).SenderName + "_" + strYear + "_" + strMonth + "_" + strDay;
                                         }
-                                        else if (m_NamingConv1 == "")
+                                        else if (m_NamingConvSender == "")
                                         {
-                                            m_NamingConv = ((ContactItem)p_MailType).Subject + "_" + str3 + "_" + str2 + "_" + str1;
+                                            m_NamingConv = ((ContactItem)p_MailType).Subject + "_" + strYear + "_" + strMonth + "_" + strDay;
                                         }
                                         else
                                         {
-                                            m_NamingConv = ((ContactItem)p_MailType).SenderName + "_" + ((ContactItem)p_MailType).Subject + "_" + str3 + "_" + str2 + "_" + str1;
+                                            m_NamingConv = ((ContactItem)p_MailType).SenderName + "_" + ((ContactItem)p_MailType).Subject + "_" + strYear + "_" + strMonth + "_" + strDay;
                                         }
                                         break;
 
                                     case 3:
                                         if (m_NamingConv == "")
                                         {
-                                            m_NamingConv = str1 + "_" + str2 + "_" + str3 + "_" + ((ContactItem)p_MailType).SenderName;
+                                            m_NamingConv = strDay + "_" + strMonth + "_" + strYear + "_" + ((ContactItem)p_MailType).SenderName;
                                         }
-                                        else if (m_NamingConv1 == "")
+                                        else if (m_NamingConvSender == "")
                                         {
-                                            m_NamingConv = str1 + "_" + str2 + "_" + str3 + "_" + ((ContactItem)p_MailType).Subject;
+                                            m_NamingConv = strDay + "_" + strMonth + "_" + strYear + "_" + ((ContactItem)p_MailType).Subject;
                                         }
                                         else
                                         {
-                                            m_NamingConv = str1 + "_" + str2 + "_" + str3 + "_" + ((ContactItem)p_MailType).SenderName + "_" + ((ContactItem)p_MailType).Subject;
+                                            m_NamingConv = strDay + "_" + strMonth + "_" + strYear + "_" + ((ContactItem)p_MailType).SenderName + "_" + ((ContactItem)p_MailType).Subject;
                                         }
                                         break;
 
                                     case 4:
                                         if (m_NamingConv == "")
                                         {
-                                            m_NamingConv = str3 + "_" + str2 + "_" + str1 + "_" + ((ContactItem)p_MailType).SenderName;
+                                            m_NamingConv = strYear + "_" + strMonth + "_" + strDay + "_" + ((ContactItem)p_MailType).SenderName;
                                         }
-                                        else if (m_NamingConv1 == "")
+                                        else if (m_NamingConvSender == "")
                                         {
-                                            m_NamingConv = str3 + "_" + str2 + "_" + str1 + "_" + ((ContactItem)p_MailType).Subject;
+                                            m_NamingConv = strYear + "_" + strMonth + "_" + strDay + "_" + ((ContactItem)p_MailType).Subject;
                                         }
                                         else
                                         {
-                                            m_NamingConv = str3 + "_" + str2 + "_" + str1 + "_" + ((ContactItem)p_MailType).SenderName + "_" + ((ContactItem)p_MailType).Subject;
+                                            m_NamingConv = strYear + "_" + strMonth + "_" + strDay + "_" + ((ContactItem)p_MailType).SenderName + "_" + ((ContactItem)p_MailType).Subject;
                                         }
                                         break;
 
                                     case 5:
                                         if (m_NamingConv == "")
                                         {
-                                            m_NamingConv = str2 + "_" + str1 + "_" + str3 + "_" + ((ContactItem)p_MailType).SenderName;
+                                            m_NamingConv = strMonth + "_" + strDay + "_" + strYear + "_" + ((ContactItem)p_MailType).SenderName;
                                         }
-                                        else if (m_NamingConv1 == "")
+                                        else if (m_NamingConvSender == "")
                                         {
-                                            m_NamingConv = str2 + "_" + str1 + "_" + str3 + "_" + ((ContactItem)p_MailType).Subject;
+                                            m_NamingConv = strMonth + "_" + strDay + "_" + strYear + "_" + ((ContactItem)p_MailType).Subject;
                                         }
                                         else
                                         {
-                                            m_NamingConv = str2 + "_" + str1 + "_" + str3 + "_" + ((ContactItem)p_MailType).Subject + "_" + ((ContactItem)p_MailType).SenderName;
+                                            m_NamingConv = strMonth + "_" + strDay + "_" + strYear + "_" + ((ContactItem)p_MailType).Subject + "_" + ((ContactItem)p_MailType).SenderName;
                                         }
 
                                         break;
@@ -658,11 +658,11 @@ namespace RalvoVik.Model
                                     case 6:
                                         if (m_NamingConv == "")
                                         {
-                                            m_NamingConv = str3 + "_" + str2 + "_" + str1;
+                                            m_NamingConv = strYear + "_" + strMonth + "_" + strDay;
                                         }
                                         else
                                         {
-                                            m_NamingConv = str3 + "_" + str2 + "_" + str1 + "_" + ((ContactItem)p_MailType).Subject;
+                                            m_NamingConv = strYear + "_" + strMonth + "_" + strDay + "_" + ((ContactItem)p_MailType).Subject;
                                         }
                                         break;
 

@@ -22,7 +22,7 @@ namespace RalvoVik.Model
         /// Logs a duplicate note to the duplicate report and counts it according to the action the
         /// user chose. The report file is created on first use. The two move actions write the
         /// item to Deleted Items or to the selected folder, flag and expire write it unchanged into
-        /// its own folder, and delete only sets flageNoteReport and raises the counts. The action
+        /// its own folder, and delete only sets flagNoteReport and raises the counts. The action
         /// text must match the option strings exactly or nothing is counted.
         /// </summary>
         private void CheckAndProcessAllNoteDuplicates(Folder objFolder, NoteItem f_objNoteItem, CreateParams f_ObjCreateParam, string folderpath)
@@ -46,7 +46,7 @@ namespace RalvoVik.Model
                             // runs.
                             trow.Add(f_objNoteItem.Subject.Replace(',', ' ').Trim());
                             trow.Add(" ");
-                            m_objBatchOSTManager.m_obj_report1.AddDetails(m_objBatchOSTManager.DuplicateItemsReport, trow);
+                            m_objBatchOSTManager.m_obj_duplicateReport.AddDetails(m_objBatchOSTManager.DuplicateItemsReport, trow);
                     }
                     catch (Exception ex)
                     {
@@ -55,7 +55,7 @@ namespace RalvoVik.Model
                 }
                 if (MessageClass.ActionOptionSelected.Equals("Permanently Delete all duplicate copies") || MessageClass.ActionOptionSelected.Equals("Permanently Delete duplicates & keep one copy"))
                 {
-                    flageNoteReport = true;
+                    flagNoteReport = true;
                     m_FolderDuplicateCnt++;
                     m_FolderDuplicateCntGridV++;
                     m_objBatchOSTManager.updateDuplicateCount(m_FolderDuplicateCntGridV, m_MailBoxName);
@@ -68,7 +68,7 @@ namespace RalvoVik.Model
                     f_ObjCreateParam.objGenericMsgItem = f_objNoteItem;
                     if (m_IWriterObj != null)
                     {
-                        flageNoteReport = true;
+                        flagNoteReport = true;
                         m_IWriterObj.AddItem(objFolder, f_ObjCreateParam);
                     }
                     m_FolderDuplicateCnt++;
@@ -81,7 +81,7 @@ namespace RalvoVik.Model
                     f_ObjCreateParam.objGenericMsgItem = f_objNoteItem;
                     if (m_IWriterObj != null)
                     {
-                        flageNoteReport = true;
+                        flagNoteReport = true;
                         m_IWriterObj.AddItem(objFolder, f_ObjCreateParam);
                     }
                     m_FolderDuplicateCnt++;
@@ -90,7 +90,7 @@ namespace RalvoVik.Model
                 }
                 if (MessageClass.ActionOptionSelected.Equals("Put flag all duplicate copies") || MessageClass.ActionOptionSelected.Equals("Put flag duplicates & keep one copy"))
                 {
-                    flageNoteReport = true;
+                    flagNoteReport = true;
                     f_ObjCreateParam.objGenericMsgItem = f_objNoteItem;
                     if (m_IWriterObj != null)
                         m_IWriterObj.AddItem(objFolder, f_ObjCreateParam);
@@ -102,7 +102,7 @@ namespace RalvoVik.Model
                 {
                     try
                     {
-                        flageNoteReport = true;
+                        flagNoteReport = true;
                         f_ObjCreateParam.objGenericMsgItem = f_objNoteItem;
                         if (m_IWriterObj != null)
                             m_IWriterObj.AddItem(objFolder, f_ObjCreateParam);
@@ -467,7 +467,7 @@ namespace RalvoVik.Model
                             trow.Add(objFolder.m_folderPath);
                             trow.Add(f_objJrnlItem.Subject.Replace(',', ' ').Trim());
                             trow.Add(f_objJrnlItem.SenderEmailAddress);
-                            m_objBatchOSTManager.m_obj_report1.AddDetails(m_objBatchOSTManager.DuplicateItemsReport, trow);
+                            m_objBatchOSTManager.m_obj_duplicateReport.AddDetails(m_objBatchOSTManager.DuplicateItemsReport, trow);
                     }
                     catch (Exception ex)
                     {
@@ -705,7 +705,7 @@ namespace RalvoVik.Model
                                             f_objJrnlItem.LastModificationTime.Year);
                 sJournalFolderpath = sJournalFolderpath + sJournalLastModTime;
             }
-            if (MessageClass.Journal_ConversionTopic)
+            if (MessageClass.Journal_ConversationTopic)
             {
                 if(!string.IsNullOrEmpty(f_objJrnlItem.ConversationTopic))
                 {

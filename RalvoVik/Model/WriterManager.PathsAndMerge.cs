@@ -465,7 +465,7 @@ namespace RalvoVik.Model
                 m_bRemoveDuplicates = m_objMainForm.chkBox_RemoveDuplicates.Checked;
                 m_bExcludeDeletedItems = m_objMainForm.chkBox_ExcludeDelItems.Checked;
                 // Every item the run writes is counted, whatever an earlier run's duplicate actions left.
-                flagMailReport = flagCalReport = flagContactReport = flagTaskReport = flageNoteReport = flagJournalReport = false;
+                flagMailReport = flagCalReport = flagContactReport = flagTaskReport = flagNoteReport = flagJournalReport = false;
 
                 try
                 {

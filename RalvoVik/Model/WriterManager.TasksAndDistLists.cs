@@ -46,7 +46,7 @@ namespace RalvoVik.Model
                         // when Subject is null; the inner catch logs it and the action still runs.
                         lstDuplicateItems.Add(f_objTaskItem.Subject.Replace(',', ' ').Trim());
                         lstDuplicateItems.Add(f_objTaskItem.SenderEmailAddress);
-                        m_objBatchOSTManager.m_obj_report1.AddDetails(m_objBatchOSTManager.DuplicateItemsReport, lstDuplicateItems);
+                        m_objBatchOSTManager.m_obj_duplicateReport.AddDetails(m_objBatchOSTManager.DuplicateItemsReport, lstDuplicateItems);
 
 
                     }
@@ -349,7 +349,7 @@ namespace RalvoVik.Model
 
                 }
             }
-            if (MessageClass.Task_ConversionIndex)
+            if (MessageClass.Task_ConversationIndex)
             {
                 if (!string.IsNullOrEmpty(f_objTaskItem.ConversationIndex))
                 {
@@ -364,7 +364,7 @@ namespace RalvoVik.Model
 
                 }
             }
-            if (MessageClass.Task_ConversionTop)
+            if (MessageClass.Task_ConversationTopic)
             {
                 if (!string.IsNullOrEmpty(f_objTaskItem.ConversationTopic))
                 {
@@ -492,11 +492,11 @@ namespace RalvoVik.Model
                     {
                         // For OST files the root segment is "IPMRoot", and it is removed the same
                         // way.
-                        string strTopOfPersonalFolder = "IPMRoot";
-                        if (newfolder.m_folderPath.Contains(strTopOfPersonalFolder))
+                        string strOst = "IPMRoot";
+                        if (newfolder.m_folderPath.Contains(strOst))
                         {
-                            int lenstring = strTopOfPersonalFolder.Length;
-                            int indexstring = newfolder.m_folderPath.IndexOf(strTopOfPersonalFolder) + lenstring;
+                            int lenstring = strOst.Length;
+                            int indexstring = newfolder.m_folderPath.IndexOf(strOst) + lenstring;
                             newfolder.m_folderPath = newfolder.m_folderPath.Substring(indexstring); ;
                             if (newfolder.m_folderPath.Equals("\\")) return;
                         }

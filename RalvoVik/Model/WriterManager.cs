@@ -90,13 +90,13 @@ namespace RalvoVik.Model
 
         public string m_objExportAs = null;
         private string m_NamingConv = null;
-        private string m_NamingConv1 = null;
+        private string m_NamingConvSender = null;
         private string m_FinalFolderPath = null;
         private string m_TempFolderPath = null;
         public string m_MailBoxName = null;
         private string m_NamingConvention = null;
         private string m_NewMailBoxName = null;
-        private string m_strTempDest = null;
+        private string m_strLastDestPath = null;
         private string m_strFinalPath = null;
         public static int m_emlfileCount = 0;
         public bool m_bJoin = false;
@@ -108,9 +108,8 @@ namespace RalvoVik.Model
         private bool flagCalReport = false;
         private bool flagContactReport = false;
         private bool flagTaskReport = false;
-        private bool flageNoteReport = false;
+        private bool flagNoteReport = false;
         private bool flagJournalReport = false;
-        private DateTime date;
         public Redemption.RDOSession m_objDestRDOSession = null;
         public Redemption.RDOPstStore m_objDestinationStore = null;
         /// <summary>
@@ -137,16 +136,16 @@ namespace RalvoVik.Model
         private bool m_IsTaskDupCountPass = false;
         public System.Data.DataTable m_DupItemsDataTable = new System.Data.DataTable();
 
-        public bool GetWriter(string p_ExportType, string p_SrcPath, string p_DestPath, bool withoutlook, string p_OutlookProfileName)
+        public bool GetWriter(string p_ExportType, string p_SrcPath, string p_DestPath, bool p_WithOutlook, string p_OutlookProfileName)
         {
             string METHOD_NAME = "GetWriter";
             m_objExportAs = p_ExportType;
-            string WriterMapXml = null;
+            string strWriterDllName = null;
             string WriterfactoryClass = null;
             string strName = null;
             string strPstName = p_DestPath;
             object[] objWriterParams = new object[1];
-            CDT.WriterManager.WriterManager WriterManager = new CDT.WriterManager.WriterManager();
+            CDT.WriterManager.WriterManager objWriterManager = new CDT.WriterManager.WriterManager();
             try
             {
                 // Each call answers for its own writer, so an earlier success is not returned.
@@ -155,22 +154,22 @@ namespace RalvoVik.Model
                 m_objWriterParams = new CDT.Writer.SysWriterCommon.CreateWriterParams();
                 if (p_ExportType == "pst")
                 {
-                    GetClassNameFromWriterXMLFile(p_ExportType.ToString(), out WriterfactoryClass, out WriterMapXml, "");
+                    GetClassNameFromWriterXMLFile(p_ExportType, out WriterfactoryClass, out strWriterDllName, "");
 
-                    if (withoutlook == false)
+                    if (p_WithOutlook == false)
                     {
                         // Without Outlook the writer DLL is always PAW.dll, whatever the mapping
                         // file returned.
-                        WriterMapXml = "PAW.dll";
+                        strWriterDllName = "PAW.dll";
                     }
 
                     // The Outlook profile name is passed only when merging into a profile, the
                     // writer is not PAW.dll, and a profile name is given.
-                    if (m_objMainForm.m_MergeInOutlookProfile && !WriterMapXml.Equals("PAW.dll") && !string.IsNullOrEmpty(p_OutlookProfileName))
+                    if (m_objMainForm.m_MergeInOutlookProfile && !strWriterDllName.Equals("PAW.dll") && !string.IsNullOrEmpty(p_OutlookProfileName))
                     {
                         m_objWriterParams.OutlooProfileName = p_OutlookProfileName;
                     }
-                    string strWriterDLLPath = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\" + WriterMapXml;
+                    string strWriterDLLPath = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\" + strWriterDllName;
                     // This overload always adds ".pst", so p_DestPath must come without an
                     // extension. For example, "D:\Out\Box" is written to "D:\Out\Box.pst".
                     strName = p_DestPath + ".pst";
@@ -186,7 +185,7 @@ namespace RalvoVik.Model
                     // SizeLimit caps each output file at MaxPSTSize.
                     m_objWriterParams.SizeLimit = RalvoVik.Classes.MessageClass.MaxPSTSize;
                     objWriterParams[0] = m_objWriterParams;
-                    m_IsWrtResult = this.GetWriterObj(p_ExportType, WriterfactoryClass, strWriterDLLPath, WriterManager, objWriterParams);
+                    m_IsWrtResult = this.GetWriterObj(p_ExportType, WriterfactoryClass, strWriterDLLPath, objWriterManager, objWriterParams);
                 }
 
                 if (m_IsWrtResult)
@@ -206,7 +205,7 @@ namespace RalvoVik.Model
         {
             string METHOD_NAME = "GetWriter";
             m_objExportAs = p_ExportType;
-            string WriterMapXml = null;
+            string strWriterDllName = null;
             string WriterfactoryClass = null;
             string strName = null;
             string strPstName = p_DestPath;
@@ -216,25 +215,25 @@ namespace RalvoVik.Model
             object[] objWriterParams = new object[1];
             // The first call records the destination. A later call with a different destination
             // clears f_objdict, so its entries never carry over from one output file to another.
-            if (m_strTempDest == null)
+            if (m_strLastDestPath == null)
             {
-                m_strTempDest = p_DestPath;
+                m_strLastDestPath = p_DestPath;
             }
-            if (m_strTempDest != p_DestPath)
+            if (m_strLastDestPath != p_DestPath)
             {
                 f_objdict.Clear();
-                m_strTempDest = p_DestPath;
+                m_strLastDestPath = p_DestPath;
             }
 
-            CDT.WriterManager.WriterManager WriterManager = new CDT.WriterManager.WriterManager();
+            CDT.WriterManager.WriterManager objWriterManager = new CDT.WriterManager.WriterManager();
             try
             {
                 m_IsWrtObj = m_IsWrtResult = false;
                 m_objWriterParams = null;
                 m_objWriterParams = new CDT.Writer.SysWriterCommon.CreateWriterParams();
 
-                GetClassNameFromWriterXMLFile(p_ExportType.ToString(), out WriterfactoryClass, out WriterMapXml, "");
-                string strWriterDLLPath = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\" + WriterMapXml;
+                GetClassNameFromWriterXMLFile(p_ExportType.ToString(), out WriterfactoryClass, out strWriterDllName, "");
+                string strWriterDLLPath = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\" + strWriterDllName;
 
                 // Unlike the other overload, this path is used as given, with no extension added.
                 strName = p_DestPath;
@@ -247,7 +246,7 @@ namespace RalvoVik.Model
 
                 m_objWriterParams.SizeLimit = RalvoVik.Classes.MessageClass.MaxPSTSize;
                 objWriterParams[0] = m_objWriterParams;
-                m_IsWrtResult = this.GetWriterObj(p_ExportType, WriterfactoryClass, strWriterDLLPath, WriterManager, objWriterParams);
+                m_IsWrtResult = this.GetWriterObj(p_ExportType, WriterfactoryClass, strWriterDLLPath, objWriterManager, objWriterParams);
 
                 if (m_IsWrtResult)
                 {
@@ -410,7 +409,7 @@ namespace RalvoVik.Model
                             File.Delete(p_objItemInfo.EmlPath);
                         break;
                     case CDT.Writer.ItemType.Note:
-                        if (flageNoteReport == false)
+                        if (flagNoteReport == false)
                         {
                             m_NoteCnt++;
                             m_AllItemcnt++;
@@ -712,12 +711,12 @@ namespace RalvoVik.Model
                         // root. For example, "\Top of Personal Folders\Inbox" becomes "\Inbox".
                         if (m_MailBoxName.ToLower().Contains(".pst"))
                         {
-                            string str = "Top of Personal Folders";
-                            string str1 = "Top of Outlook data file";
-                            if (objFolder.m_folderPath.Contains(str))
+                            string strTopOfPersonalFolder = "Top of Personal Folders";
+                            string strTopOfPersonalFolder2013 = "Top of Outlook data file";
+                            if (objFolder.m_folderPath.Contains(strTopOfPersonalFolder))
                             {
-                                int length = str.Length;
-                                int index = objFolder.m_folderPath.IndexOf(str) + length;
+                                int length = strTopOfPersonalFolder.Length;
+                                int index = objFolder.m_folderPath.IndexOf(strTopOfPersonalFolder) + length;
                                 // The cut is made after the first occurrence of the root name.
                                 // Text before the root name is dropped along with it.
                                 objFolder.m_folderPath = objFolder.m_folderPath.Substring(index);
@@ -726,10 +725,10 @@ namespace RalvoVik.Model
                                 if (objFolder.m_folderPath.Equals("\\"))
                                     return;
                             }
-                            else if (objFolder.m_folderPath.Contains(str1))
+                            else if (objFolder.m_folderPath.Contains(strTopOfPersonalFolder2013))
                             {
-                                int length1 = str1.Length;
-                                int index1 = objFolder.m_folderPath.IndexOf(str1) + length1;
+                                int length1 = strTopOfPersonalFolder2013.Length;
+                                int index1 = objFolder.m_folderPath.IndexOf(strTopOfPersonalFolder2013) + length1;
                                 objFolder.m_folderPath = objFolder.m_folderPath.Substring(index1);
                                 if (objFolder.m_folderPath.Equals("\\"))
                                     return;
@@ -753,31 +752,31 @@ namespace RalvoVik.Model
                         // first and "IPMRoot" last. Only the first match is cut off.
                         if (m_MailBoxName.ToLower().Contains(".bak"))
                         {
-                            string str = "Top of Personal Folders";
-                            string str1 = "Top of Outlook data file";
-                            string str2 = "IPMRoot";
-                            if (objFolder.m_folderPath.Contains(str))
+                            string strTopOfPersonalFolder = "Top of Personal Folders";
+                            string strTopOfPersonalFolder2013 = "Top of Outlook data file";
+                            string strOst = "IPMRoot";
+                            if (objFolder.m_folderPath.Contains(strTopOfPersonalFolder))
                             {
-                                int length = str.Length;
-                                int index = objFolder.m_folderPath.IndexOf(str) + length;
+                                int length = strTopOfPersonalFolder.Length;
+                                int index = objFolder.m_folderPath.IndexOf(strTopOfPersonalFolder) + length;
                                 objFolder.m_folderPath = objFolder.m_folderPath.Substring(index);
                                 if (objFolder.m_folderPath.Equals("\\"))
                                     return;
                             }
-                            else if (objFolder.m_folderPath.Contains(str1))
+                            else if (objFolder.m_folderPath.Contains(strTopOfPersonalFolder2013))
                             {
-                                int length1 = str1.Length;
-                                int index1 = objFolder.m_folderPath.IndexOf(str1) + length1;
+                                int length1 = strTopOfPersonalFolder2013.Length;
+                                int index1 = objFolder.m_folderPath.IndexOf(strTopOfPersonalFolder2013) + length1;
                                       objFolder.m_folderPath = objFolder.m_folderPath.Substring(index1);
                                 if (objFolder.m_folderPath.Equals("\\")) 
                                     return;
                             }
-                            else if (objFolder.m_folderPath.Contains(str2))
+                            else if (objFolder.m_folderPath.Contains(strOst))
                             {
-                                if (objFolder.m_folderPath.Contains(str2))
+                                if (objFolder.m_folderPath.Contains(strOst))
                                 {
-                                    int length2 = str2.Length;
-                                    int index2 = (objFolder.m_folderPath.IndexOf(str2) + length2);
+                                    int length2 = strOst.Length;
+                                    int index2 = (objFolder.m_folderPath.IndexOf(strOst) + length2);
                                     objFolder.m_folderPath = objFolder.m_folderPath.Substring(index2);
                                     if (objFolder.m_folderPath.Equals("\\"))
                                         return;

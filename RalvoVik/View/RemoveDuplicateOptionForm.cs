@@ -118,7 +118,7 @@ namespace RalvoVik.View
                 MessageClass.Mail_Subject = s.MailSubject = f[0];
                 MessageClass.Mail_body = s.MailBody = f[1];
                 MessageClass.Mail_To = s.MailTo = f[2];
-                MessageClass.Mail_Form = s.MailFrom = f[3];
+                MessageClass.Mail_From = s.MailFrom = f[3];
                 MessageClass.Mail_CC = s.MailCc = f[4];
                 MessageClass.Mail_Attachment = s.MailAttachment = f[5];
                 MessageClass.Mail_SenderName = s.MailSenderName = f[6];
@@ -179,9 +179,9 @@ namespace RalvoVik.View
                 MessageClass.Task_Attachment = s.TaskAttachment = f[7];
                 MessageClass.Task_ActualWork = s.TaskActualWork = f[8];
                 MessageClass.Task_BillInfo = s.TaskBillingInformation = f[9];
-                MessageClass.Task_ConversionIndex = s.TaskConversationIndex = f[10];
+                MessageClass.Task_ConversationIndex = s.TaskConversationIndex = f[10];
                 MessageClass.Task_CreationTime = s.TaskCreationTime = f[11];
-                MessageClass.Task_ConversionTop = s.TaskConversationTopic = f[12];
+                MessageClass.Task_ConversationTopic = s.TaskConversationTopic = f[12];
                 MessageClass.Task_LastModificationTime = s.TaskLastModificationTime = f[13];
 
                 f = GetFields(m_clbNotes);
@@ -207,7 +207,7 @@ namespace RalvoVik.View
                 MessageClass.Journal_End = s.JournalEnd = f[8];
                 MessageClass.Journal_LastModTime = s.JournalLastModifiedTime = f[9];
                 MessageClass.Journal_CreationTime = s.JournalCreationTime = f[10];
-                MessageClass.Journal_ConversionTopic = s.JournalConversationTopic = f[11];
+                MessageClass.Journal_ConversationTopic = s.JournalConversationTopic = f[11];
 
                 s.TabSelectedIndex = m_tabCriteria.SelectedIndex;
                 RemoveDuplicateOptionFormSettingsStore.Save(s, MessageClass.strAppTitle, CLASS_NAME);
