@@ -40,7 +40,7 @@ namespace RalvoVik.Model
 		MainForm m_objMainForm = null;
 		public delegate void AllowSortingAfterExport();
 		public delegate void updateTreeView();
-		private Folder objFolder = null;
+		private Folder m_objFoundFolder = null;
 
 		public ReportDetails ExportReport = null;
 		public ReportDetails FailedReport = null;
@@ -57,7 +57,7 @@ namespace RalvoVik.Model
 		public delegate void UpdateMergedPSTInfo();
 		public delegate void DisplayCalCount(int iCalCount);
 		public delegate void DisplayPercent(long percent);
-		public ArrayList filePath = new ArrayList();
+		public ArrayList m_SourceFilePaths = new ArrayList();
 
 		public ArrayList ExportedFolderList = new ArrayList();
 		public ImageList m_ImageList = null;
@@ -123,7 +123,7 @@ namespace RalvoVik.Model
 		private int m_RowCount = 0;
 		private int m_GridViewFileCnt = 0;
 		private int m_NoOfOSTFile = 0;
-		private int f_Index = 0;
+		private int m_FileRowIndex = 0;
 		public int m_TotalDuplicateCnt = 0;
 
 		private bool m_ISResult = false;
@@ -429,9 +429,9 @@ namespace RalvoVik.Model
 				m_objLogFile.Error(CLASS_NAME + " ->" + CURR_METH_NAME, p_objEx);
 			}
 		}
-		private void UpdateRow1()
+		private void SetRowCompleted()
 		{
-			string CURR_METH_NAME = "UpdateRow";
+			string CURR_METH_NAME = "SetRowCompleted";
 			try
 			{
 				if (!m_objMainForm.IsStopCliked)
@@ -505,9 +505,6 @@ namespace RalvoVik.Model
 
 					m_objReaderManager.eveNotesFound -= m_objReaderManager_eveNotesFound;
 					m_objReaderManager.eveNotesFound += m_objReaderManager_eveNotesFound;
-
-					m_objReaderManager.eveDistListFound -= m_objReaderManager_eveDistListFound;
-					m_objReaderManager.eveDistListFound += m_objReaderManager_eveDistListFound;
 
 					m_objReaderManager.eveTskFound -= m_objReaderManager_eveTskFound;
 					m_objReaderManager.eveTskFound += m_objReaderManager_eveTskFound;
@@ -643,11 +640,10 @@ namespace RalvoVik.Model
 				mailboxCnt++;
 				try
 				{
-					Mailbox f_objMailBoxObj1 = (Mailbox)p_obj;
 					TagProperties f_objTag = new TagProperties();
-					f_objTag.ParentID = f_objMailBoxObj1.m_objMailboxID.m_strMailboxID;
-					f_objTag.Path = f_objMailBoxObj1.m_strMailboxName;
-					f_objTag.Name = f_objMailBoxObj1.m_objMailboxID.m_strMailboxID;
+					f_objTag.ParentID = f_objMailBoxObj.m_objMailboxID.m_strMailboxID;
+					f_objTag.Path = f_objMailBoxObj.m_strMailboxName;
+					f_objTag.Name = f_objMailBoxObj.m_objMailboxID.m_strMailboxID;
 					TreeNode childNodes = null;
 					// A single "Root" node is made with the first mailbox. Later mailboxes are
 					// added under it.
@@ -659,8 +655,8 @@ namespace RalvoVik.Model
 						m_objMainForm.tveFolderList.Nodes.Add(childNodes);
 					}
 					TreeNode f_objMailboxNode = m_objMainForm.tveFolderList.Nodes[0];
-					childNodes = new TreeNode(f_objMailBoxObj1.m_strMailboxName);
-					childNodes.Name = f_objMailBoxObj1.m_objMailboxID.m_strMailboxID;
+					childNodes = new TreeNode(f_objMailBoxObj.m_strMailboxName);
+					childNodes.Name = f_objMailBoxObj.m_objMailboxID.m_strMailboxID;
 					childNodes.Tag = f_objTag;
 					childNodes.Checked = true;
 					f_objMailboxNode.Nodes.Add(childNodes);
@@ -772,9 +768,9 @@ namespace RalvoVik.Model
 			string CURR_METH_NAME = "m_objReaderManager_eveFolderFound";
 			try
 			{
-				objFolder = (Folder)p_obj;
+				m_objFoundFolder = (Folder)p_obj;
 
-				string FolderPath = objFolder.m_folderPath.Trim('\\');
+				string FolderPath = m_objFoundFolder.m_folderPath.Trim('\\');
 				// The IPMRoot prefix is removed, so the stored paths match the paths the user
 				// selects in the tree.
 				if (FolderPath.Contains("IPMRoot\\"))
@@ -784,15 +780,15 @@ namespace RalvoVik.Model
 				// Internal view and search folders are never stored or shown.
 				if (FolderPath.Contains("IPM_COMMON_VIEWS") || FolderPath.Contains("IPM_VIEWS") || FolderPath.Contains("Search Root"))
 					return;
-				if (!(m_FolderInfo.ContainsKey(objFolder.m_objFolderID.m_strFolderID)))
+				if (!(m_FolderInfo.ContainsKey(m_objFoundFolder.m_objFolderID.m_strFolderID)))
 				{
-					m_FolderInfo.Add(objFolder.m_objFolderID.m_strFolderID, objFolder);
+					m_FolderInfo.Add(m_objFoundFolder.m_objFolderID.m_strFolderID, m_objFoundFolder);
 					// m_FolderList is keyed by path, so a second folder with the same cleaned path
 					// keeps the first folder object.
 					if (!m_ScannedFolderPaths.Contains(FolderPath))
 					{
 						m_ScannedFolderPaths.Add(FolderPath);
-						m_FolderList.Add(FolderPath, objFolder);
+						m_FolderList.Add(FolderPath, m_objFoundFolder);
 					}
 						
 				}
@@ -800,12 +796,12 @@ namespace RalvoVik.Model
 
 				if (m_objMainForm.tveFolderList.InvokeRequired)
 				{
-					m_objMainForm.tveFolderList.Invoke(new ReaderManager.FolderFound(m_objReaderManager_eveFolderFound), new object[] { objFolder });
+					m_objMainForm.tveFolderList.Invoke(new ReaderManager.FolderFound(m_objReaderManager_eveFolderFound), new object[] { m_objFoundFolder });
 					return;
 				}
 				try
 				{
-					Folder folderInfo = (Folder)objFolder;
+					Folder folderInfo = m_objFoundFolder;
 					TagProperties f_objTag = new TagProperties();
 					f_objTag.FolderID = folderInfo.m_objFolderID;
 					f_objTag.ParentID = folderInfo.m_parentFolderID;
@@ -814,7 +810,7 @@ namespace RalvoVik.Model
 					TreeNode childNode = null;
 					if (m_objMainForm.tveFolderList.Nodes.Count == 0)
 					{
-						childNode = new TreeNode(objFolder.m_strMailboxName);
+						childNode = new TreeNode(m_objFoundFolder.m_strMailboxName);
 						childNode.Name = f_objTag.FolderID.m_strFolderID;
 						childNode.Tag = f_objTag;
 						childNode.Checked = true;
@@ -833,7 +829,7 @@ namespace RalvoVik.Model
 								childNode = new TreeNode(f_objTag.Name);
 								childNode.Name = f_objTag.FolderID.m_strFolderID;
 								childNode.Tag = f_objTag;
-								childNode.ImageKey = m_objMainForm.imlTreeIconss.Images.Keys[0].ToString();
+								childNode.ImageKey = m_objMainForm.imlTreeIconss.Images.Keys[0];
 								childNode.Checked = true;
 								f_objParentNode.Nodes.Add(childNode);
 							}
@@ -843,7 +839,7 @@ namespace RalvoVik.Model
 								childNode = new TreeNode(f_objTag.Name);
 								childNode.Name = f_objTag.FolderID.m_strFolderID;
 								childNode.Tag = f_objTag;
-								childNode.ImageKey = m_objMainForm.imlTreeIconss.Images.Keys[0].ToString();
+								childNode.ImageKey = m_objMainForm.imlTreeIconss.Images.Keys[0];
 								childNode.Checked = true;
 								f_objParentNode.Nodes.Add(childNode);
 							}
@@ -853,7 +849,7 @@ namespace RalvoVik.Model
 								childNode = new TreeNode(f_objTag.Name);
 								childNode.Name = f_objTag.FolderID.m_strFolderID;
 								childNode.Tag = f_objTag;
-								childNode.ImageKey = m_objMainForm.imlTreeIconss.Images.Keys[0].ToString();
+								childNode.ImageKey = m_objMainForm.imlTreeIconss.Images.Keys[0];
 								childNode.Checked = true;
 								f_objParentNode.Nodes.Add(childNode);
 							}
@@ -863,7 +859,7 @@ namespace RalvoVik.Model
 								childNode = new TreeNode(f_objTag.Name);
 								childNode.Name = f_objTag.FolderID.m_strFolderID;
 								childNode.Tag = f_objTag;
-								childNode.ImageKey = m_objMainForm.imlTreeIconss.Images.Keys[0].ToString();
+								childNode.ImageKey = m_objMainForm.imlTreeIconss.Images.Keys[0];
 								childNode.Checked = true;
 								f_objParentNode.Nodes.Add(childNode);
 							}
@@ -873,7 +869,7 @@ namespace RalvoVik.Model
 								childNode = new TreeNode(f_objTag.Name);
 								childNode.Name = f_objTag.FolderID.m_strFolderID;
 								childNode.Tag = f_objTag;
-								childNode.ImageKey = m_objMainForm.imlTreeIconss.Images.Keys[0].ToString();
+								childNode.ImageKey = m_objMainForm.imlTreeIconss.Images.Keys[0];
 								childNode.Checked = true;
 								f_objParentNode.Nodes.Add(childNode);
 							}
@@ -883,7 +879,7 @@ namespace RalvoVik.Model
 								childNode = new TreeNode(f_objTag.Name);
 								childNode.Name = f_objTag.FolderID.m_strFolderID;
 								childNode.Tag = f_objTag;
-								childNode.ImageKey = m_objMainForm.imlTreeIconss.Images.Keys[0].ToString();
+								childNode.ImageKey = m_objMainForm.imlTreeIconss.Images.Keys[0];
 								childNode.Checked = true;
 								f_objParentNode.Nodes.Add(childNode);
 							}
@@ -893,7 +889,7 @@ namespace RalvoVik.Model
 								childNode = new TreeNode(f_objTag.Name);
 								childNode.Name = f_objTag.FolderID.m_strFolderID;
 								childNode.Tag = f_objTag;
-								childNode.ImageKey = m_objMainForm.imlTreeIconss.Images.Keys[0].ToString();
+								childNode.ImageKey = m_objMainForm.imlTreeIconss.Images.Keys[0];
 								childNode.Checked = true;
 								f_objParentNode.Nodes.Add(childNode);
 							}
@@ -903,7 +899,7 @@ namespace RalvoVik.Model
 								childNode = new TreeNode(f_objTag.Name);
 								childNode.Name = f_objTag.FolderID.m_strFolderID;
 								childNode.Tag = f_objTag;
-								childNode.ImageKey = m_objMainForm.imlTreeIconss.Images.Keys[0].ToString();
+								childNode.ImageKey = m_objMainForm.imlTreeIconss.Images.Keys[0];
 								childNode.Checked = true;
 								f_objParentNode.Nodes.Add(childNode);
 							}
@@ -913,7 +909,7 @@ namespace RalvoVik.Model
 								childNode = new TreeNode(f_objTag.Name);
 								childNode.Name = f_objTag.FolderID.m_strFolderID;
 								childNode.Tag = f_objTag;
-								childNode.ImageKey = m_objMainForm.imlTreeIconss.Images.Keys[0].ToString();
+								childNode.ImageKey = m_objMainForm.imlTreeIconss.Images.Keys[0];
 								childNode.Checked = true;
 								f_objParentNode.Nodes.Add(childNode);
 							}
@@ -923,7 +919,7 @@ namespace RalvoVik.Model
 								childNode = new TreeNode(f_objTag.Name);
 								childNode.Name = f_objTag.FolderID.m_strFolderID;
 								childNode.Tag = f_objTag;
-								childNode.ImageKey = m_objMainForm.imlTreeIconss.Images.Keys[0].ToString();
+								childNode.ImageKey = m_objMainForm.imlTreeIconss.Images.Keys[0];
 								childNode.Checked = true;
 								f_objParentNode.Nodes.Add(childNode);
 							}
@@ -1108,7 +1104,7 @@ namespace RalvoVik.Model
 		{
 			try
 			{
-				m_objMainForm.Invoke(new AddMainNode(this.addMainRootNode1), new object[] { p_mainNode });
+				m_objMainForm.Invoke(new AddMainNode(this.addMainRootNode), new object[] { p_mainNode });
 			}
 			catch (Exception ex)
 			{
@@ -1117,7 +1113,7 @@ namespace RalvoVik.Model
 			}
 		}
 
-		public void addMainRootNode1(string p_rootName)
+		public void addMainRootNode(string p_rootName)
 		{
 			try
 			{
@@ -1137,7 +1133,7 @@ namespace RalvoVik.Model
 			}
 		}
 
-		public void addMainRootNode(string p_rootName)
+		public void addMainSubNode(string p_rootName)
 		{
 			try
 			{
@@ -1148,7 +1144,7 @@ namespace RalvoVik.Model
 			}
 			catch (Exception ex)
 			{
-				m_objLogFile.Error(" RecieverClass - addMainRootNode() : " + ex.Message);
+				m_objLogFile.Error(" RecieverClass - addMainSubNode() : " + ex.Message);
 				m_objLogFile.Error("StackTrace : " + ex.StackTrace);
 			}
 		}
@@ -1230,7 +1226,7 @@ namespace RalvoVik.Model
 
 		}
 		/// <summary>
-		/// Segment 1 goes to addMainRootNode, segment 2 becomes a root node, and later segments
+		/// Segment 1 goes to addMainSubNode, segment 2 becomes a root node, and later segments
 		/// become child nodes. Segment 0 also goes to addNodesToTreeView. Only the last segment
 		/// shows p_count, and every earlier one is given 0.
 		/// </summary>
@@ -1258,7 +1254,7 @@ namespace RalvoVik.Model
 					// For "a\b", childNodess becomes "\\\a" and then "\\\a\b".
 					childNodess = childNodess + "\\" + splitTypeandPath[count];
 					if (count == 1)
-						addMainRootNode(splitTypeandPath[count]);
+						addMainSubNode(splitTypeandPath[count]);
 					else if (count == 2)
 					{
 						addRootNodeToTreeView(splitTypeandPath[count], p_itemType, childNodess, splitTypeandPath[count - 1], p_count);
@@ -1375,7 +1371,7 @@ namespace RalvoVik.Model
 							f_TreeNode.ImageIndex = 7;
 							f_TreeNode.SelectedImageIndex = 7;
 						}
-						else if (p_folderName == "Junk E-mail")
+						else if (p_folderName == MessageClass.JunkFolders)
 						{
 							f_TreeNode.ImageIndex = 4;
 							f_TreeNode.SelectedImageIndex = 4;
@@ -1385,7 +1381,7 @@ namespace RalvoVik.Model
 							f_TreeNode.ImageIndex = 9;
 							f_TreeNode.SelectedImageIndex = 9;
 						}
-						else if (p_folderName == "Deleted Items")
+						else if (p_folderName == MessageClass.DeletedItemsFolderName)
 						{
 							f_TreeNode.ImageIndex = 11;
 							f_TreeNode.SelectedImageIndex = 11;
@@ -1690,21 +1686,21 @@ namespace RalvoVik.Model
 		#region StopProcess()
 
 		/// <summary>
-		/// Acts only while the scan is still running. The local m_ISResult hides the field and is
-		/// copied into it, so the return value and the field match.
+		/// Acts only while the scan is still running. The local f_ISResult is copied into the
+		/// field m_ISResult, so the return value and the field match.
 		/// </summary>
 		public bool StopProcess()
 		{
 			string CURR_METH_NAME = "StopProcess";
-			bool m_ISResult = false;
+			bool f_ISResult = false;
 			try
 			{
 				if (!m_ScanComplete)
 				{
 					try
 					{
-						m_ISResult = m_objReaderManager.m_objIReader2.StopProcess();
-						this.m_ISResult = m_ISResult;
+						f_ISResult = m_objReaderManager.m_objIReader2.StopProcess();
+						this.m_ISResult = f_ISResult;
 						// The last assignment before Invoke is the one UpdatePer reads, so the bar
 						// is shown full.
 						m_iPercentage = 100;
@@ -1725,7 +1721,7 @@ namespace RalvoVik.Model
 						SysUtil.ShowAlert(MessageClass.strAppName, "", "Process has been stopped.", Choice.OK, IconType.Information);
 						if (m_objMainForm.radioButtonMerge.Checked)
 						{
-							m_objMainForm.dataGridView_DisplayExport.Rows[f_Index].Cells[3].Value = "Stopped";
+							m_objMainForm.dataGridView_DisplayExport.Rows[m_FileRowIndex].Cells[3].Value = "Stopped";
 						}
 						m_objWriterManager.m_IWriterObj.Release();
 						try
@@ -1764,7 +1760,7 @@ namespace RalvoVik.Model
 			{
 				m_objLogFile.Error(CLASS_NAME + " ->" + CURR_METH_NAME, p_objEx);
 			}
-			return m_ISResult;
+			return f_ISResult;
 		}
 
 		#endregion StopProcess()
@@ -1946,7 +1942,7 @@ namespace RalvoVik.Model
 					m_bIsMerge = false;
 					m_bJoin = true;
 				}
-				filePath.Clear();
+				m_SourceFilePaths.Clear();
 				m_objReaderManager.ReaderList.Clear();
 				m_ScannedFolderPaths.Clear();
 				m_FolderList.Clear();
@@ -1957,7 +1953,7 @@ namespace RalvoVik.Model
 					m_SourceFilename = Path.GetFileName(m_SrcPath);
 					// A fixed relative destination is used only while scanning. The real
 					// destination is set later in MergePSTStart.
-					m_DestPath = "\\Temp";
+					m_DestPath = ReaderManager.SCAN_ONLY_DESTINATION;
 					if (scanStop)
 					{
 						break;
@@ -1965,8 +1961,8 @@ namespace RalvoVik.Model
 					m_objReaderManager.GetReader(srcpath, m_DestPath);
 					// Duplicate rows in the grid are scanned again but are listed only once, so
 					// each file is merged once.
-					if (!filePath.Contains(srcpath))
-						filePath.Add(srcpath);
+					if (!m_SourceFilePaths.Contains(srcpath))
+						m_SourceFilePaths.Add(srcpath);
 				}
 			}
 			catch (Exception)
@@ -1995,7 +1991,7 @@ namespace RalvoVik.Model
 				{
 					try
 					{
-						filePath.Clear();
+						m_SourceFilePaths.Clear();
 						m_objReaderManager.ReaderList.Clear();
 						m_ScannedFolderPaths.Clear();
 						m_FolderList.Clear();
@@ -2024,7 +2020,7 @@ namespace RalvoVik.Model
 			bool withOutlook = m_objMainForm.m_WithOutlook;
 			string OutlookProfName = m_objMainForm.m_OutlookProfName;
 
-			int filepathCnt = filePath.Count;
+			int filepathCnt = m_SourceFilePaths.Count;
 			m_destinationPath = m_objMainForm.m_DestinationPath;
 
 			try
@@ -2072,7 +2068,7 @@ namespace RalvoVik.Model
 					m_obj_duplicateReport = new ReportGenerator();
 					// One duplicate report a run, written through the generator just created.
 					DuplicateItemsReport = null;
-					foreach (String fname in filePath)
+					foreach (String fname in m_SourceFilePaths)
 					{
 						// TryGetValue leaves targetReader null for a path that has no reader. The
 						// pre-pass returns early on null, but the main loop's GetFolderItems
@@ -2208,7 +2204,7 @@ namespace RalvoVik.Model
 							m_obj_report.SaveReport(this.FailedReport);
 						if (m_objMainForm.dataGridView_ExportDisplyReport.InvokeRequired)
 						{
-							m_objMainForm.dataGridView_DisplayExport.Invoke(new m_DelUpdtRow1(UpdateRow1));
+							m_objMainForm.dataGridView_DisplayExport.Invoke(new m_DelUpdtRow1(SetRowCompleted));
 						}
 						fileCount++;
 						// The reader is reset after each file, so the next file's pass starts from
@@ -2376,7 +2372,7 @@ namespace RalvoVik.Model
 					ExportReport = null;
 					FailedReport = null;
 					m_obj_report = new ReportGenerator();
-					f_Index = m_NoOfOSTFile - 1;
+					m_FileRowIndex = m_NoOfOSTFile - 1;
 					string srcpath = (string)OSTrow.Cells[1].Value;
 					m_SrcPath = srcpath;
 					m_DestPath = m_objWriterManager.m_strDestPstPath;
@@ -2418,7 +2414,7 @@ namespace RalvoVik.Model
 
 					if (this.FailedReport != null)
 						m_obj_report.SaveReport(this.FailedReport);
-					m_objMainForm.Invoke(new Action(() => m_objMainForm.dataGridView_DisplayExport.Rows[f_Index].Cells[3].Value = "Completed"));
+					m_objMainForm.Invoke(new Action(() => m_objMainForm.dataGridView_DisplayExport.Rows[m_FileRowIndex].Cells[3].Value = "Completed"));
 					m_objWriterManager.m_IWriterObj.Release();
 				}
 				if (m_ProcessStopped)

@@ -24,7 +24,7 @@ namespace RalvoVik.Model
         #region Variable Declaration
 
         const string CLASS_NAME = "ReaderManager";
-        const string SCAN_ONLY_DESTINATION = "\\Temp";
+        internal const string SCAN_ONLY_DESTINATION = "\\Temp";
         public static ILog m_objLogFile = LogManager.GetLogger("ReaderManager");
         public static bool InvalidFile = false;
 

@@ -22,7 +22,7 @@ namespace RalvoVik.Model
         private bool TryBuildTaskDuplicateKey(TaskItem f_objTaskItem, out string key)
         {
             string strFolder = "";
-            string str = "";
+            string strSubject = "";
             string strStartDate = "";
             string strTaskActualWork = "";
             string strBillInfo = "";
@@ -65,12 +65,12 @@ namespace RalvoVik.Model
             {
                 if (!string.IsNullOrEmpty(f_objTaskItem.Subject))
                 {
-                    str = f_objTaskItem.Subject.Trim();
+                    strSubject = f_objTaskItem.Subject.Trim();
                 }
                 // The subject is appended even when it is empty. In that case nothing is added, so
                 // an empty subject adds no placeholder and does not count toward the refusal check
                 // below.
-                strFolder += str;
+                strFolder += strSubject;
             }
             if (MessageClass.Task_StartDate)
             {
@@ -158,9 +158,9 @@ namespace RalvoVik.Model
                     {
                         try
                         {
-                            Status eAccountType = (Status)(f_objTaskItem.Status);
-                            String LableWriter = eAccountType.ToString().Trim(new Char[] { '"' });
-                            strFolder += LableWriter;
+                            Status eStatus = f_objTaskItem.Status;
+                            String strStatus = eStatus.ToString().Trim(new Char[] { '"' });
+                            strFolder += strStatus;
                             strFolder = strFolder.Trim();
                         }
                         catch (Exception ex)
@@ -677,7 +677,7 @@ namespace RalvoVik.Model
             string strFolder = "";
             string strMobile = "";
             string strMail = "";
-            string str1 = "";
+            string strFullName = "";
             string strJobTitle = "";
             string strHomePhone = "";
             string strCategory = "";
@@ -719,14 +719,14 @@ namespace RalvoVik.Model
             {
                 if (string.IsNullOrEmpty(f_objContactItem.FullName))
                 {
-                    str1 = "fullname";
-                    strFolder += str1;
+                    strFullName = "fullname";
+                    strFolder += strFullName;
                     strFolder = strFolder.Trim();
                 }
                 else
                 {
-                    str1 = f_objContactItem.FullName.Trim();
-                    strFolder += str1;
+                    strFullName = f_objContactItem.FullName.Trim();
+                    strFolder += strFullName;
                 }
 
             }

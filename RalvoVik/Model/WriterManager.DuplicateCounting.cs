@@ -389,9 +389,9 @@ namespace RalvoVik.Model
             string cat = "";
             string company = "";
             string birth = null;
-            string business1 = null;
+            string businessaddress = null;
             string homephone = null;
-            string locationa = null;
+            string location = null;
             string businessfax = null;
             string businessphone = null;
 
@@ -528,14 +528,14 @@ namespace RalvoVik.Model
             {
                 if (String.IsNullOrEmpty(f_objContactItem.BusinessAddress))
                 {
-                    business1 = "busAddress";
-                    Key = Key + business1;
+                    businessaddress = "busAddress";
+                    Key = Key + businessaddress;
                     Key = Key.Trim();
                 }
                 else
                 {
-                    business1 = f_objContactItem.BusinessAddress.Trim();
-                    Key = Key + business1;
+                    businessaddress = f_objContactItem.BusinessAddress.Trim();
+                    Key = Key + businessaddress;
                     Key = Key.Trim();
                 }
             }
@@ -558,14 +558,14 @@ namespace RalvoVik.Model
             {
                 if (String.IsNullOrEmpty(f_objContactItem.Location))
                 {
-                    locationa = "clocation";
-                    Key = Key + locationa;
+                    location = "clocation";
+                    Key = Key + location;
                     Key = Key.Trim();
                 }
                 else
                 {
-                    locationa = f_objContactItem.Location.Trim();
-                    Key = Key + locationa;
+                    location = f_objContactItem.Location.Trim();
+                    Key = Key + location;
                     Key = Key.Trim();
                 }
             }
@@ -859,9 +859,9 @@ namespace RalvoVik.Model
             string Body = "";
             string LastModTime = "";
             string Companies = "";
-            string ConversionTopic = "";
+            string ConversationTopic = "";
             string CreationTime = "";
-            string EntryID = "";
+            string EntryType = "";
 
             string FolderPath = "";
             string foldername = "";
@@ -965,9 +965,9 @@ namespace RalvoVik.Model
                 // empty, nothing is added.
                 if (!String.IsNullOrEmpty(f_objJrnlItem.Type))
                 {
-                    EntryID = f_objJrnlItem.Type.Trim();
+                    EntryType = f_objJrnlItem.Type.Trim();
                 }
-                FolderPath = FolderPath + EntryID;
+                FolderPath = FolderPath + EntryType;
             }
             if (RalvoVik.Classes.MessageClass.Journal_Companies)
             {
@@ -997,13 +997,13 @@ namespace RalvoVik.Model
             {
                 if (!String.IsNullOrEmpty(f_objJrnlItem.ConversationTopic))
                 {
-                    ConversionTopic = f_objJrnlItem.ConversationTopic.Trim();
-                    FolderPath = FolderPath + ConversionTopic;
+                    ConversationTopic = f_objJrnlItem.ConversationTopic.Trim();
+                    FolderPath = FolderPath + ConversationTopic;
                 }
                 else
                 {
-                    ConversionTopic = "journalcoversionTop";
-                    FolderPath = FolderPath + ConversionTopic;
+                    ConversationTopic = "journalcoversionTop";
+                    FolderPath = FolderPath + ConversationTopic;
                     FolderPath = FolderPath.Trim();
                 }
             }

@@ -139,7 +139,7 @@ namespace RalvoVik.Model
             string sNotesBody = "";
             string sNotesCreationTime = "";
             string sNotesAccountFolder = "";
-            string duplicate;
+            string strOriginalKey;
             // With AccrossFolders set, the key starts with only the first segment of the folder
             // path, so items in different folders of one account can match. Example:
             // \Mailbox\Notes\Sub gives Mailbox. A path with a single segment leaves the start
@@ -260,7 +260,7 @@ namespace RalvoVik.Model
                      return true;
                  }
              }
-             duplicate = sNotesFolderpath;
+             strOriginalKey = sNotesFolderpath;
              sNotesFolderpath = sNotesFolderpath.Replace("'", "''");
              // The key is matched against the DuplicateStr column with a DataTable filter
              // expression, so single quotes are doubled above to keep the literal intact; the
@@ -273,9 +273,9 @@ namespace RalvoVik.Model
              {
                  if (!string.IsNullOrEmpty(sNotesFolderpath))
                  {
-                     DataRow m_dRow = m_DupItemsDataTable.NewRow();
-                     m_dRow[0] = duplicate;
-                     m_DupItemsDataTable.Rows.Add(m_dRow);
+                     DataRow newRow = m_DupItemsDataTable.NewRow();
+                     newRow[0] = strOriginalKey;
+                     m_DupItemsDataTable.Rows.Add(newRow);
                      retFlag = true;
                  }
              }
@@ -317,47 +317,47 @@ namespace RalvoVik.Model
                     {
                         objMainFolder = m_objBatchOSTManager.m_FolderList[orginalfolderPath];
                     }
-                    CreateParams m_ObjCreateParam = new CreateParams();
-                    m_ObjCreateParam.TempStorageFolderPath = MessageClass.TempPath;
-                    m_ObjCreateParam.objGenericMsgItem = objJrnlItem;
+                    CreateParams f_ObjCreateParam = new CreateParams();
+                    f_ObjCreateParam.TempStorageFolderPath = MessageClass.TempPath;
+                    f_ObjCreateParam.objGenericMsgItem = objJrnlItem;
                     if (m_bIsMerge)
                     {
                         if (m_MailBoxName.ToLower().Contains(".pst"))
                         {
                             // In PST there are two main folder
                             // Top of Personal Folders & Top of Outlook Data file, so here we clean it to add as sub folder.
-                            string macroFolder = "Top of Personal Folders";
-                            string macroFolder1 = "Top of Outlook data file";
-                            if (objMainFolder.m_folderPath.Contains(macroFolder))
+                            string PST_HEADER = "Top of Personal Folders";
+                            string PST_HEADER_NEW = "Top of Outlook data file";
+                            if (objMainFolder.m_folderPath.Contains(PST_HEADER))
                             {
-                                int strindexmacro = macroFolder.Length;
-                                int startindex = objMainFolder.m_folderPath.IndexOf(macroFolder) + strindexmacro;
+                                int PST_length = PST_HEADER.Length;
+                                int PST_end_index = objMainFolder.m_folderPath.IndexOf(PST_HEADER) + PST_length;
 
                                 // The PST root folder name and everything before it are cut, so
                                 // its contents land as subfolders of the target. When only a
                                 // backslash is left the item sits directly in the root and is
                                 // skipped. m_folderPath is changed on the shared Folder object, so
                                 // later items in the same folder see the shortened path.
-                                objMainFolder.m_folderPath = objMainFolder.m_folderPath.Substring(startindex);
+                                objMainFolder.m_folderPath = objMainFolder.m_folderPath.Substring(PST_end_index);
                                 if (objMainFolder.m_folderPath.Equals("\\")) return;
                             }
-                            else if (objMainFolder.m_folderPath.Contains(macroFolder1))
+                            else if (objMainFolder.m_folderPath.Contains(PST_HEADER_NEW))
                             {
-                                int strindexmacro1 = macroFolder1.Length;
-                                int startindex1 = objMainFolder.m_folderPath.IndexOf(macroFolder1) + strindexmacro1;
+                                int PST_length = PST_HEADER_NEW.Length;
+                                int PST_end_index = objMainFolder.m_folderPath.IndexOf(PST_HEADER_NEW) + PST_length;
 
-                                objMainFolder.m_folderPath = objMainFolder.m_folderPath.Substring(startindex1);
+                                objMainFolder.m_folderPath = objMainFolder.m_folderPath.Substring(PST_end_index);
                                 if (objMainFolder.m_folderPath.Equals("\\")) return;
                             }
                         }
                         if (m_MailBoxName.ToLower().Contains(".ost"))
                         {
-                            string macroFolder = "IPMRoot";
-                            if (objMainFolder.m_folderPath.Contains(macroFolder))
+                            string OST_HEADER = "IPMRoot";
+                            if (objMainFolder.m_folderPath.Contains(OST_HEADER))
                             {
-                                int strindexmacro = macroFolder.Length;
-                                int startindex = objMainFolder.m_folderPath.IndexOf(macroFolder) + strindexmacro;
-                                objMainFolder.m_folderPath = objMainFolder.m_folderPath.Substring(startindex);
+                                int OST_length = OST_HEADER.Length;
+                                int OST_end_index = objMainFolder.m_folderPath.IndexOf(OST_HEADER) + OST_length;
+                                objMainFolder.m_folderPath = objMainFolder.m_folderPath.Substring(OST_end_index);
                                 if (objMainFolder.m_folderPath.Equals("\\")) return;
                             }
                         }
@@ -376,26 +376,26 @@ namespace RalvoVik.Model
                                     // Use pre-computed count to decide (no checksum lookup needed)
                                     if (hasPreCount && isDupByCount)
                                     {
-                                        CheckAndProcessAllJournalDuplicates(objMainFolder, objJrnlItem, m_ObjCreateParam, orginalfolderPath);
+                                        CheckAndProcessAllJournalDuplicates(objMainFolder, objJrnlItem, f_ObjCreateParam, orginalfolderPath);
                                     }
                                     else
                                     {
                                         // Without a pre-computed count, fall back to checksum-based duplicate detection
-                                        bool isDuplicate = hasPreCount ? !isDupByCount : removeDuplicateJournalsItemsCheck(objJrnlItem);
-                                        if (isDuplicate)
+                                        bool isNotDuplicateJournalItem = hasPreCount ? !isDupByCount : removeDuplicateJournalsItemsCheck(objJrnlItem);
+                                        if (isNotDuplicateJournalItem)
                                         {
                                             // Normal write - no duplicate
-                                            m_ObjCreateParam.objGenericMsgItem = objJrnlItem;
+                                            f_ObjCreateParam.objGenericMsgItem = objJrnlItem;
                                             if (m_IWriterObj != null)
                                             {
                                                 flagJournalReport = false;
-                                                m_IWriterObj.AddItem(objMainFolder, m_ObjCreateParam);
+                                                m_IWriterObj.AddItem(objMainFolder, f_ObjCreateParam);
                                             }
                                         }
                                         else
                                         {
                                             // Duplicate found - process based on selected action
-                                            CheckAndProcessAllJournalDuplicates(objMainFolder, objJrnlItem, m_ObjCreateParam, orginalfolderPath);
+                                            CheckAndProcessAllJournalDuplicates(objMainFolder, objJrnlItem, f_ObjCreateParam, orginalfolderPath);
                                         }
                                     }
                                 }
@@ -406,19 +406,19 @@ namespace RalvoVik.Model
                                 {
                                     if (MessageClass.Journal)
                                     {
-                                        bool isDuplicate = removeDuplicateJournalsItemsCheck(objJrnlItem);
-                                        if (isDuplicate)
+                                        bool isNotDuplicateJournalItem = removeDuplicateJournalsItemsCheck(objJrnlItem);
+                                        if (isNotDuplicateJournalItem)
                                         {
-                                            m_ObjCreateParam.objGenericMsgItem = objJrnlItem;
+                                            f_ObjCreateParam.objGenericMsgItem = objJrnlItem;
                                             if (m_IWriterObj != null)
                                             {
                                                 flagJournalReport = false;
-                                                m_IWriterObj.AddItem(objMainFolder, m_ObjCreateParam);
+                                                m_IWriterObj.AddItem(objMainFolder, f_ObjCreateParam);
                                             }
                                         }
                                         else
                                         {
-                                            CheckAndProcessAllJournalDuplicates(objMainFolder, objJrnlItem, m_ObjCreateParam, orginalfolderPath);
+                                            CheckAndProcessAllJournalDuplicates(objMainFolder, objJrnlItem, f_ObjCreateParam, orginalfolderPath);
                                         }
                                     }
                                 }
@@ -426,18 +426,18 @@ namespace RalvoVik.Model
                                 {
                                     // Journals are not compared for duplicates, so the item is
                                     // written as it is.
-                                    if (m_IWriterObj != null) m_IWriterObj.AddItem(objMainFolder, m_ObjCreateParam);
+                                    if (m_IWriterObj != null) m_IWriterObj.AddItem(objMainFolder, f_ObjCreateParam);
                                 }
                             }
                         }
                         else
                         {
-                            if (m_IWriterObj != null) m_IWriterObj.AddItem(objMainFolder, m_ObjCreateParam);
+                            if (m_IWriterObj != null) m_IWriterObj.AddItem(objMainFolder, f_ObjCreateParam);
                         }
                     }
                     else if (m_bJoin)
                     {
-                        if (m_IWriterObj != null) m_IWriterObj.AddItem(objMainFolder, m_ObjCreateParam);
+                        if (m_IWriterObj != null) m_IWriterObj.AddItem(objMainFolder, f_ObjCreateParam);
                     }
                 }
             }
@@ -557,10 +557,10 @@ namespace RalvoVik.Model
             string sJournalCompanies = "";
             string sJournalEnd = "";
             string sJournalLastModTime = "";
-            string sJournalConversionTopic = "";
+            string sJournalConversationTopic = "";
             string sJournalBillingInfo = "";
             string sJournalAccountFolder = "";
-            string duplicate;
+            string strOriginalKey;
             if (MessageClass.AccrossFolders)
             {
                 if (!string.IsNullOrEmpty(f_objJrnlItem.FolderPath))
@@ -625,11 +625,11 @@ namespace RalvoVik.Model
                     }
                     else
                     {
-                        // sJournalSubject is reused here to hold the no-attachment placeholder. An
+                        // sJournalAttachment holds the no-attachment placeholder. An
                         // exception while reading attachments is swallowed and leaves that part
                         // out of the key.
-                        sJournalSubject = "jouratt";
-                        sJournalFolderpath = sJournalFolderpath + sJournalSubject;
+                        sJournalAttachment = "jouratt";
+                        sJournalFolderpath = sJournalFolderpath + sJournalAttachment;
                         sJournalFolderpath = sJournalFolderpath.Trim();
                     }
                 }
@@ -709,13 +709,13 @@ namespace RalvoVik.Model
             {
                 if(!string.IsNullOrEmpty(f_objJrnlItem.ConversationTopic))
                 {
-                    sJournalConversionTopic = f_objJrnlItem.ConversationTopic.Trim();
-                    sJournalFolderpath = sJournalFolderpath + sJournalConversionTopic;
+                    sJournalConversationTopic = f_objJrnlItem.ConversationTopic.Trim();
+                    sJournalFolderpath = sJournalFolderpath + sJournalConversationTopic;
                 }
                 else
                 {
-                    sJournalConversionTopic = "journalcoversionTop";
-                    sJournalFolderpath = sJournalFolderpath + sJournalConversionTopic;
+                    sJournalConversationTopic = "journalcoversionTop";
+                    sJournalFolderpath = sJournalFolderpath + sJournalConversationTopic;
                     sJournalFolderpath = sJournalFolderpath.Trim();
                 }
             }
@@ -759,16 +759,16 @@ namespace RalvoVik.Model
                     return true;
                 }
             }
-            duplicate = sJournalFolderpath;
+            strOriginalKey = sJournalFolderpath;
             sJournalFolderpath = sJournalFolderpath.Replace("'", "''");
             DataRow[] dr = m_DupItemsDataTable.Select("DuplicateStr='" + sJournalFolderpath + "'");
             if (dr.Length < 1)
             {
                 if (!string.IsNullOrEmpty(sJournalFolderpath))
                 {
-                    DataRow m_dRow = m_DupItemsDataTable.NewRow();
-                    m_dRow[0] = duplicate;
-                    m_DupItemsDataTable.Rows.Add(m_dRow);
+                    DataRow newRow = m_DupItemsDataTable.NewRow();
+                    newRow[0] = strOriginalKey;
+                    m_DupItemsDataTable.Rows.Add(newRow);
                     retFlag = true;
                 }
             }
@@ -808,42 +808,42 @@ namespace RalvoVik.Model
                 {
                     objMainFolder = m_objBatchOSTManager.m_FolderList[orginalfolderPath];
                 }
-                CreateParams m_ObjCreateParam = new CreateParams();
-                m_ObjCreateParam.TempStorageFolderPath = MessageClass.TempPath;
-                m_ObjCreateParam.objGenericMsgItem = objTaskItem;
+                CreateParams f_ObjCreateParam = new CreateParams();
+                f_ObjCreateParam.TempStorageFolderPath = MessageClass.TempPath;
+                f_ObjCreateParam.objGenericMsgItem = objTaskItem;
                 if (m_bIsMerge)
                 {
                     if (m_MailBoxName.ToLower().Contains(".pst"))
                     {
                         // In PST there are two main folder
                         // Top of Personal Folders & Top of Outlook Data file, so here we clean it to add as sub folder.
-                        string macroFolder = "Top of Personal Folders";
-                        string macroFolder1 = "Top of Outlook data file";
-                        if (objMainFolder.m_folderPath.Contains(macroFolder))
+                        string PST_HEADER = "Top of Personal Folders";
+                        string PST_HEADER_NEW = "Top of Outlook data file";
+                        if (objMainFolder.m_folderPath.Contains(PST_HEADER))
                         {
-                            int strindexmacro = macroFolder.Length;
-                            int startindex = objMainFolder.m_folderPath.IndexOf(macroFolder) + strindexmacro;
+                            int PST_length = PST_HEADER.Length;
+                            int PST_end_index = objMainFolder.m_folderPath.IndexOf(PST_HEADER) + PST_length;
 
-                            objMainFolder.m_folderPath = objMainFolder.m_folderPath.Substring(startindex);
+                            objMainFolder.m_folderPath = objMainFolder.m_folderPath.Substring(PST_end_index);
                             if (objMainFolder.m_folderPath.Equals("\\")) return;
                         }
-                        else if (objMainFolder.m_folderPath.Contains(macroFolder1))
+                        else if (objMainFolder.m_folderPath.Contains(PST_HEADER_NEW))
                         {
-                            int strindexmacro1 = macroFolder1.Length;
-                            int startindex1 = objMainFolder.m_folderPath.IndexOf(macroFolder1) + strindexmacro1;
+                            int PST_length = PST_HEADER_NEW.Length;
+                            int PST_end_index = objMainFolder.m_folderPath.IndexOf(PST_HEADER_NEW) + PST_length;
 
-                            objMainFolder.m_folderPath = objMainFolder.m_folderPath.Substring(startindex1);
+                            objMainFolder.m_folderPath = objMainFolder.m_folderPath.Substring(PST_end_index);
                             if (objMainFolder.m_folderPath.Equals("\\")) return;
                         }
                     }
                     if (m_MailBoxName.ToLower().Contains(".ost"))
                     {
-                        string macroFolder = "IPMRoot";
-                        if (objMainFolder.m_folderPath.Contains(macroFolder))
+                        string OST_HEADER = "IPMRoot";
+                        if (objMainFolder.m_folderPath.Contains(OST_HEADER))
                         {
-                            int strindexmacro = macroFolder.Length;
-                            int startindex = objMainFolder.m_folderPath.IndexOf(macroFolder) + strindexmacro;
-                            objMainFolder.m_folderPath = objMainFolder.m_folderPath.Substring(startindex);
+                            int OST_length = OST_HEADER.Length;
+                            int OST_end_index = objMainFolder.m_folderPath.IndexOf(OST_HEADER) + OST_length;
+                            objMainFolder.m_folderPath = objMainFolder.m_folderPath.Substring(OST_end_index);
                             if (objMainFolder.m_folderPath.Equals("\\")) return;
                         }
                     }
@@ -857,23 +857,23 @@ namespace RalvoVik.Model
                                 bool isDupByCount = hasPreCount && IsTaskDuplicateByCount(objTaskItem);
                                 if (hasPreCount && isDupByCount)
                                 {
-                                    CheckAndProcessAllTaskDuplicates(objMainFolder, objTaskItem, m_ObjCreateParam, orginalfolderPath);
+                                    CheckAndProcessAllTaskDuplicates(objMainFolder, objTaskItem, f_ObjCreateParam, orginalfolderPath);
                                 }
                                 else
                                 {
-                                    bool isDuplicate = hasPreCount ? !isDupByCount : removeDuplicateTaskItemsCheck(objTaskItem);
-                                    if (isDuplicate)
+                                    bool isNotDuplicateTaskItem = hasPreCount ? !isDupByCount : removeDuplicateTaskItemsCheck(objTaskItem);
+                                    if (isNotDuplicateTaskItem)
                                     {
-                                        m_ObjCreateParam.objGenericMsgItem = objTaskItem;
+                                        f_ObjCreateParam.objGenericMsgItem = objTaskItem;
                                         if (m_IWriterObj != null)
                                         {
                                             flagTaskReport = false;
-                                            m_IWriterObj.AddItem(objMainFolder, m_ObjCreateParam);
+                                            m_IWriterObj.AddItem(objMainFolder, f_ObjCreateParam);
                                         }
                                     }
                                     else
                                     {
-                                        CheckAndProcessAllTaskDuplicates(objMainFolder, objTaskItem, m_ObjCreateParam, orginalfolderPath);
+                                        CheckAndProcessAllTaskDuplicates(objMainFolder, objTaskItem, f_ObjCreateParam, orginalfolderPath);
                                     }
                                 }
                             }
@@ -884,36 +884,36 @@ namespace RalvoVik.Model
                             {
                                 if (MessageClass.Task)
                                 {
-                                    bool isDuplicate = removeDuplicateTaskItemsCheck(objTaskItem);
-                                    if (isDuplicate)
+                                    bool isNotDuplicateTaskItem = removeDuplicateTaskItemsCheck(objTaskItem);
+                                    if (isNotDuplicateTaskItem)
                                     {
-                                        m_ObjCreateParam.objGenericMsgItem = objTaskItem;
+                                        f_ObjCreateParam.objGenericMsgItem = objTaskItem;
                                         if (m_IWriterObj != null)
                                         {
                                             flagTaskReport = false;
-                                            m_IWriterObj.AddItem(objMainFolder, m_ObjCreateParam);
+                                            m_IWriterObj.AddItem(objMainFolder, f_ObjCreateParam);
                                         }
                                     }
                                     else
                                     {
-                                        CheckAndProcessAllTaskDuplicates(objMainFolder, objTaskItem, m_ObjCreateParam, orginalfolderPath);
+                                        CheckAndProcessAllTaskDuplicates(objMainFolder, objTaskItem, f_ObjCreateParam, orginalfolderPath);
                                     }
                                 }
                             }
                             else
                             {
-                                if (m_IWriterObj != null) m_IWriterObj.AddItem(objMainFolder, m_ObjCreateParam);
+                                if (m_IWriterObj != null) m_IWriterObj.AddItem(objMainFolder, f_ObjCreateParam);
                             }
                         }
                     }
                     else
                     {
-                        if (m_IWriterObj != null) m_IWriterObj.AddItem(objMainFolder, m_ObjCreateParam);
+                        if (m_IWriterObj != null) m_IWriterObj.AddItem(objMainFolder, f_ObjCreateParam);
                     }
                 }
                 else if (m_bJoin)
                 {
-                    if (m_IWriterObj != null) m_IWriterObj.AddItem(objMainFolder, m_ObjCreateParam);
+                    if (m_IWriterObj != null) m_IWriterObj.AddItem(objMainFolder, f_ObjCreateParam);
                 }
                     }
                 }

@@ -145,8 +145,8 @@ namespace RalvoVik.Model
             string strattachment = "";
             string stractualwork = "";
             string strbillinfo = "";
-            string strconversionindex = "";
-            string strconversionTopic = "";
+            string strconversationindex = "";
+            string strconversationTopic = "";
             string strcreationtime = "";
             string strlastmodificationtime = "";
             int m = 0;
@@ -353,13 +353,13 @@ namespace RalvoVik.Model
             {
                 if (!string.IsNullOrEmpty(f_objTaskItem.ConversationIndex))
                 {
-                    strconversionindex = f_objTaskItem.ConversationIndex.Trim();
-                    strduplicate += strconversionindex;
+                    strconversationindex = f_objTaskItem.ConversationIndex.Trim();
+                    strduplicate += strconversationindex;
                 }
                 else
                 {
-                    strconversionindex = "taskconverindex";
-                    strduplicate += strconversionindex;
+                    strconversationindex = "taskconverindex";
+                    strduplicate += strconversationindex;
                     strduplicate = strduplicate.Trim();
 
                 }
@@ -368,13 +368,13 @@ namespace RalvoVik.Model
             {
                 if (!string.IsNullOrEmpty(f_objTaskItem.ConversationTopic))
                 {
-                    strconversionTopic = f_objTaskItem.ConversationTopic.Trim();
-                    strduplicate += strconversionTopic;
+                    strconversationTopic = f_objTaskItem.ConversationTopic.Trim();
+                    strduplicate += strconversationTopic;
                 }
                 else
                 {
-                    strconversionTopic = "taskconversionTopic";
-                    strduplicate += strconversionTopic;
+                    strconversationTopic = "taskconversionTopic";
+                    strduplicate += strconversationTopic;
                     strduplicate = strduplicate.Trim();
 
                 }
