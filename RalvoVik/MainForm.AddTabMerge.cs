@@ -145,8 +145,8 @@ namespace RalvoVik
         /// </summary>
         internal string GetOutlookBitFormat()
         {
-            string m_strBitFormat = "";
-            string m_strOutlookBitFormat = "";
+            string strBitFormat = "";
+            string strOutlookBitFormat = "";
             try
             {
                 // A 32-bit process always reports "x86" without reading the registry.
@@ -154,7 +154,7 @@ namespace RalvoVik
                 Boolean Is32Bit = Is64Bit == false;
                 if (Is32Bit)
                 {
-                    return m_strBitFormat = "x86";
+                    return "x86";
                 }
                 else
                 {
@@ -167,23 +167,23 @@ namespace RalvoVik
                         string[] subKeyValues = outlookBitnessKey.GetValueNames();
                         if (subKeyValues != null && subKeyValues.Contains("Bitness"))
                         {
-                            m_strBitFormat = (string)outlookBitnessKey.GetValue("Bitness");
+                            strBitFormat = (string)outlookBitnessKey.GetValue("Bitness");
                             // A Bitness value other than x86 or x64 still stops the later lookups,
-                            // because m_strBitFormat is no longer empty, yet the method returns
+                            // because strBitFormat is no longer empty, yet the method returns
                             // "".
-                            switch (m_strBitFormat.ToLower())
+                            switch (strBitFormat.ToLower())
                             {
                                 case "x86":
-                                    m_strOutlookBitFormat = "x86";
+                                    strOutlookBitFormat = "x86";
                                     break;
                                 case "x64":
-                                    m_strOutlookBitFormat = "x64";
+                                    strOutlookBitFormat = "x64";
                                     break;
                             }
                         }
                         outlookBitnessKey.Close();
                     }
-                    if (string.IsNullOrEmpty(m_strBitFormat))
+                    if (string.IsNullOrEmpty(strBitFormat))
                     {
                         strRegPath = @"SOFTWARE\Microsoft\Office\15.0\Outlook";
                         outlookBitnessKey = Registry.LocalMachine.OpenSubKey(strRegPath, false);
@@ -192,14 +192,14 @@ namespace RalvoVik
                             string[] subKeyValues = outlookBitnessKey.GetValueNames();
                             if (subKeyValues != null && subKeyValues.Contains("Bitness"))
                             {
-                                m_strBitFormat = (string)outlookBitnessKey.GetValue("Bitness");
-                                switch (m_strBitFormat.ToLower())
+                                strBitFormat = (string)outlookBitnessKey.GetValue("Bitness");
+                                switch (strBitFormat.ToLower())
                                 {
                                     case "x86":
-                                        m_strOutlookBitFormat = "x86";
+                                        strOutlookBitFormat = "x86";
                                         break;
                                     case "x64":
-                                        m_strOutlookBitFormat = "x64";
+                                        strOutlookBitFormat = "x64";
                                         break;
                                 }
                             }
@@ -207,7 +207,7 @@ namespace RalvoVik
                         }
                     }
 
-                    if (string.IsNullOrEmpty(m_strBitFormat))
+                    if (string.IsNullOrEmpty(strBitFormat))
                     {
                         strRegPath = @"SOFTWARE\Microsoft\Office\16.0\Outlook";
                         outlookBitnessKey = Registry.LocalMachine.OpenSubKey(strRegPath, false);
@@ -216,14 +216,14 @@ namespace RalvoVik
                             string[] subKeyValues = outlookBitnessKey.GetValueNames();
                             if (subKeyValues != null && subKeyValues.Contains("Bitness"))
                             {
-                                m_strBitFormat = (string)outlookBitnessKey.GetValue("Bitness");
-                                switch (m_strBitFormat.ToLower())
+                                strBitFormat = (string)outlookBitnessKey.GetValue("Bitness");
+                                switch (strBitFormat.ToLower())
                                 {
                                     case "x86":
-                                        m_strOutlookBitFormat = "x86";
+                                        strOutlookBitFormat = "x86";
                                         break;
                                     case "x64":
-                                        m_strOutlookBitFormat = "x64";
+                                        strOutlookBitFormat = "x64";
                                         break;
                                 }
                             }
@@ -239,7 +239,7 @@ namespace RalvoVik
             }
             // The method returns "" when no key is found or when a read fails; callers must handle
             // an empty result.
-            return m_strOutlookBitFormat;
+            return strOutlookBitFormat;
         }
 
         /// <summary>
@@ -271,14 +271,12 @@ namespace RalvoVik
                     // The duplicate option is unchecked whenever the merge mode changes, so the
                     // filter choices are collected again for the new mode.
                     chkBox_RemoveDuplicates.Checked = false;
-                    chkBox_RemoveDuplicates.Checked = false;
 
                 }
                 else
                 {
                     mergejoinoption = "Join";
                 }
-                chkBox_RemoveDuplicates.Enabled = true;
                 chkBox_RemoveDuplicates.Enabled = true;
             }
             catch (Exception objexception)
@@ -299,9 +297,7 @@ namespace RalvoVik
                 if (radioButtonMerge.Checked == true)
                 {
                     chkBox_RemoveDuplicates.Checked = false;
-                    chkBox_RemoveDuplicates.Checked = false;
                 }
-                chkBox_RemoveDuplicates.Enabled = true;
                 chkBox_RemoveDuplicates.Enabled = true;
             }
             catch (Exception objexception)
@@ -574,7 +570,6 @@ namespace RalvoVik
                     ToolStripMenuItem_AddFile.Enabled = false;
                     chkBox_Splitsize.Enabled = false;
                     chkBox_RemoveDuplicates.Enabled = false;
-                    chkBox_RemoveDuplicates.Enabled = false;
                     btn_MergePST.Enabled = false;
                     radioButtonJoin.Enabled = false;
                     radioButtonMerge.Enabled = false;
@@ -747,20 +742,20 @@ namespace RalvoVik
         {
             double dblFilesize = 0;
             double dblOstFilesize = 0;
-            double typeTofilesize = 0;
-            double roundtypeTofilesize = 0;
+            double dblSizeInMB = 0;
+            double dblRemainderInKB = 0;
             try
             {
-                foreach (string m_strFile in p_FileList)
+                foreach (string strFile in p_FileList)
                 {
-                    FileInfo f_Info = new FileInfo(m_strFile);
+                    FileInfo f_Info = new FileInfo(strFile);
                     dblOstFilesize += f_Info.Length;
                 }
                 // Same conversion as in GetFreeSpace. The summed byte length of every listed file
                 // is turned into gigabytes, rounded to two places.
-                typeTofilesize = dblOstFilesize / 1048576;
-                roundtypeTofilesize = (dblOstFilesize % 1048576) / 1024;
-                dblFilesize = Math.Round((typeTofilesize + roundtypeTofilesize / 1024) / 1024, 2);
+                dblSizeInMB = dblOstFilesize / 1048576;
+                dblRemainderInKB = (dblOstFilesize % 1048576) / 1024;
+                dblFilesize = Math.Round((dblSizeInMB + dblRemainderInKB / 1024) / 1024, 2);
             }
             catch (Exception objexc)
             {
@@ -774,30 +769,30 @@ namespace RalvoVik
 
         private double GetFreeSpace(string p_strDestPath)
         {
-            double dblFilesize = 0;
+            double dblFreeSpaceGB = 0;
             double dblFreeSpace = 0;
-            double typeTofilesize = 0;
-            double roundtypeTofilesize = 0;
+            double dblSizeInMB = 0;
+            double dblRemainderInKB = 0;
             try
             {
-                DriveInfo objsourceDrive = new DriveInfo(System.IO.Path.GetPathRoot(p_strDestPath));
-                dblFreeSpace = objsourceDrive.TotalFreeSpace;
+                DriveInfo objDestDrive = new DriveInfo(System.IO.Path.GetPathRoot(p_strDestPath));
+                dblFreeSpace = objDestDrive.TotalFreeSpace;
                 // Free bytes are divided into whole megabytes, and the remainder is kept in
                 // kilobytes so the fraction is not lost before rounding.
-                typeTofilesize = dblFreeSpace / 1048576;
-                roundtypeTofilesize = (dblFreeSpace % 1048576) / 1024;
+                dblSizeInMB = dblFreeSpace / 1048576;
+                dblRemainderInKB = (dblFreeSpace % 1048576) / 1024;
                 // The result is in gigabytes, rounded to two places. For example, 5,368,709,120
                 // free bytes give 5120 MB plus 0 KB, which is 5.00 GB. If the drive cannot be
                 // read, the method returns 0.
-                dblFilesize = Math.Round((typeTofilesize + roundtypeTofilesize / 1024) / 1024, 2);
+                dblFreeSpaceGB = Math.Round((dblSizeInMB + dblRemainderInKB / 1024) / 1024, 2);
             }
             catch (Exception)
             {
 
             }
-            return dblFilesize;
+            return dblFreeSpaceGB;
         }
-        private void createAltfilename(string m_strPathToSave)
+        private void createAltfilename(string p_strPathToSave)
         {
             try
             {
@@ -805,21 +800,21 @@ namespace RalvoVik
                 string strPstName = string.Empty;
                 // The default base name is used only when no user name is set. A numbered name is
                 // tried only when that folder already exists.
-                if (m_strnwPSTUsername != null)
+                if (m_strNewPSTName != null)
                 {
-                    strPstName = m_strnwPSTUsername;
+                    strPstName = m_strNewPSTName;
                 }
                 else
                 {
                     strPstName = "PrinoVexMerge";
                 }                
-                string strDestPath = Path.Combine(m_strPathToSave, strPstName);
+                string strDestPath = Path.Combine(p_strPathToSave, strPstName);
                 bool isFolderExists = Directory.Exists(strDestPath);
                 if (isFolderExists)
                 {
-                    strPstName = getNewPstName(m_strPathToSave, strPstName);
+                    strPstName = getNewPstName(p_strPathToSave, strPstName);
                     Application.DoEvents();
-                    strDestPath = Path.Combine(m_strPathToSave, strPstName);
+                    strDestPath = Path.Combine(p_strPathToSave, strPstName);
                     m_strNwFolderpath = strDestPath;
                     m_strfoldrPath = m_strNwFolderpath;
                 }
@@ -846,8 +841,8 @@ namespace RalvoVik
                     strPstName = null;
                     strPstName = p_strPstName + "(" + i.ToString() + ")";
                     Application.DoEvents();
-                    bool strPathExists = Directory.Exists(Path.Combine(p_strDestPath, strPstName));
-                    if (!strPathExists)
+                    bool isFolderExists = Directory.Exists(Path.Combine(p_strDestPath, strPstName));
+                    if (!isFolderExists)
                     {
                         break;
                     }
@@ -941,16 +936,16 @@ namespace RalvoVik
                     }
                     else
                     {
-                        MessageClass.CompanyName = objContFiled.Comapny_checkbox.Checked;
-                        MessageClass.EmailID = objContFiled.Emailid_checkbox.Checked;
-                        MessageClass.EmailID2 = objContFiled.Emailid2_Ckeckbox.Checked;
-                        MessageClass.EmailID3 = objContFiled.Emailid3_checkbox.Checked;
-                        MessageClass.FileAs = objContFiled.Fileas_checkbox.Checked;
-                        MessageClass.IMAddress = objContFiled.IMAddress_checkbox.Checked;
-                        MessageClass.FirstName = objContFiled.FN_checkbox.Checked;
-                        MessageClass.LastName = objContFiled.LN_checkbox.Checked;
-                        MessageClass.GroupMembers = objContFiled.checkBox_GrpMember.Checked;
-                        MessageClass.GroupName = objContFiled.checkBox_GrpName.Checked;
+                        MessageClass.CompanyName = m_objContactFields.Comapny_checkbox.Checked;
+                        MessageClass.EmailID = m_objContactFields.Emailid_checkbox.Checked;
+                        MessageClass.EmailID2 = m_objContactFields.Emailid2_Ckeckbox.Checked;
+                        MessageClass.EmailID3 = m_objContactFields.Emailid3_checkbox.Checked;
+                        MessageClass.FileAs = m_objContactFields.Fileas_checkbox.Checked;
+                        MessageClass.IMAddress = m_objContactFields.IMAddress_checkbox.Checked;
+                        MessageClass.FirstName = m_objContactFields.FN_checkbox.Checked;
+                        MessageClass.LastName = m_objContactFields.LN_checkbox.Checked;
+                        MessageClass.GroupMembers = m_objContactFields.checkBox_GrpMember.Checked;
+                        MessageClass.GroupName = m_objContactFields.checkBox_GrpName.Checked;
 
                         MessageClass.BCC_Property = false;
                         MessageClass.Body_Property = false;
@@ -986,7 +981,7 @@ namespace RalvoVik
                     // indexing throws and the swap is skipped silently.
                     Control[] controls = m_MD5_PropertiesObj.Controls.Find("panel2", true);
 
-                    controls[0].Controls.Remove(objContFiled);
+                    controls[0].Controls.Remove(m_objContactFields);
 
                     m_MD5_PropertiesObj.groupBox1.Dock = DockStyle.Fill;
                     controls[0].Controls.Add(m_MD5_PropertiesObj.groupBox1);
@@ -996,8 +991,8 @@ namespace RalvoVik
                     Control[] controls = m_MD5_PropertiesObj.Controls.Find("panel2", true);
                     controls[0].Controls.Remove(m_MD5_PropertiesObj.groupBox1);
 
-                    objContFiled.Dock = DockStyle.Fill;
-                    controls[0].Controls.Add(objContFiled);
+                    m_objContactFields.Dock = DockStyle.Fill;
+                    controls[0].Controls.Add(m_objContactFields);
                 }
 
             }
@@ -1032,7 +1027,7 @@ namespace RalvoVik
         /// The first matching rule decides the outcome. Every rule after the process-start check is
         /// reached only when that flag is false, and the last rule allows only the add tab.
         /// </summary>
-        private void tabControl1_Selecting(object sender, TabControlCancelEventArgs e)
+        private void tabMergeOST_Selecting(object sender, TabControlCancelEventArgs e)
         {
             if (cancelTabSwitch == true)
             {

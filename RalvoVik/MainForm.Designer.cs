@@ -254,7 +254,7 @@ namespace RalvoVik
             this.tabMergeOST.Name = "tabMergeOST";
             this.tabMergeOST.SelectedIndex = 0;
             this.tabMergeOST.Size = new System.Drawing.Size(900, 596);
-            this.tabMergeOST.Selecting += new System.Windows.Forms.TabControlCancelEventHandler(this.tabControl1_Selecting);
+            this.tabMergeOST.Selecting += new System.Windows.Forms.TabControlCancelEventHandler(this.tabMergeOST_Selecting);
             this.tabMergeOST.MouseClick += new System.Windows.Forms.MouseEventHandler(this.tabMergeOST_MouseClick);
             this.tpAdd.Controls.Add(this.panel_GridView);
             this.tpAdd.Controls.Add(this.panel2);
@@ -857,7 +857,7 @@ namespace RalvoVik
             this.sysbtnSpecifyCriteria.Name = "sysbtnSpecifyCriteria";
             this.sysbtnSpecifyCriteria.Size = new System.Drawing.Size(138, 27);
             this.sysbtnSpecifyCriteria.Text = "Specify Criteria";
-            this.sysbtnSpecifyCriteria.Click += new System.EventHandler(this.sysButton1_Click);
+            this.sysbtnSpecifyCriteria.Click += new System.EventHandler(this.sysbtnSpecifyCriteria_Click);
             this.rdobtnWithinFldr.AutoSize = true;
             this.rdobtnWithinFldr.Checked = true;
             this.rdobtnWithinFldr.Location = new System.Drawing.Point(12, 56);

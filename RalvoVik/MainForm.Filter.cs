@@ -31,27 +31,26 @@ namespace RalvoVik
         private string contactProperty()
         {
             // Builds one report line such as "Selection criteria for Contact Cetegories are : Full
-            // Name,Subject". Each ticked flag adds its label plus a comma (",".Trim() is just
-            // ","), and TrimEnd then drops the final comma. With nothing ticked, the line ends
-            // with ": " and no labels.
+            // Name,Subject". Each ticked flag adds its label plus a comma, and TrimEnd then drops
+            // the final comma. With nothing ticked, the line ends with ": " and no labels.
             string strfilter = "Selection criteria for Contact Cetegories are :";
             string result = "";
             try
             {
-                if (MessageClass.Contact_FullName) { result += "Full Name" + ",".Trim(); }
-                if (MessageClass.Contact_Subject) { result += "Subject" + ",".Trim(); }
-                if (MessageClass.Contact_MailAddress) { result += "Mailing Address" + ",".Trim(); }
-                if (MessageClass.Contact_MobileNo) { result += "Mobile number" + ",".Trim(); }
-                if (MessageClass.Contact_JobTitles) { result += "job Title" + ",".Trim(); }
-                if (MessageClass.Contact_Category) { result += "Category" + ",".Trim(); }
-                if (MessageClass.Contact_Company) { result += "Company" + ",".Trim(); }
-                if (MessageClass.Contact_BirthDay) { result += "Birthday" + ",".Trim(); }
-                if (MessageClass.Contact_BusinessAddress) { result += "Business Address" + ",".Trim(); }
-                if (MessageClass.Contact_HomePhoneNo) { result += "Home Phone" + ",".Trim(); }
-                if (MessageClass.Contact_Location) { result += "Location" + ",".Trim(); }
-                if (MessageClass.Contact_BusinessFaxNo) { result += "Business Fax Number" + ",".Trim(); }
-                if (MessageClass.Contact_BusinessPhoneNo) { result += "Business Phone Number" + ",".Trim(); }
-                if (MessageClass.Contact_BillingInfo) { result += "Billing Information" + ",".Trim(); }
+                if (MessageClass.Contact_FullName) { result += "Full Name,"; }
+                if (MessageClass.Contact_Subject) { result += "Subject,"; }
+                if (MessageClass.Contact_MailAddress) { result += "Mailing Address,"; }
+                if (MessageClass.Contact_MobileNo) { result += "Mobile number,"; }
+                if (MessageClass.Contact_JobTitles) { result += "job Title,"; }
+                if (MessageClass.Contact_Category) { result += "Category,"; }
+                if (MessageClass.Contact_Company) { result += "Company,"; }
+                if (MessageClass.Contact_BirthDay) { result += "Birthday,"; }
+                if (MessageClass.Contact_BusinessAddress) { result += "Business Address,"; }
+                if (MessageClass.Contact_HomePhoneNo) { result += "Home Phone,"; }
+                if (MessageClass.Contact_Location) { result += "Location,"; }
+                if (MessageClass.Contact_BusinessFaxNo) { result += "Business Fax Number,"; }
+                if (MessageClass.Contact_BusinessPhoneNo) { result += "Business Phone Number,"; }
+                if (MessageClass.Contact_BillingInfo) { result += "Billing Information,"; }
 
                 // The space goes in before the labels, so TrimEnd(',') removes only the trailing
                 // comma of the last label. For example, "Birthday,Company," becomes "...are :
@@ -77,20 +76,20 @@ namespace RalvoVik
             string result = "";
             try
             {
-                if (MessageClass.Task_Subject) { result += "Subject" + ",".Trim(); }
-                if (MessageClass.Task_StartDate) { result += "Start Date" + ",".Trim(); }
-                if (MessageClass.Task_Body) { result += "Body" + ",".Trim(); }
-                if (MessageClass.Task_DueDate) { result += "Due Date" + ",".Trim(); }
-                if (MessageClass.Task_Categories) { result += "Categories" + ",".Trim(); }
-                if (MessageClass.Task_Companies) { result += "Company" + ",".Trim(); }
-                if (MessageClass.Task_status) { result += "Status" + ",".Trim(); }
-                if (MessageClass.Task_Attachment) { result += "Attachment" + ",".Trim(); }
-                if (MessageClass.Task_ActualWork) { result += "Actual Work" + ",".Trim(); }
-                if (MessageClass.Task_BillInfo) { result += "Billing Information" + ",".Trim(); }
-                if (MessageClass.Task_ConversationIndex) { result += "Conversion Index" + ",".Trim(); }
-                if (MessageClass.Task_ConversationTopic) { result += "Conversion Topic" + ",".Trim(); }
-                if (MessageClass.Task_CreationTime) { result += "Creation Time" + ",".Trim(); }
-                if (MessageClass.Task_LastModificationTime) { result += "Last Modification Time" + ",".Trim(); }
+                if (MessageClass.Task_Subject) { result += "Subject,"; }
+                if (MessageClass.Task_StartDate) { result += "Start Date,"; }
+                if (MessageClass.Task_Body) { result += "Body,"; }
+                if (MessageClass.Task_DueDate) { result += "Due Date,"; }
+                if (MessageClass.Task_Categories) { result += "Categories,"; }
+                if (MessageClass.Task_Companies) { result += "Company,"; }
+                if (MessageClass.Task_status) { result += "Status,"; }
+                if (MessageClass.Task_Attachment) { result += "Attachment,"; }
+                if (MessageClass.Task_ActualWork) { result += "Actual Work,"; }
+                if (MessageClass.Task_BillInfo) { result += "Billing Information,"; }
+                if (MessageClass.Task_ConversationIndex) { result += "Conversion Index,"; }
+                if (MessageClass.Task_ConversationTopic) { result += "Conversion Topic,"; }
+                if (MessageClass.Task_CreationTime) { result += "Creation Time,"; }
+                if (MessageClass.Task_LastModificationTime) { result += "Last Modification Time,"; }
 
                 strfilter = strfilter + " " + result;
                 strfilter = strfilter.TrimEnd(',');
@@ -110,11 +109,11 @@ namespace RalvoVik
             string result = "";
             try
             {
-                if (MessageClass.Notes_Subject) { result += "Subject" + ",".Trim(); }
-                if (MessageClass.Notes_Body) { result += "Body" + ",".Trim(); }
-                if (MessageClass.Notes_Categories) { result += "Category" + ",".Trim(); }
-                if (MessageClass.Notes_CreationTime) { result += "Creation Time" + ",".Trim(); }
-                if (MessageClass.Notes_Size) { result += "Size" + ",".Trim(); }
+                if (MessageClass.Notes_Subject) { result += "Subject,"; }
+                if (MessageClass.Notes_Body) { result += "Body,"; }
+                if (MessageClass.Notes_Categories) { result += "Category,"; }
+                if (MessageClass.Notes_CreationTime) { result += "Creation Time,"; }
+                if (MessageClass.Notes_Size) { result += "Size,"; }
 
                 strfilter = strfilter + " " + result;
                 strfilter = strfilter.TrimEnd(',');
@@ -134,18 +133,18 @@ namespace RalvoVik
             string result = "";
             try
             {
-                if (MessageClass.Journal_Subject) { result += "Subject" + ",".Trim(); }
-                if (MessageClass.Journal_Start) { result += "Start" + ",".Trim(); }
-                if (MessageClass.Journal_Attachment) { result += "Attachment" + ",".Trim(); }
-                if (MessageClass.Journal_Body) { result += "Body" + ",".Trim(); }
-                if (MessageClass.Journal_Categories) { result += "Category" + ",".Trim(); }
-                if (MessageClass.Journal_Companies) { result += "Company" + ",".Trim(); }
-                if (MessageClass.Journal_EntryType) { result += "Entry Type" + ",".Trim(); }
-                if (MessageClass.Journal_End) { result += "End" + ",".Trim(); }
-                if (MessageClass.Journal_LastModTime) { result += "Last Modification Time" + ",".Trim(); }
-                if (MessageClass.Journal_ConversationTopic) { result += "Conversion Topic" + ",".Trim(); }
-                if (MessageClass.Journal_BillInfo) { result += "Billing Information" + ",".Trim(); }
-                if (MessageClass.Journal_CreationTime) { result += "Creation Time" + ",".Trim(); }
+                if (MessageClass.Journal_Subject) { result += "Subject,"; }
+                if (MessageClass.Journal_Start) { result += "Start,"; }
+                if (MessageClass.Journal_Attachment) { result += "Attachment,"; }
+                if (MessageClass.Journal_Body) { result += "Body,"; }
+                if (MessageClass.Journal_Categories) { result += "Category,"; }
+                if (MessageClass.Journal_Companies) { result += "Company,"; }
+                if (MessageClass.Journal_EntryType) { result += "Entry Type,"; }
+                if (MessageClass.Journal_End) { result += "End,"; }
+                if (MessageClass.Journal_LastModTime) { result += "Last Modification Time,"; }
+                if (MessageClass.Journal_ConversationTopic) { result += "Conversion Topic,"; }
+                if (MessageClass.Journal_BillInfo) { result += "Billing Information,"; }
+                if (MessageClass.Journal_CreationTime) { result += "Creation Time,"; }
 
                 strfilter = strfilter + " " + result;
                 strfilter = strfilter.TrimEnd(',');
@@ -341,7 +340,7 @@ namespace RalvoVik
             if (this.chbMailFilter.Checked == false && this.ckbCalFilter.Checked == false &&
                 this.chbTaskFilter.Checked == false && this.chbContactsFilter.Checked == false && this.chbNotesFilter.Checked == false && !chbJournalFilter.Checked)
             {
-                SysUtil.ShowAlert("PrinoVex Outlook Duplicates Remover", "Please select at least one Item type.");
+                SysUtil.ShowAlert(MessageClass.strAppTitle, "Please select at least one Item type.");
             }
             else
             {
@@ -439,12 +438,12 @@ namespace RalvoVik
                         SysUtil.ShowAlert(MessageClass.strAppName, "Please Enter Folder Name.", Choice.OK, IconType.WARN);
                         return;
                     }
-                    MessageClass.FolderName = txbFolderPathforCopy.Text.ToString();
-                    MessageClass.ActionOptionSelected = comboBoxMultipleAction.Text.ToString();
+                    MessageClass.FolderName = txbFolderPathforCopy.Text;
+                    MessageClass.ActionOptionSelected = comboBoxMultipleAction.Text;
                 }
                 else
                 {
-                    MessageClass.ActionOptionSelected = comboBoxMultipleAction.Text.ToString();
+                    MessageClass.ActionOptionSelected = comboBoxMultipleAction.Text;
                     MessageClass.FolderName = "";
                 }
 
@@ -656,8 +655,6 @@ namespace RalvoVik
         {
             try
             {
-                TreeNode eventNode = e.Node;
-                TreeNode tr = getRootFolder(e.Node);
 
                 if (e.Node.Checked == true)
                 {
@@ -821,15 +818,15 @@ namespace RalvoVik
                 foreach (DataGridViewRow grRow in this.sysDataGridView1.SelectedRows)
                 {
                     this.sysDataGridView1.Rows.RemoveAt(grRow.Index);
-                    DateTime SelectedStartDateStr = (DateTime)grRow.Cells[0].Value;
-                    DateTime SelectedEndDateStr = (DateTime)grRow.Cells[1].Value;
+                    DateTime selectedStartDate = (DateTime)grRow.Cells[0].Value;
+                    DateTime selectedEndDate = (DateTime)grRow.Cells[1].Value;
                     // Remove in the table
                     foreach (DataRow row in this.dataTable.Rows)
                     {
                         // Only the first table row with the same start and end dates is deleted
                         // for each grid row. The break also stops the enumeration right after
                         // Delete changes the row collection.
-                        if (row["startdate"].Equals(SelectedStartDateStr) && row["enddate"].Equals(SelectedEndDateStr))
+                        if (row["startdate"].Equals(selectedStartDate) && row["enddate"].Equals(selectedEndDate))
                         {
                             row.Delete();
                             break;
@@ -1014,7 +1011,6 @@ namespace RalvoVik
                             m_objMainFormPresenter.m_objBatchOSTManager.m_objWriterManager.m_IWriterObj.Release();
                         }
                         m_DestinationPath = "";
-                        txbDestExistingpst.Text = "";
                         txbDestExistingpst.Text = "";
                     }
                 }

@@ -202,7 +202,7 @@ namespace RalvoVik
                 // kept.
                 if (string.IsNullOrEmpty(fbdPSTFilePath.SelectedPath) == false)
                 {
-                    txbFolderPathforCopy.Text = fbdPSTFilePath.SelectedPath.ToString();
+                    txbFolderPathforCopy.Text = fbdPSTFilePath.SelectedPath;
                 }
                 fbdPSTFilePath.Dispose();
             }
@@ -290,17 +290,17 @@ namespace RalvoVik
                 string strProvider = "DataProtectionConfigurationProvider";
 
                 // Get the section to protect.
-                ConfigurationSection connStrings =
+                ConfigurationSection configSection =
                     config.GetSection(p_strSectName);
 
                 // The section is protected and saved only once. Later calls find it already
                 // protected and leave the file untouched.
-                if (!(connStrings.SectionInformation.IsProtected))
+                if (!(configSection.SectionInformation.IsProtected))
                 {
-                    connStrings.SectionInformation.ProtectSection(strProvider);
+                    configSection.SectionInformation.ProtectSection(strProvider);
                     // ForceSave together with Full mode makes Save write the section even though
                     // no setting value changed.
-                    connStrings.SectionInformation.ForceSave = true;
+                    configSection.SectionInformation.ForceSave = true;
                     config.Save(ConfigurationSaveMode.Full);
                 }
             }
@@ -324,11 +324,11 @@ namespace RalvoVik
                 // saved, so the file on disk keeps its protection.
                 Configuration config = ConfigurationManager.OpenExeConfiguration(Application.ExecutablePath);
 
-                ConfigurationSection connStrings = config.GetSection(p_strSectName);
+                ConfigurationSection configSection = config.GetSection(p_strSectName);
 
                 // Unprotect the section.
-                if (connStrings.SectionInformation.IsProtected)
-                    connStrings.SectionInformation.UnprotectSection();
+                if (configSection.SectionInformation.IsProtected)
+                    configSection.SectionInformation.UnprotectSection();
 
                 // Get the kay value collection
                 m_keyValueCollection = config.AppSettings.Settings;
@@ -362,7 +362,7 @@ namespace RalvoVik
                     ConfigurationManager.OpenExeConfiguration(Application.ExecutablePath);
 
                 ConfigurationSection appSettingsSection =
-                    (ConfigurationSection)config.GetSection("appSettings");
+                    config.GetSection("appSettings");
 
                 // A zero count means decryptConfigSection did not reach the settings, and the
                 // result stays null.

@@ -146,7 +146,6 @@ namespace RalvoVik
         /// <param name="e">The e<see cref="EventArgs"/>.</param>
         private void ToolStripMenuItem_AddFolder_Click(object sender, EventArgs e)
         {
-            string procName = "ToolStripMenuItem_AddFolder_Click";
 
             try
             {
@@ -167,7 +166,6 @@ namespace RalvoVik
         /// <returns>The <see cref="bool"/>.</returns>
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
-            String keyText = keyData.ToString();
             // Keys.ToString gives names such as "M, Alt" for Alt+M. Alt+M removes the selected
             // rows and Alt+L removes all rows. The key is still passed to the base class
             // afterwards.
@@ -225,11 +223,11 @@ namespace RalvoVik
         {
             Name frm_name = new Name();
             frm_name.ShowDialog();
-            // The name is kept only if the dialog set m_strUsername. A null keeps the previous
+            // The name is kept only if the dialog set m_strFileName. A null keeps the previous
             // value.
-            if (frm_name.m_strUsername != null)
+            if (frm_name.m_strFileName != null)
             {
-                this.m_strnwPSTUsername = frm_name.m_strUsername;
+                this.m_strNewPSTName = frm_name.m_strFileName;
             }
         }
 
@@ -294,12 +292,12 @@ namespace RalvoVik
             // defaults, before these checks. An early return still leaves those values changed.
             if (this.m_folderprocess == true)
             {
-                SysUtil.ShowAlert("PrinoVex Outlook Duplicates Remover", " Folder still loading please do not proceed.");
+                SysUtil.ShowAlert(MessageClass.strAppTitle, " Folder still loading please do not proceed.");
                 return;
             }
             else if (this.m_fileCorruptedMsg == true)
             {
-                SysUtil.ShowAlert("PrinoVex Outlook Duplicates Remover", "File is highly corrupted so you can\'t proceed.");
+                SysUtil.ShowAlert(MessageClass.strAppTitle, "File is highly corrupted so you can\'t proceed.");
 
                 return;
             }
@@ -312,7 +310,7 @@ namespace RalvoVik
                     // branches differ only in the wording of the message.
                     if (this.m_flagSelectedFolder == true && this.m_FolderList.Count == 0)
                     {
-                        SysUtil.ShowAlert("PrinoVex Outlook Duplicates Remover", "There is no Folder(s) selected. Please select Folder(s) for Merge.");
+                        SysUtil.ShowAlert(MessageClass.strAppTitle, "There is no Folder(s) selected. Please select Folder(s) for Merge.");
 
                         return;
                     }
@@ -321,7 +319,7 @@ namespace RalvoVik
                 {
                     if (this.m_flagSelectedFolder == true && this.m_FolderList.Count == 0)
                     {
-                        SysUtil.ShowAlert("PrinoVex Outlook Duplicates Remover", "There is no Folder(s) selected. Please select Folder(s) for Join.");
+                        SysUtil.ShowAlert(MessageClass.strAppTitle, "There is no Folder(s) selected. Please select Folder(s) for Join.");
 
                         return;
                     }
@@ -525,11 +523,11 @@ namespace RalvoVik
         }
 
         /// <summary>
-        /// The sysButton1_Click.
+        /// The sysbtnSpecifyCriteria_Click.
         /// </summary>
         /// <param name="sender">The sender<see cref="Object"/>.</param>
         /// <param name="e">The e<see cref="EventArgs"/>.</param>
-        private void sysButton1_Click(object sender, EventArgs e)
+        private void sysbtnSpecifyCriteria_Click(object sender, EventArgs e)
         {
             // The current category filter check boxes are passed to the criteria dialog. Its event
             // warns when every criterion has been cleared.
@@ -1007,75 +1005,75 @@ namespace RalvoVik
             {
                 if (MessageClass.Mail_To)
                 {
-                    // ",".Trim() is simply ",". Every selected criterion ends with a comma, and
-                    // the last one is removed by the TrimEnd call below. Example: with To and Body
-                    // selected, the result is "…are : To,Body".
-                    strMailProps = strMailProps + "To" + ",".Trim();
+                    // Every selected criterion ends with a comma, and the last one is removed by
+                    // the TrimEnd call below. Example: with To and Body selected, the result is
+                    // "…are : To,Body".
+                    strMailProps = strMailProps + "To,";
                 }
 
                 if (MessageClass.Mail_Subject)
                 {
-                    strMailProps = strMailProps + "Subject" + ",".Trim();
+                    strMailProps = strMailProps + "Subject,";
                 }
 
                 if (MessageClass.Mail_body)
                 {
-                    strMailProps = strMailProps + "Body" + ",".Trim();
+                    strMailProps = strMailProps + "Body,";
                 }
 
                 if (MessageClass.Mail_SenderName)
                 {
-                    strMailProps = strMailProps + "SenderName" + ",".Trim();
+                    strMailProps = strMailProps + "SenderName,";
                 }
 
                 if (MessageClass.Mail_From)
                 {
-                    strMailProps = strMailProps + "From" + ",".Trim();
+                    strMailProps = strMailProps + "From,";
                 }
 
                 if (MessageClass.Mail_CC)
                 {
-                    strMailProps = strMailProps + "CC" + ",".Trim();
+                    strMailProps = strMailProps + "CC,";
                 }
 
                 if (MessageClass.Mail_Attachment)
                 {
-                    strMailProps = strMailProps + "Attachment" + ",".Trim();
+                    strMailProps = strMailProps + "Attachment,";
                 }
 
                 if (MessageClass.Mail_InternetMsgId)
                 {
-                    strMailProps = strMailProps + "InternetMessageId" + ",".Trim();
+                    strMailProps = strMailProps + "InternetMessageId,";
                 }
 
                 if (MessageClass.Mail_SendDateTime)
                 {
-                    strMailProps = strMailProps + "Sent Date Time" + ",".Trim();
+                    strMailProps = strMailProps + "Sent Date Time,";
                 }
 
                 if (MessageClass.Mail_BCC)
                 {
-                    strMailProps = strMailProps + "BCC" + ",".Trim();
+                    strMailProps = strMailProps + "BCC,";
                 }
 
                 if (MessageClass.Mail_Recipient_name)
                 {
-                    strMailProps = strMailProps + "Recepient Name" + ",".Trim();
+                    strMailProps = strMailProps + "Recepient Name,";
                 }
 
                 if (MessageClass.Mail_SenderEmail)
                 {
-                    strMailProps = strMailProps + "Sender Email" + ",".Trim();
+                    strMailProps = strMailProps + "Sender Email,";
                 }
 
                 if (MessageClass.Mail_TransportMsgHeader)
                 {
-                    strMailProps = strMailProps + "Transport Message Header" + ",".Trim();
+                    strMailProps = strMailProps + "Transport Message Header,";
                 }
 
                 if (MessageClass.Mail_BillingInformation)
                 {
-                    strMailProps = strMailProps + "Billing Information" + ",".Trim();
+                    strMailProps = strMailProps + "Billing Information,";
                 }
 
                 strNote = strNote + " " + strMailProps;
@@ -1104,72 +1102,72 @@ namespace RalvoVik
             {
                 if (MessageClass.Calender_Subject)
                 {
-                    strCalenderProps = strCalenderProps + "Subject" + ",".Trim();
+                    strCalenderProps = strCalenderProps + "Subject,";
                 }
 
                 if (MessageClass.Calender_StartDate)
                 {
-                    strCalenderProps = strCalenderProps + "Start Date" + ",".Trim();
+                    strCalenderProps = strCalenderProps + "Start Date,";
                 }
 
                 if (MessageClass.Calender_EndDate)
                 {
-                    strCalenderProps = strCalenderProps + "End Date" + ",".Trim();
+                    strCalenderProps = strCalenderProps + "End Date,";
                 }
 
                 if (MessageClass.Calender_Attachment)
                 {
-                    strCalenderProps = strCalenderProps + "Attachment" + ",".Trim();
+                    strCalenderProps = strCalenderProps + "Attachment,";
                 }
 
                 if (MessageClass.Calender_Categories)
                 {
-                    strCalenderProps = strCalenderProps + "Categories" + ",".Trim();
+                    strCalenderProps = strCalenderProps + "Categories,";
                 }
 
                 if (MessageClass.Calender_To)
                 {
-                    strCalenderProps = strCalenderProps + "To" + ",".Trim();
+                    strCalenderProps = strCalenderProps + "To,";
                 }
 
                 if (MessageClass.Calender_CC)
                 {
-                    strCalenderProps = strCalenderProps + "CC" + ",".Trim();
+                    strCalenderProps = strCalenderProps + "CC,";
                 }
 
                 if (MessageClass.Calender_Bcc)
                 {
-                    strCalenderProps = strCalenderProps + "BCC" + ",".Trim();
+                    strCalenderProps = strCalenderProps + "BCC,";
                 }
 
                 if (MessageClass.Calender_SenderName)
                 {
-                    strCalenderProps = strCalenderProps + "Sender Name" + ",".Trim();
+                    strCalenderProps = strCalenderProps + "Sender Name,";
                 }
 
                 if (MessageClass.Calender_Location)
                 {
-                    strCalenderProps = strCalenderProps + "Location" + ",".Trim();
+                    strCalenderProps = strCalenderProps + "Location,";
                 }
 
                 if (MessageClass.Calender_CreationTime)
                 {
-                    strCalenderProps = strCalenderProps + "Creation Time" + ",".Trim();
+                    strCalenderProps = strCalenderProps + "Creation Time,";
                 }
 
                 if (MessageClass.Calender_LastModTime)
                 {
-                    strCalenderProps = strCalenderProps + "Last Modification Time" + ",".Trim();
+                    strCalenderProps = strCalenderProps + "Last Modification Time,";
                 }
 
                 if (MessageClass.Calender_BillInfo)
                 {
-                    strCalenderProps = strCalenderProps + "Billing Information" + ",".Trim();
+                    strCalenderProps = strCalenderProps + "Billing Information,";
                 }
 
                 if (MessageClass.Calender_Companies)
                 {
-                    strCalenderProps = strCalenderProps + "Companies" + ",".Trim();
+                    strCalenderProps = strCalenderProps + "Companies,";
                 }
 
                 // This builds the same comma-joined list as mailProperty. Example: with Subject

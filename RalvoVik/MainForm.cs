@@ -52,7 +52,7 @@ namespace RalvoVik
         public string m_ReportDestPath = null;
         bool m_fileCorruptedMsg;
         View.MD5_Properties m_MD5_PropertiesObj = null;
-        internal ContactFields objContFiled = new ContactFields();
+        internal ContactFields m_objContactFields = new ContactFields();
         public static System.IO.StreamWriter m_strmwrFile;
         public bool m_bProcessFlag = false;
         public bool m_bProcessFlagStart = false;
@@ -65,7 +65,7 @@ namespace RalvoVik
         public bool m_flagSelectedFolder = false;
         public bool m_ExcludeDeletedItems = false;
         public bool m_bInitialProcessFlag = false;
-        public string m_strnwPSTUsername;
+        public string m_strNewPSTName;
         public bool m_MergeInOutlookProfile = false;
 
         bool f_open = true;
@@ -389,7 +389,7 @@ namespace RalvoVik
                 // the next line.
                 ResourceFile.ResourceStrManager = new SYSLocalLibrary.ClassResourceManager("RalvoVik.RalvoVik",
                     System.Reflection.Assembly.GetExecutingAssembly());
-                string m_strProjName = ResourceFile.APP_NAME;
+                string strProjName = ResourceFile.APP_NAME;
 
                 // The designer controls are created only here. Any constructor line that touches a
                 // menu item or control relies on this call having run first.
@@ -406,7 +406,7 @@ namespace RalvoVik
 
                     // The prerequisite check runs only on the first start. The flag is then written
                     // back as "false" to the executable's own config file, so later starts skip it.
-                    if (firstRun.ToUpper() == "TRUE".ToUpper()) //system is running for the first time
+                    if (firstRun.ToUpper() == "TRUE") //system is running for the first time
                     {
                         CallPrerequisite();
                         //now write the settings to the file
@@ -583,7 +583,7 @@ namespace RalvoVik
             {
                 string firstRun = System.Configuration.ConfigurationSettings.AppSettings["IsFirstRun"].ToUpper();
 
-                if (firstRun.ToUpper() == "TRUE".ToUpper()) //system is running for the first time
+                if (firstRun.ToUpper() == "TRUE") //system is running for the first time
                 {
                     checkRequisition(false);
                     System.Configuration.ConfigurationSettings.AppSettings["IsFirstRun"] = "false";
@@ -780,7 +780,7 @@ namespace RalvoVik
 
             // The confirmation is asked before the try block. Answering No leaves the list and the
             // presenter's duplicate flag untouched.
-            if ((SysUtil.ShowAlert("PrinoVex Outlook Duplicates Remover", "Are you sure that you want to remove all files ?", Choice.YesNo, IconType.Question) == System.Windows.Forms.DialogResult.No))
+            if ((SysUtil.ShowAlert(MessageClass.strAppTitle, "Are you sure that you want to remove all files ?", Choice.YesNo, IconType.Question) == System.Windows.Forms.DialogResult.No))
             {
                 return;
             }
@@ -817,7 +817,6 @@ namespace RalvoVik
                 // The form is published through MessageClass before the export dialog opens.
                 MessageClass.m_TempObjMainForm = this;
                 objExpFrm.ShowDialog();
-                string destFoldPath = objExpFrm.m_strDestFoldPath;
                 // The export starts only when the dialog reports the convert button was used.
                 // Closing the dialog in any other way starts nothing.
                 if (objExpFrm.m_BtnConvrt)
@@ -855,13 +854,13 @@ namespace RalvoVik
                 string oExportAs; //< Export as >
                 string strNamingConvention; //< File naming Convention
                 string destFoldPath; //< Destination folder Path
-                int m_ConventionIndx;
+                int conventionIndx;
 
                 oExportAs = objTP.m_ExportAs.ToString();
                 strNamingConvention = objTP.m_strNamingConvention;
                 destFoldPath = objTP.m_strDestFoldPath;
-                m_ConventionIndx = objTP.m_ConventionIndx;
-                m_objMainFormPresenter.StartExport(oExportAs, strNamingConvention, destFoldPath, m_ConventionIndx);
+                conventionIndx = objTP.m_ConventionIndx;
+                m_objMainFormPresenter.StartExport(oExportAs, strNamingConvention, destFoldPath, conventionIndx);
             }
             catch (Exception objException)
             {
@@ -923,7 +922,6 @@ namespace RalvoVik
             }
             // This call sits outside the try block, so it runs even if setting the title failed.
             m_objMainFormPresenter.CheckOutlookDetails();
-            int oVerIndx = MessageClass.OutlookVersion;
 
             // Index 0 requires the designer to have given the size-unit combo at least one item.
             cmbSelectMbGb.SelectedIndex = 0;
@@ -940,7 +938,7 @@ namespace RalvoVik
             try
             {
                 // Setting Cancel keeps the form open when the user answers No.
-                if ((SysUtil.ShowAlert("PrinoVex Outlook Duplicates Remover", "Are you sure that you want to close the application ?", Choice.YesNo, IconType.Question) == System.Windows.Forms.DialogResult.No))
+                if ((SysUtil.ShowAlert(MessageClass.strAppTitle, "Are you sure that you want to close the application ?", Choice.YesNo, IconType.Question) == System.Windows.Forms.DialogResult.No))
                 {
                     e.Cancel = true;
                     return;
@@ -948,10 +946,10 @@ namespace RalvoVik
 
                 // Every process whose name starts with this assembly's name is ended, and that
                 // includes this process itself.
-                string MAINDIR = System.Reflection.Assembly.GetExecutingAssembly().GetName().Name;
+                string strAssemblyName = System.Reflection.Assembly.GetExecutingAssembly().GetName().Name;
                 foreach (Process pros in System.Diagnostics.Process.GetProcesses())
                 {
-                    if (pros.ProcessName.StartsWith(MAINDIR))
+                    if (pros.ProcessName.StartsWith(strAssemblyName))
                     {
                         pros.Kill();
                     }
@@ -973,7 +971,7 @@ namespace RalvoVik
             try
             {
                 // The current year is passed in for the About box.
-                SysUtil.ShowAboutUs("PrinoVex Outlook Duplicates Remover", MessageClass.strAppVersion, "http://www.vendor.example/outlook-duplicates-remover.html", DateTime.Now.Year);
+                SysUtil.ShowAboutUs(MessageClass.strAppName, MessageClass.strAppVersion, "http://www.vendor.example/outlook-duplicates-remover.html", DateTime.Now.Year);
             }
             catch (Exception objException)
             {

@@ -470,9 +470,9 @@ namespace RalvoVik.Model
                 try
                 {
                     // Take the PST name from the program options if it was set
-                    if (m_objMainForm.m_strnwPSTUsername != null)
+                    if (m_objMainForm.m_strNewPSTName != null)
                     {
-                        m_strDestPstName = m_objMainForm.m_strnwPSTUsername;
+                        m_strDestPstName = m_objMainForm.m_strNewPSTName;
                     }
                     else
                     {

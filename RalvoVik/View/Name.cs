@@ -7,7 +7,7 @@ using RalvoVik.Classes;
 namespace RalvoVik.View
 {
     /// <summary>
-    /// Dialog asking for the name of the new PST file; m_strUsername stays null when cancelled.
+    /// Dialog asking for the name of the new PST file; m_strFileName stays null when cancelled.
     /// </summary>
     public partial class Name : Form
     {
@@ -15,7 +15,7 @@ namespace RalvoVik.View
 
         private static readonly log4net.ILog m_objLogFile = log4net.LogManager.GetLogger("Name");
         const string CLASS_NAME = "Name";
-        public string m_strUsername = null;
+        public string m_strFileName = null;
 
         #endregion
 
@@ -41,7 +41,7 @@ namespace RalvoVik.View
                     SysUtil.ShowAlert(MessageClass.strAppTitle, "Please enter a valid file name.", Choice.OK, IconType.Warning);
                     return;
                 }
-                m_strUsername = l_strName;
+                m_strFileName = l_strName;
                 this.DialogResult = DialogResult.OK;
                 this.Close();
             }

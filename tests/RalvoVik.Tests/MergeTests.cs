@@ -248,7 +248,7 @@ namespace RalvoVik.Tests
                         f_objMail.SetItemChecked(i, false);
                     FormDriver.Invoke(f_objDialog, "m_btnOK_Click");
                 };
-                f_objDriver.Click("sysButton1_Click");
+                f_objDriver.Click("sysbtnSpecifyCriteria_Click");
                 Assert.False(Classes.MessageClass.Mail);
 
                 List<bool> f_lstSaved = null;
@@ -264,7 +264,7 @@ namespace RalvoVik.Tests
                     }
                     FormDriver.Invoke(f_objDialog, "m_btnOK_Click");
                 };
-                f_objDriver.Click("sysButton1_Click");
+                f_objDriver.Click("sysbtnSpecifyCriteria_Click");
                 File.Delete(Path.Combine("XML", "RemoveDuplicateOptionFormSettings.xml"));
                 Assert.All(f_lstSaved, Assert.False);
                 Assert.Contains(f_objDriver.Alerts, a => a.StartsWith("You have unselected all the criteria"));

@@ -286,7 +286,7 @@ namespace RalvoVik.Tests
                 f_objDriver.Form.m_objMainFormPresenter.AddFile(Data("dup_kinds.pst"));
                 f_objDriver.Get<TextBox>("txtSavePst").Text = "\\" + m_strDir.Replace('/', '\\');
                 f_objDriver.Get<RadioButton>("radioButtonMergecontact").Checked = true;
-                View.ContactFields f_objFields = f_objDriver.Get<View.ContactFields>("objContFiled");
+                View.ContactFields f_objFields = f_objDriver.Get<View.ContactFields>("m_objContactFields");
                 f_objFields.Emailid_checkbox.Checked = f_objFields.checkBox_GrpName.Checked = true;
                 f_objDriver.Dialog = f => FormDriver.Invoke(f, "m_btnOK_Click");
                 f_objDriver.Get<CheckBox>("chkBox_RemoveDuplicates").Checked = true;
