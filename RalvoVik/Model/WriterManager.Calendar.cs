@@ -514,9 +514,7 @@ namespace RalvoVik.Model
             string subj = "";
             string start_date = "";
             string end_date = "";
-            string attch = "";
             string cat = "";
-            string sndr_name = "";
             string createTime = "";
             string lstMod_Time = "";
             string bill_info = "";
@@ -609,7 +607,7 @@ namespace RalvoVik.Model
                     }
                     else
                     {
-                        folder = folder + (0).ToString();
+                        folder = folder + "0";
                         folder = folder.Trim();
                     }
                 }
@@ -893,7 +891,6 @@ namespace RalvoVik.Model
             string subj = "";
             string bodyMD5 = "";
             string fm = "";
-            string attch = "";
             string sndr_name = "";
             string internetid = "";
             string sent_time = "";
@@ -937,7 +934,7 @@ namespace RalvoVik.Model
                 else
                 {
                     subj = "mailsubject";
-                    folder = folder + subj.Trim();
+                    folder = folder + subj;
                 }
             }
 
@@ -1026,7 +1023,7 @@ namespace RalvoVik.Model
                     }
                     else
                     {
-                        folder = folder + (0).ToString();
+                        folder = folder + "0";
                         folder = folder.Trim();
                     }
                 }

@@ -74,7 +74,6 @@ namespace RalvoVik.Model
             }
             if (MessageClass.Task_StartDate)
             {
-                DateTime dtstr = f_objTaskItem.StartDate.Date;
                 // The arguments are passed as day, month, second, minute, hour, year. This order
                 // must match createDateTime's parameters, or two different times could produce the
                 // same text.
@@ -104,7 +103,6 @@ namespace RalvoVik.Model
             }
             if (MessageClass.Task_DueDate)
             {
-                DateTime dt = f_objTaskItem.DueDate.Date;
                 strDueDate = createDateTime(
                     f_objTaskItem.DueDate.Day,
                     f_objTaskItem.DueDate.Month,
@@ -233,7 +231,7 @@ namespace RalvoVik.Model
             {
                 if (!string.IsNullOrEmpty(f_objTaskItem.BillingInformation))
                 {
-                    strBillInfo = f_objTaskItem.BillingInformation.ToString();
+                    strBillInfo = f_objTaskItem.BillingInformation;
                     strFolder += strBillInfo;
                 }
                 else
@@ -276,7 +274,6 @@ namespace RalvoVik.Model
             // at different moments stay distinct whenever these options are on.
             if (MessageClass.Task_CreationTime)
             {
-                DateTime dtval = f_objTaskItem.CreationTime.Date;
                 strTaskCreationTime = createDateTime(
                        f_objTaskItem.CreationTime.Day,
                        f_objTaskItem.CreationTime.Month,
@@ -288,7 +285,6 @@ namespace RalvoVik.Model
             }
             if (MessageClass.Task_LastModificationTime)
             {
-                DateTime dtCondition = f_objTaskItem.LastModificationTime.Date;
                 strTaskLastmodification = createDateTime(
                     f_objTaskItem.LastModificationTime.Day,
                     f_objTaskItem.LastModificationTime.Month,
@@ -391,7 +387,6 @@ namespace RalvoVik.Model
             string methodName = "EveContFound";
             Folder objFolder = null;
             ContactItem f_objContactItem = (ContactItem)p_ContactItem;
-            bool bCreate = false;
             try
             {
                 // During the counting pass no item is written. The spinner shows, and the tallies
@@ -829,7 +824,6 @@ namespace RalvoVik.Model
 
             if (MessageClass.Contact_BirthDay)
             {
-                DateTime dtval = f_objContactItem.Birthday;
                 // The birthday keeps its time part, and the arguments follow createDateTime's day,
                 // month, second, minute, hour, year order.
                 strCContBith = createDateTime(

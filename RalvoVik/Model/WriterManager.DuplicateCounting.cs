@@ -148,7 +148,7 @@ namespace RalvoVik.Model
                     {
                         // With no attachments, "0" is appended, so attachment-less items still
                         // compare equal on this field.
-                        FolderPath = FolderPath + 0.ToString();
+                        FolderPath = FolderPath + "0";
                         FolderPath = FolderPath.Trim();
                     }
                 }

@@ -431,7 +431,7 @@ namespace RalvoVik.Model
                 else
                 {
                     f_strMail_Subject = "mailsubject";
-                    strcombined = strcombined + f_strMail_Subject.Trim();
+                    strcombined = strcombined + f_strMail_Subject;
                 }
             }
 
@@ -529,7 +529,7 @@ namespace RalvoVik.Model
                     {
                         // "0" for no attachments matches the "0" placeholder checked at the end,
                         // so a key made only of folder plus "0" counts as empty.
-                        strcombined = strcombined + 0.ToString();
+                        strcombined = strcombined + "0";
                         strcombined = strcombined.Trim();
                     }
                 }
@@ -918,8 +918,7 @@ namespace RalvoVik.Model
                 // long.
                 if (m_ConventionIndex == 7)
                 {
-                    string strReturndVal = CheckIfFilePathIsLong(strDestinationPath, m_FinalPath, strFileNameWithoutExtension);
-                    strFileNameWithoutExtension = strReturndVal;
+                    strFileNameWithoutExtension = CheckIfFilePathIsLong(strDestinationPath, m_FinalPath, strFileNameWithoutExtension);
                 }
                 objCrtPrm.DestinationFileNameWithoutExtension = strFileNameWithoutExtension;
 

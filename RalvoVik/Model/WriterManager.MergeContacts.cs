@@ -74,7 +74,7 @@ namespace RalvoVik.Model
                         // single quotes already doubled here. A field that is empty or not picked
                         // adds nothing, so "A" with no last name and "" with last name "A" give
                         // the same key.
-                        strRefValue = strRefValue + "," + str_FirstName.Replace("'", "''"); ;
+                        strRefValue = strRefValue + "," + str_FirstName.Replace("'", "''");
                     }
                 }
                 if (MessageClass.LastName)
@@ -124,7 +124,7 @@ namespace RalvoVik.Model
                     if (!(string.IsNullOrEmpty(ObjContact.CompanyName)))
                     {
                         str_CompanyName = ObjContact.CompanyName;
-                        strRefValue = strRefValue + "," + str_CompanyName.Replace("'", "''"); ;
+                        strRefValue = strRefValue + "," + str_CompanyName.Replace("'", "''");
                     }
                 }
                 if (MessageClass.IMAddress)
@@ -132,7 +132,7 @@ namespace RalvoVik.Model
                     if (!(string.IsNullOrEmpty(ObjContact.IMAddress)))
                     {
                         str_IM = GetEmailIDsSorted(ObjContact.IMAddress);
-                        strRefValue = strRefValue + "," + str_IM.Replace("'", "''"); ;
+                        strRefValue = strRefValue + "," + str_IM.Replace("'", "''");
                     }
                 }
 

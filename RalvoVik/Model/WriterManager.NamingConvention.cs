@@ -300,8 +300,7 @@ namespace RalvoVik.Model
                                         // from GetLastCounterFromDestination on m_FinalFolderPath.
                                         // It does not use Count, so m_FinalFolderPath must already
                                         // be set before this call.
-                                        string lastcounter = GetLastCounterFromDestination(m_FinalFolderPath);
-                                        m_NamingConv = lastcounter;
+                                        m_NamingConv = GetLastCounterFromDestination(m_FinalFolderPath);
                                         break;
 
                                     default:
@@ -421,8 +420,7 @@ namespace RalvoVik.Model
                                         break;
 
                                     case 7:
-                                        string lastcounter = GetLastCounterFromDestination(m_FinalFolderPath);
-                                        m_NamingConv = lastcounter;
+                                        m_NamingConv = GetLastCounterFromDestination(m_FinalFolderPath);
                                         break;
 
                                     default:
@@ -542,8 +540,7 @@ namespace RalvoVik.Model
                                         break;
 
                                     case 7:
-                                        string lastcounter = GetLastCounterFromDestination(m_FinalFolderPath);
-                                        m_NamingConv = lastcounter;
+                                        m_NamingConv = GetLastCounterFromDestination(m_FinalFolderPath);
                                         break;
 
                                     default:
@@ -669,8 +666,7 @@ namespace RalvoVik.Model
                                     case 7:
                                         // As with the other non-mail kinds, the counter name comes
                                         // from the destination folder, not from Count.
-                                        string lastcounter = GetLastCounterFromDestination(m_FinalFolderPath);
-                                        m_NamingConv = lastcounter;
+                                        m_NamingConv = GetLastCounterFromDestination(m_FinalFolderPath);
                                         break;
 
                                     default:

@@ -218,9 +218,7 @@ namespace RalvoVik.Model
              
              if(MessageClass.Notes_CreationTime)
              {
-                DateTime creationDate = f_objNoteItem.CreationTime.Date;
                 // createDateTime is passed day, month, second, minute, hour, year in that order.
-                // The creationDate local is not used.
                 sNotesCreationTime = createDateTime(f_objNoteItem.CreationTime.Day,
                                             f_objNoteItem.CreationTime.Month, f_objNoteItem.CreationTime.Second,
                                             f_objNoteItem.CreationTime.Minute, f_objNoteItem.CreationTime.Hour,
@@ -595,7 +593,6 @@ namespace RalvoVik.Model
             }
             if (MessageClass.Journal_Start)
             {
-                DateTime creationDate = f_objJrnlItem.Start.Date;
                 sJournalStart = createDateTime(f_objJrnlItem.Start.Day,
                                           f_objJrnlItem.Start.Month, f_objJrnlItem.Start.Second,
                                           f_objJrnlItem.Start.Minute, f_objJrnlItem.Start.Hour,
@@ -689,7 +686,6 @@ namespace RalvoVik.Model
             }
             if (MessageClass.Journal_End)
             {
-                DateTime creationDate = f_objJrnlItem.End.Date;
                 sJournalEnd = createDateTime(f_objJrnlItem.End.Day,
                                     f_objJrnlItem.End.Month, f_objJrnlItem.End.Second,
                                     f_objJrnlItem.End.Minute, f_objJrnlItem.End.Hour,
@@ -698,7 +694,6 @@ namespace RalvoVik.Model
             }
             if (MessageClass.Journal_LastModTime)
             {
-                DateTime creationDate = f_objJrnlItem.LastModificationTime.Date;
                 sJournalLastModTime = createDateTime(f_objJrnlItem.LastModificationTime.Day,
                                             f_objJrnlItem.LastModificationTime.Month, f_objJrnlItem.LastModificationTime.Second,
                                             f_objJrnlItem.LastModificationTime.Minute, f_objJrnlItem.LastModificationTime.Hour,
@@ -735,7 +730,6 @@ namespace RalvoVik.Model
             }
             if (MessageClass.Journal_CreationTime)
             {
-                DateTime creationDate = f_objJrnlItem.CreationTime.Date;
                 sJournalCreationTime = createDateTime(f_objJrnlItem.CreationTime.Day,
                                             f_objJrnlItem.CreationTime.Month, f_objJrnlItem.CreationTime.Second,
                                             f_objJrnlItem.CreationTime.Minute, f_objJrnlItem.CreationTime.Hour,

@@ -114,24 +114,23 @@ namespace RalvoVik.Model
         public string ProcessFinalPath(string p_FinalPath, string p_DestPath)
         {
 
-            string p_strFinalPath = p_FinalPath;
+            string strFinalPath = p_FinalPath;
             try
             {
-                string strFileName = Path.GetFileNameWithoutExtension(p_strFinalPath);
+                string strFileName = Path.GetFileNameWithoutExtension(strFinalPath);
                 string strFilePath = p_DestPath;
 
                 int length1 = strFileName.Length;
-                int length2 = p_strFinalPath.Length;
+                int length2 = strFinalPath.Length;
                 int excesslength = length2 - 248;
                 int finallen = length1 - excesslength;
                 strFileName = strFileName.Substring(0, finallen);
-                p_strFinalPath = strFilePath + @"\" + strFileName + ".EML";
-                int final = p_strFinalPath.Length;
+                strFinalPath = strFilePath + @"\" + strFileName + ".EML";
             }
             catch (Exception)
             {
             }
-            return p_strFinalPath;
+            return strFinalPath;
         }
         /// <summary>
         /// Cleans the file path and makes sure its folder exists. The caller's
@@ -144,9 +143,6 @@ namespace RalvoVik.Model
             string strRemainingPath = string.Empty;
             string strDirPath = string.Empty;
             string strRename = string.Empty;
-            string tmpPath = string.Empty;
-
-            int iFileLength = 0;
 
             DestinationFilePath = RemoveInvalidCharsFromFilePath(DestinationFilePath);
 
@@ -166,7 +162,6 @@ namespace RalvoVik.Model
             strRename = RemoveInvalidCharsFromFileName(strRename);
 
             strRemainingPath = strDirPath + @"\" + strRename + strExtension;
-            tmpPath = strRemainingPath;
             // Also creates the folder. It is false only for an empty path or when creation failed.
             if (CheckIfFolderIsPresent(strRemainingPath))
             {
@@ -354,9 +349,9 @@ namespace RalvoVik.Model
                 strToIgnore = p_strFilePath.Substring(0, p_strFilePath.IndexOf(@"\", 0));
                 strToValidate = p_strFilePath.Substring(p_strFilePath.IndexOf(@"\", 0));
 
-                char[] invalidFileChars = Path.GetInvalidPathChars();
+                char[] invalidPathChars = Path.GetInvalidPathChars();
 
-                foreach (char invalidChar in invalidFileChars)
+                foreach (char invalidChar in invalidPathChars)
                 {
                     strToValidate = strToValidate.Replace(invalidChar, '_');
                 }
@@ -605,7 +600,7 @@ namespace RalvoVik.Model
                 {
                     if (!string.IsNullOrEmpty(f_objMail.To))
                     {
-                        strMailMapiLog = strMailMapiLog + "," + GetEmailIDsSorted(f_objMail.To.ToString().Replace(" ", string.Empty));
+                        strMailMapiLog = strMailMapiLog + "," + GetEmailIDsSorted(f_objMail.To.Replace(" ", string.Empty));
                     }
                     else
                         blnToDeleteOldMailLogFromDb = false;
@@ -615,7 +610,7 @@ namespace RalvoVik.Model
                 {
                     if (!string.IsNullOrEmpty(f_objMail.CC))
                     {
-                        strMailMapiLog = strMailMapiLog + "," + GetEmailIDsSorted(f_objMail.CC.ToString().Replace(" ", string.Empty));
+                        strMailMapiLog = strMailMapiLog + "," + GetEmailIDsSorted(f_objMail.CC.Replace(" ", string.Empty));
                     }
                     else
                         blnToDeleteOldMailLogFromDb = false;
@@ -782,21 +777,21 @@ namespace RalvoVik.Model
                 {
                     if (!string.IsNullOrEmpty(objEmailItem.To))
                     {
-                        strMD5String = strMD5String + "," + GetEmailIDsSorted(objEmailItem.To.ToString().Replace(" ", string.Empty));
+                        strMD5String = strMD5String + "," + GetEmailIDsSorted(objEmailItem.To.Replace(" ", string.Empty));
                     }
                 }
                 if (MessageClass.CC_Property)
                 {
                     if (!string.IsNullOrEmpty(objEmailItem.CC))
                     {
-                        strMD5String = strMD5String + "," + GetEmailIDsSorted(objEmailItem.CC.ToString().Replace(" ", string.Empty));
+                        strMD5String = strMD5String + "," + GetEmailIDsSorted(objEmailItem.CC.Replace(" ", string.Empty));
                     }
                 }
                 if (MessageClass.BCC_Property)
                 {
                     if (!string.IsNullOrEmpty(objEmailItem.BCC))
                     {
-                        strMD5String = strMD5String + "," + GetEmailIDsSorted(objEmailItem.BCC.ToString().Replace(" ", string.Empty));
+                        strMD5String = strMD5String + "," + GetEmailIDsSorted(objEmailItem.BCC.Replace(" ", string.Empty));
                     }
                 }
                 if (MessageClass.Subject)
@@ -863,7 +858,7 @@ namespace RalvoVik.Model
                 // held in the key as O''Neil, and the filter holds O''''Neil, which the filter
                 // parser reads back as O''Neil. Matching ignores case only because DataTable
                 // comparisons are case-insensitive by default.
-                string strMd5 = strMD5String;
+                string strOriginalKey = strMD5String;
                 strMD5String = strMD5String.Replace("'", "''");
                 strMD5String = strMD5String.ToLower();
                 // Needs the DuplicateStr column that CheckOutlookVersion adds. Without it Select
@@ -875,7 +870,7 @@ namespace RalvoVik.Model
                     {
                         DataRow row = m_DupItemsDataTable.NewRow();
 
-                        row[0] = strMd5;
+                        row[0] = strOriginalKey;
                         // Rows are stored only for keys that were not found. The first copy of a
                         // mail becomes the original, and every later copy with the same key is
                         // reported.
@@ -1015,12 +1010,12 @@ namespace RalvoVik.Model
         public int GetMaxPstSize()
         {
             // Versions not listed in the switch keep the starting value 500, the same as 1000.
-            int iMaxSize;
+            int iOutlookVersion;
             int iMaxSizeAllowed=500;
             try
             {
-                iMaxSize = GetOutlookVersion();
-                switch (iMaxSize)
+                iOutlookVersion = GetOutlookVersion();
+                switch (iOutlookVersion)
                 {
                     case 2000:
                         iMaxSizeAllowed = 2;
@@ -1051,7 +1046,7 @@ namespace RalvoVik.Model
                         break;    
                 }
                 // The detected version is stored even when no case matched.
-                MessageClass.OutlookVersion = iMaxSize;
+                MessageClass.OutlookVersion = iOutlookVersion;
                 m_objLogFile.Error(" Model.WriterManager ->GetMaxPstSize=====Max Size = " + iMaxSizeAllowed);
             }
             catch (Exception exception)

@@ -50,9 +50,9 @@ namespace RalvoVik.Model
 
 
                     }
-                    catch (Exception ex8)
+                    catch (Exception ex)
                     {
-                        m_objLogFile.Error(CLASS_NAME + " ->" + strsmethodname, ex8);
+                        m_objLogFile.Error(CLASS_NAME + " ->" + strsmethodname, ex);
                     }
 
 
@@ -149,7 +149,6 @@ namespace RalvoVik.Model
             string strconversationTopic = "";
             string strcreationtime = "";
             string strlastmodificationtime = "";
-            int m = 0;
             string strfoldername = "";
             // Across folders, only the first path segment goes into the key, so items under
             // different subfolders of the same top folder can match; otherwise the full path keeps
@@ -187,7 +186,6 @@ namespace RalvoVik.Model
             }
             if (MessageClass.Task_StartDate)
             {
-                DateTime itemdt = Convert.ToDateTime(f_objTaskItem.StartDate.Date);
                 // Arguments go in the order day, month, second, minute, hour, year, which
                 // createDateTime must follow.
                 strstartdate = createDateTime(f_objTaskItem.StartDate.Day, f_objTaskItem.StartDate.Month, f_objTaskItem.StartDate.Second, f_objTaskItem.StartDate.Minute, f_objTaskItem.StartDate.Hour, f_objTaskItem.StartDate.Year);
@@ -212,7 +210,6 @@ namespace RalvoVik.Model
 
             if (MessageClass.Task_DueDate)
             {
-                DateTime itemdt = Convert.ToDateTime(f_objTaskItem.DueDate.Date);
                 strduedate = createDateTime(f_objTaskItem.DueDate.Day, f_objTaskItem.DueDate.Month, f_objTaskItem.DueDate.Second, f_objTaskItem.DueDate.Minute, f_objTaskItem.DueDate.Hour, f_objTaskItem.DueDate.Year);
                 strduplicate += strduedate;
             }
@@ -262,8 +259,7 @@ namespace RalvoVik.Model
                         try
                         {
 
-                            Status statu = f_objTaskItem.Status;
-                            strstatus = statu.ToString().Trim('"');
+                            strstatus = f_objTaskItem.Status.ToString().Trim('"');
                             strduplicate += strstatus;
                             strduplicate = strduplicate.Trim();
 
@@ -338,7 +334,7 @@ namespace RalvoVik.Model
             {
                 if (!string.IsNullOrEmpty(f_objTaskItem.BillingInformation))
                 {
-                    strbillinfo = f_objTaskItem.BillingInformation.ToString();
+                    strbillinfo = f_objTaskItem.BillingInformation;
                     strduplicate += strbillinfo;
                 }
                 else
@@ -381,13 +377,11 @@ namespace RalvoVik.Model
             }
             if (MessageClass.Task_CreationTime)
             {
-                DateTime itemdt = Convert.ToDateTime(f_objTaskItem.CreationTime.Date);
                 strcreationtime = createDateTime(f_objTaskItem.CreationTime.Day, f_objTaskItem.CreationTime.Month, f_objTaskItem.CreationTime.Second, f_objTaskItem.CreationTime.Minute, f_objTaskItem.CreationTime.Hour, f_objTaskItem.CreationTime.Year);
                 strduplicate += strcreationtime;
             }
             if (MessageClass.Task_LastModificationTime)
             {
-                DateTime itemdt = Convert.ToDateTime(f_objTaskItem.LastModificationTime.Date);
                 strlastmodificationtime = createDateTime(f_objTaskItem.LastModificationTime.Day, f_objTaskItem.LastModificationTime.Month, f_objTaskItem.LastModificationTime.Second, f_objTaskItem.LastModificationTime.Minute, f_objTaskItem.LastModificationTime.Hour, f_objTaskItem.LastModificationTime.Year);
                 strduplicate += strlastmodificationtime;
             }
@@ -446,13 +440,12 @@ namespace RalvoVik.Model
             string strMethodName = "EveDistListItemFound";
 
             Folder newfolder = null;
-            DistListItem p_distListItem = (DistListItem)p_objDistList;
-            bool flag = false;
+            DistListItem objDistListItem = (DistListItem)p_objDistList;
             try
             {
                 // Folder keys leave out the outer backslashes and the "IPMRoot\" prefix, so the
                 // path is cut the same way before the lookup.
-                string strNewkey = p_distListItem.FolderPath.Trim(new char[1] { '\\' });
+                string strNewkey = objDistListItem.FolderPath.Trim(new char[1] { '\\' });
                 strNewkey = strNewkey.Replace("IPMRoot\\", "").Trim();
                 if (m_objBatchOSTManager.m_FolderList.ContainsKey(strNewkey)) //if the key exists in the dictionary
                 {
@@ -461,7 +454,7 @@ namespace RalvoVik.Model
 
                 CreateParams oCreateParams = new CreateParams();
                 oCreateParams.TempStorageFolderPath = MessageClass.TempPath;
-                oCreateParams.objGenericMsgItem = p_distListItem;
+                oCreateParams.objGenericMsgItem = objDistListItem;
 
                 // When the folder key is not found, newfolder stays null; the property access
                 // below then throws and is only logged, so the list is skipped.
@@ -477,14 +470,14 @@ namespace RalvoVik.Model
                         {
                             int lenstring = strTopOfPersonalFolder.Length;
                             int indexstring = newfolder.m_folderPath.IndexOf(strTopOfPersonalFolder) + lenstring;
-                            newfolder.m_folderPath = newfolder.m_folderPath.Substring(indexstring); ;
+                            newfolder.m_folderPath = newfolder.m_folderPath.Substring(indexstring);
                             if (newfolder.m_folderPath.Equals("\\")) return;
                         } //for Outlook 2013
                         else if (newfolder.m_folderPath.Contains(strTopOfPersonalFolder2013))
                         {
                             int lenstring = strTopOfPersonalFolder2013.Length;
                             int indexstring = newfolder.m_folderPath.IndexOf(strTopOfPersonalFolder2013) + lenstring;
-                            newfolder.m_folderPath = newfolder.m_folderPath.Substring(indexstring); ;
+                            newfolder.m_folderPath = newfolder.m_folderPath.Substring(indexstring);
                             if (newfolder.m_folderPath.Equals("\\")) return;
                         }
                     }
@@ -497,12 +490,12 @@ namespace RalvoVik.Model
                         {
                             int lenstring = strOst.Length;
                             int indexstring = newfolder.m_folderPath.IndexOf(strOst) + lenstring;
-                            newfolder.m_folderPath = newfolder.m_folderPath.Substring(indexstring); ;
+                            newfolder.m_folderPath = newfolder.m_folderPath.Substring(indexstring);
                             if (newfolder.m_folderPath.Equals("\\")) return;
                         }
                     }
                     // The add-tab merge leaves out, and counts, the lists that its own criteria find again.
-                    if (m_bRemoveDuplicates && mergeDistributionItems(p_distListItem, newfolder))
+                    if (m_bRemoveDuplicates && mergeDistributionItems(objDistListItem, newfolder))
                         m_objBatchOSTManager.updateDuplicateCount(++m_FolderDuplicateCntGridV, m_MailBoxName);
                     else if (m_IWriterObj != null)
                         m_IWriterObj.AddItem(newfolder, oCreateParams);
