@@ -30,7 +30,6 @@ namespace BelteNia
                     // Each row goes on its own line, led by a newline so it follows the header
                     // line, which is written without a trailing newline. Values are separated by
                     // commas, as in the header.
-                    int l_maxColumn = p_dataTable.Columns.Count;
                     foreach (DataRow dataRow in p_dataTable.Rows)
                     {
                         sb.AppendLine();

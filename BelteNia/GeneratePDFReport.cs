@@ -43,7 +43,7 @@ namespace BelteNia
                     l_Tablebody += "table {page-break-inside:auto;table-layout: fixed; width:100px}";
                     l_Tablebody += "tr{ page-break-inside:avoid; page-break-after:auto }";
                     l_Tablebody += "th,td {width: 100px; word-wrap: break-word; font-family: Arial; font-size: 15 pt;}</style>";
-                    l_Tablebody = l_Tablebody + "<body style=font-family: Arial; font-size: 30><b><p> Source      :  " + WebUtility.HtmlEncode(Convert.ToString(p_reportDetails.m_Source)) + "</p><p>Destination :  " + WebUtility.HtmlEncode(Convert.ToString(p_reportDetails.m_Destination)) + "</p></b>";
+                    l_Tablebody = l_Tablebody + "<body style=font-family: Arial; font-size: 30><b><p> Source      :  " + WebUtility.HtmlEncode(p_reportDetails.m_Source) + "</p><p>Destination :  " + WebUtility.HtmlEncode(p_reportDetails.m_Destination) + "</p></b>";
                     l_Tablebody += "<table border=1 cellpadding=2 cellspacing=0>";
                     l_Tablebody += "<col width=400>";
                     foreach (string l_ColumnName in p_ColumnNames)

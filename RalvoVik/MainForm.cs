@@ -819,7 +819,7 @@ namespace RalvoVik
                 objExpFrm.ShowDialog();
                 // The export starts only when the dialog reports the convert button was used.
                 // Closing the dialog in any other way starts nothing.
-                if (objExpFrm.m_BtnConvrt)
+                if (objExpFrm.m_IsConvertClicked)
                 {
                     Classes.ThreadParams objParams;
                     // The dialog's choices are copied into ThreadParams after the dialog has

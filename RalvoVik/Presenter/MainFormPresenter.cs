@@ -43,7 +43,7 @@ namespace RalvoVik.Presenter
         private string m_ExportType;
         private string m_NamingConvntn;
         private string m_DestPath;
-        private int m_CIndex = 0;
+        private int m_ConventionIndex = 0;
         private bool m_IsDemoVersion = false;
 
         public bool fileAlredyAdded = false;
@@ -85,7 +85,6 @@ namespace RalvoVik.Presenter
                     int record = 0;
 
                     FileInfo _objFileInfo = new FileInfo(p_strFilePath);
-                    string filename = _objFileInfo.Name;
                     // Reading Length throws for a path that does not exist. The outer catch logs
                     // it and adds nothing.
                     long filesize = _objFileInfo.Length;
@@ -185,7 +184,6 @@ namespace RalvoVik.Presenter
 
                     int record = 0;
 
-                    string filename = file.Name;
                     long filesize = file.Length;
 
                     if (m_objMainFormView.dataGridView_Display.RowCount > 0)
@@ -296,14 +294,11 @@ namespace RalvoVik.Presenter
                     // Three separate searches, so a file matching more than one pattern would be
                     // listed more than once. Files are grouped by extension, then by subfolder
                     // depth-first.
-                    FileInfo[] subFiles = objDir.GetFiles("*.pst");
-                    FileList.AddRange(subFiles);
+                    FileList.AddRange(objDir.GetFiles("*.pst"));
 
-                    FileInfo[] subFiles1 = objDir.GetFiles("*.ost");
-                    FileList.AddRange(subFiles1);
+                    FileList.AddRange(objDir.GetFiles("*.ost"));
 
-                    FileInfo[] subFiles2 = objDir.GetFiles("*.bak");
-                    FileList.AddRange(subFiles2);
+                    FileList.AddRange(objDir.GetFiles("*.bak"));
                 }
                 catch (Exception)
                 { }
@@ -327,14 +322,13 @@ namespace RalvoVik.Presenter
             return FileList;
         }
 
-        public void AddCSVFile(string f_FilePath)
+        public void AddCSVFile(string p_strFilePath)
         {
             string strMethodName = "AddCSVFile";
-            string inputFile = f_FilePath;
             // The reader is opened outside the try, so an unreadable list file throws to the
             // caller instead of being logged. The finally closes it on every path once the loop
             // starts.
-            StreamReader sr = new StreamReader(inputFile);
+            StreamReader sr = new StreamReader(p_strFilePath);
             string line = sr.ReadLine();
             try
             {
@@ -345,8 +339,7 @@ namespace RalvoVik.Presenter
                         int record = 0;
 
                         FileInfo _objFileInfo = new FileInfo(line);
-                        string filename = _objFileInfo.Name;
-                        long filesize = _objFileInfo.Length;
+                            long filesize = _objFileInfo.Length;
 
                         if (m_objMainFormView.dataGridView_Display.RowCount > 0)
                         {
@@ -406,10 +399,10 @@ namespace RalvoVik.Presenter
             m_ExportType = p_ExportType;
             m_NamingConvntn = p_NamingConvntn;
             m_DestPath = p_DestPath;
-            m_CIndex = p_ConventionIndex;
+            m_ConventionIndex = p_ConventionIndex;
             try
             {
-                m_objBatchOSTManager.Export(p_ExportType, p_NamingConvntn, p_DestPath, m_CIndex);
+                m_objBatchOSTManager.Export(p_ExportType, p_NamingConvntn, p_DestPath, m_ConventionIndex);
             }
             catch (Exception ex)
             {

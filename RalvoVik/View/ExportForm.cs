@@ -17,7 +17,7 @@ namespace RalvoVik.View
         const string CLASS_NAME = "ExportForm";
         private MainForm m_objMainForm = null;
         public string m_strDestFoldPath = null;
-        public bool m_BtnConvrt = false;
+        public bool m_IsConvertClicked = false;
         public string m_strNamingConvention = null;
         public OperationParam.ExportAs m_objExportAs = OperationParam.ExportAs.PST_WithoutOutlook;
         public int m_ConventionIndex = 0;
@@ -81,7 +81,7 @@ namespace RalvoVik.View
                 m_objExportAs = (OperationParam.ExportAs)m_cmbExportAs.SelectedItem;
                 m_ConventionIndex = m_cmbNamingConvention.SelectedIndex;
                 m_strNamingConvention = m_cmbNamingConvention.SelectedItem.ToString();
-                m_BtnConvrt = true;
+                m_IsConvertClicked = true;
                 this.DialogResult = DialogResult.OK;
                 this.Close();
             }
