@@ -524,7 +524,7 @@ namespace RalvoVik.Model
             string cc = "";
             string bcc = "";
             string from = "";
-            string folder = "";
+            string duplicateKey = "";
             string origFolder = "";
             // In across-folders mode, the key starts with only the top-level folder name, so
             // matching items in different subfolders of that top folder collide. A path with no
@@ -539,7 +539,7 @@ namespace RalvoVik.Model
                     if (arrFolder.Length > 1)
                     {
                         origFolder = arrFolder[0];
-                        folder = origFolder;
+                        duplicateKey = origFolder;
                     }
                 }
 
@@ -548,7 +548,7 @@ namespace RalvoVik.Model
             {
                 // In per-folder mode, the full folder path is the key prefix, so duplicates are
                 // only found within the same folder.
-                folder = f_objAppointment.FolderPath.Trim();
+                duplicateKey = f_objAppointment.FolderPath.Trim();
 
             }
 
@@ -559,13 +559,13 @@ namespace RalvoVik.Model
                     // Empty fields add a fixed placeholder such as "apposubject". Two items that
                     // both lack a field still match on it.
                     subj = "apposubject";
-                    folder = folder + subj;
-                    folder = folder.Trim();
+                    duplicateKey = duplicateKey + subj;
+                    duplicateKey = duplicateKey.Trim();
                 }
                 else
                 {
                     subj = (f_objAppointment.Subject).Trim();
-                    folder = folder + subj;
+                    duplicateKey = duplicateKey + subj;
                 }
             }
 
@@ -575,12 +575,12 @@ namespace RalvoVik.Model
                 // The same order must be kept everywhere, or keys built from the same time will
                 // differ.
                 start_date = createDateTime(f_objAppointment.Start.Day, f_objAppointment.Start.Month, f_objAppointment.Start.Second, f_objAppointment.Start.Minute, f_objAppointment.Start.Hour, f_objAppointment.Start.Year);
-                folder = folder + start_date;
+                duplicateKey = duplicateKey + start_date;
             }
             if (MessageClass.Calender_EndDate == true)
             {
                 end_date = createDateTime(f_objAppointment.End.Day, f_objAppointment.End.Month, f_objAppointment.End.Second, f_objAppointment.End.Minute, f_objAppointment.End.Hour, f_objAppointment.End.Year);
-                folder = folder + end_date;
+                duplicateKey = duplicateKey + end_date;
             }
             if (MessageClass.Calender_Attachment == true)
             {
@@ -592,7 +592,7 @@ namespace RalvoVik.Model
                         // joined with "-". For example, 2 files a.txt and b.pdf give
                         // "2a.txt-b.pdf". Failures here are logged, leaving whatever part was
                         // already added.
-                        folder = folder + ((f_objAppointment.Attachments).Count).ToString();
+                        duplicateKey = duplicateKey + ((f_objAppointment.Attachments).Count).ToString();
                         for (int i = 0; i < ((f_objAppointment.Attachments).Count); i++)
                         {
 
@@ -600,15 +600,15 @@ namespace RalvoVik.Model
 
                             if (!string.IsNullOrEmpty(f_objAttachment.FileName))
                             {
-                                folder = folder + f_objAttachment.FileName + "-";
+                                duplicateKey = duplicateKey + f_objAttachment.FileName + "-";
                             }
                         }
-                        folder = folder.TrimEnd(new char[] { '-' });
+                        duplicateKey = duplicateKey.TrimEnd(new char[] { '-' });
                     }
                     else
                     {
-                        folder = folder + "0";
-                        folder = folder.Trim();
+                        duplicateKey = duplicateKey + "0";
+                        duplicateKey = duplicateKey.Trim();
                     }
                 }
                 catch (Exception ex)
@@ -623,13 +623,13 @@ namespace RalvoVik.Model
                 if (!string.IsNullOrEmpty(f_objAppointment.Categories))
                 {
                     cat = f_objAppointment.Categories.Trim();
-                    folder = folder + cat;
+                    duplicateKey = duplicateKey + cat;
                 }
                 else
                 {
                     cat = "appocat";
-                    folder = folder + cat;
-                    folder = folder.Trim();
+                    duplicateKey = duplicateKey + cat;
+                    duplicateKey = duplicateKey.Trim();
                 }
             }
             if (MessageClass.Calender_To == true)
@@ -637,13 +637,13 @@ namespace RalvoVik.Model
                 if (!string.IsNullOrEmpty(f_objAppointment.To))
                 {
                     to = (f_objAppointment.To).Trim();
-                    folder = folder + to;
+                    duplicateKey = duplicateKey + to;
                 }
                 else
                 {
                     to = "appoto";
-                    folder = folder + to;
-                    folder = folder.Trim();
+                    duplicateKey = duplicateKey + to;
+                    duplicateKey = duplicateKey.Trim();
                 }
             }
             if (MessageClass.Calender_CC == true)
@@ -651,13 +651,13 @@ namespace RalvoVik.Model
                 if (!string.IsNullOrEmpty(f_objAppointment.CC))
                 {
                     cc = (f_objAppointment.CC).Trim();
-                    folder = folder + cc;
+                    duplicateKey = duplicateKey + cc;
                 }
                 else
                 {
                     cc = "appocc";
-                    folder = folder + cc;
-                    folder = folder.Trim();
+                    duplicateKey = duplicateKey + cc;
+                    duplicateKey = duplicateKey.Trim();
                 }
             }
             if (MessageClass.Calender_Bcc == true)
@@ -665,13 +665,13 @@ namespace RalvoVik.Model
                 if (!string.IsNullOrEmpty(f_objAppointment.BCC))
                 {
                     bcc = (f_objAppointment.BCC).Trim();
-                    folder = folder + bcc;
+                    duplicateKey = duplicateKey + bcc;
                 }
                 else
                 {
                     bcc = "appobcc";
-                    folder = folder + bcc;
-                    folder = folder.Trim();
+                    duplicateKey = duplicateKey + bcc;
+                    duplicateKey = duplicateKey.Trim();
                 }
             }
             if (MessageClass.Calender_SenderName == true)
@@ -679,13 +679,13 @@ namespace RalvoVik.Model
                 if (!string.IsNullOrEmpty(f_objAppointment.SenderName))
                 {
                     from = (f_objAppointment.SenderName).Trim();
-                    folder = folder + from;
+                    duplicateKey = duplicateKey + from;
                 }
                 else
                 {
                     from = "appfromname";
-                    folder = folder + from;
-                    folder = folder.Trim();
+                    duplicateKey = duplicateKey + from;
+                    duplicateKey = duplicateKey.Trim();
                 }
             }
             if (MessageClass.Calender_Location == true)
@@ -693,37 +693,37 @@ namespace RalvoVik.Model
                 if (!string.IsNullOrEmpty(f_objAppointment.Location))
                 {
                     loc = (f_objAppointment.Location).Trim();
-                    folder = folder + loc;
+                    duplicateKey = duplicateKey + loc;
                 }
                 else
                 {
                     loc = "apploc";
-                    folder = folder + loc;
-                    folder = folder.Trim();
+                    duplicateKey = duplicateKey + loc;
+                    duplicateKey = duplicateKey.Trim();
                 }
             }
             if (MessageClass.Calender_CreationTime == true)
             {
                 createTime = createDateTime(f_objAppointment.CreationTime.Day, f_objAppointment.CreationTime.Month, f_objAppointment.CreationTime.Second, f_objAppointment.CreationTime.Minute, f_objAppointment.CreationTime.Hour, f_objAppointment.CreationTime.Year);
-                folder = folder + createTime;
+                duplicateKey = duplicateKey + createTime;
             }
             if (MessageClass.Calender_LastModTime == true)
             {
                 lstMod_Time = createDateTime(f_objAppointment.LastModificationTime.Day, f_objAppointment.LastModificationTime.Month, f_objAppointment.LastModificationTime.Second, f_objAppointment.LastModificationTime.Minute, f_objAppointment.LastModificationTime.Hour, f_objAppointment.LastModificationTime.Year);
-                folder = folder + lstMod_Time;
+                duplicateKey = duplicateKey + lstMod_Time;
             }
             if (MessageClass.Calender_BillInfo == true)
             {
                 if (!string.IsNullOrEmpty(f_objAppointment.BillingInformation))
                 {
                     bill_info = (f_objAppointment.BillingInformation).Trim();
-                    folder = folder + bill_info;
+                    duplicateKey = duplicateKey + bill_info;
                 }
                 else
                 {
                     bill_info = "appbillinfo";
-                    folder = folder + bill_info;
-                    folder = folder.Trim();
+                    duplicateKey = duplicateKey + bill_info;
+                    duplicateKey = duplicateKey.Trim();
                 }
             }
             if (MessageClass.Calender_Companies == true)
@@ -731,13 +731,13 @@ namespace RalvoVik.Model
                 if (!string.IsNullOrEmpty(f_objAppointment.Companies))
                 {
                     compaines = (f_objAppointment.Companies).Trim();
-                    folder = folder + compaines;
+                    duplicateKey = duplicateKey + compaines;
                 }
                 else
                 {
                     compaines = "appcompany";
-                    folder = folder + compaines;
-                    folder = folder.Trim();
+                    duplicateKey = duplicateKey + compaines;
+                    duplicateKey = duplicateKey.Trim();
                 }
             }
 
@@ -747,14 +747,14 @@ namespace RalvoVik.Model
             // duplicate.
             if (MessageClass.AccrossFolders == true)
             {
-                if (folder.Equals(origFolder) || folder.Equals(origFolder + "0") || folder.Equals(origFolder + "apploc") || folder.Equals(origFolder + "appobcc") || folder.Equals(origFolder + "appocc") || folder.Equals(origFolder + "appoto") || folder.Equals(origFolder + "appocat") || folder.Equals(origFolder + "apposubject") || folder.Equals(origFolder + "appfromname") || folder.Equals(origFolder + "appbillinfo") || folder.Equals(origFolder + "appcompany"))
+                if (duplicateKey.Equals(origFolder) || duplicateKey.Equals(origFolder + "0") || duplicateKey.Equals(origFolder + "apploc") || duplicateKey.Equals(origFolder + "appobcc") || duplicateKey.Equals(origFolder + "appocc") || duplicateKey.Equals(origFolder + "appoto") || duplicateKey.Equals(origFolder + "appocat") || duplicateKey.Equals(origFolder + "apposubject") || duplicateKey.Equals(origFolder + "appfromname") || duplicateKey.Equals(origFolder + "appbillinfo") || duplicateKey.Equals(origFolder + "appcompany"))
                 {
                     return true;
                 }
             }
             else
             {
-                if (folder.Equals(f_objAppointment.FolderPath.Trim()) || folder.Equals(f_objAppointment.FolderPath.Trim() + "0") || folder.Equals(f_objAppointment.FolderPath.Trim() + "apploc") || folder.Equals(f_objAppointment.FolderPath.Trim() + "appobcc") || folder.Equals(f_objAppointment.FolderPath.Trim() + "appocc") || folder.Equals(f_objAppointment.FolderPath.Trim() + "appoto") || folder.Equals(f_objAppointment.FolderPath.Trim() + "appocat") || folder.Equals(f_objAppointment.FolderPath.Trim() + "apposubject") || folder.Equals(f_objAppointment.FolderPath.Trim() + "appfromname") || folder.Equals(f_objAppointment.FolderPath.Trim() + "appbillinfo") || folder.Equals(f_objAppointment.FolderPath.Trim() + "appcompany"))
+                if (duplicateKey.Equals(f_objAppointment.FolderPath.Trim()) || duplicateKey.Equals(f_objAppointment.FolderPath.Trim() + "0") || duplicateKey.Equals(f_objAppointment.FolderPath.Trim() + "apploc") || duplicateKey.Equals(f_objAppointment.FolderPath.Trim() + "appobcc") || duplicateKey.Equals(f_objAppointment.FolderPath.Trim() + "appocc") || duplicateKey.Equals(f_objAppointment.FolderPath.Trim() + "appoto") || duplicateKey.Equals(f_objAppointment.FolderPath.Trim() + "appocat") || duplicateKey.Equals(f_objAppointment.FolderPath.Trim() + "apposubject") || duplicateKey.Equals(f_objAppointment.FolderPath.Trim() + "appfromname") || duplicateKey.Equals(f_objAppointment.FolderPath.Trim() + "appbillinfo") || duplicateKey.Equals(f_objAppointment.FolderPath.Trim() + "appcompany"))
                 {
                     return true;
                 }
@@ -763,20 +763,20 @@ namespace RalvoVik.Model
 
 
 
-            string folderName = folder;
+            string unescapedKey = duplicateKey;
             // Single quotes are doubled for the DataTable.Select filter syntax. The unescaped
             // value is what gets stored, so stored keys and lookups match.
-            folder = folder.Replace("'", "''");
+            duplicateKey = duplicateKey.Replace("'", "''");
             // This is a linear filter over every stored key, and it runs once per item.
-            DataRow[] dr = m_DupItemsDataTable.Select("DuplicateStr='" + folder + "'");
+            DataRow[] dr = m_DupItemsDataTable.Select("DuplicateStr='" + duplicateKey + "'");
             if (dr.Length < 1)
             {
                 // An empty key is neither stored nor treated as new. flag stays false, so the
                 // caller handles the item as a duplicate.
-                if (!string.IsNullOrEmpty(folder))
+                if (!string.IsNullOrEmpty(duplicateKey))
                 {
                     DataRow newRow = m_DupItemsDataTable.NewRow();
-                    newRow[0] = folderName;
+                    newRow[0] = unescapedKey;
                     m_DupItemsDataTable.Rows.Add(newRow);
                     flag = true;
                 }
@@ -860,27 +860,27 @@ namespace RalvoVik.Model
 
         private void CountMailDuplicate(Mail p_Mail)
         {
-            string folder = "";
-            if (!TryBuildMailDuplicateKey(p_Mail, out folder))
+            string duplicateKey = "";
+            if (!TryBuildMailDuplicateKey(p_Mail, out duplicateKey))
                 return;
 
             int current;
             // This tallies how many items share each key. Items with no usable key are not
             // counted.
-            if (m_MailDupCounts.TryGetValue(folder, out current))
-                m_MailDupCounts[folder] = current + 1;
+            if (m_MailDupCounts.TryGetValue(duplicateKey, out current))
+                m_MailDupCounts[duplicateKey] = current + 1;
             else
-                m_MailDupCounts[folder] = 1;
+                m_MailDupCounts[duplicateKey] = 1;
         }
 
         private bool IsMailDuplicateByCount(Mail p_Mail)
         {
-            string folder = "";
-            if (!TryBuildMailDuplicateKey(p_Mail, out folder))
+            string duplicateKey = "";
+            if (!TryBuildMailDuplicateKey(p_Mail, out duplicateKey))
                 return false;
 
             int count;
-            if (m_MailDupCounts.TryGetValue(folder, out count))
+            if (m_MailDupCounts.TryGetValue(duplicateKey, out count))
                 return count > 1;
             return false;
         }
@@ -900,7 +900,7 @@ namespace RalvoVik.Model
             string cc = "";
             string transportheader = "";
             string billingInformation = "";
-            string folder = "";
+            string duplicateKey = "";
             string origFolder = "";
             key = "";
 
@@ -915,13 +915,13 @@ namespace RalvoVik.Model
                     if (arrFolder.Length > 1)
                     {
                         origFolder = arrFolder[0];
-                        folder = origFolder;
+                        duplicateKey = origFolder;
                     }
                 }
             }
             else
             {
-                folder = p_Mail.FolderPath.Trim();
+                duplicateKey = p_Mail.FolderPath.Trim();
             }
 
             if (MessageClass.Mail_Subject)
@@ -929,12 +929,12 @@ namespace RalvoVik.Model
                 if (!string.IsNullOrEmpty(p_Mail.Subject))
                 {
                     subj = p_Mail.Subject.Trim();
-                    folder = folder + subj;
+                    duplicateKey = duplicateKey + subj;
                 }
                 else
                 {
                     subj = "mailsubject";
-                    folder = folder + subj;
+                    duplicateKey = duplicateKey + subj;
                 }
             }
 
@@ -957,7 +957,7 @@ namespace RalvoVik.Model
                 {
                     bodyMD5 = createMD5Hash(p_Mail.Body.Trim().Replace(" ", string.Empty));
                 }
-                folder = folder + bodyMD5;
+                duplicateKey = duplicateKey + bodyMD5;
             }
 
             if (MessageClass.Mail_To)
@@ -965,12 +965,12 @@ namespace RalvoVik.Model
                 if (!string.IsNullOrEmpty(p_Mail.To))
                 {
                     to = p_Mail.To.Trim();
-                    folder = folder + to;
+                    duplicateKey = duplicateKey + to;
                 }
                 else
                 {
                     to = "mailTo";
-                    folder = folder + to;
+                    duplicateKey = duplicateKey + to;
                 }
             }
 
@@ -981,12 +981,12 @@ namespace RalvoVik.Model
                 if (!string.IsNullOrEmpty(p_Mail.SenderEmailAddress))
                 {
                     fm = p_Mail.SenderEmailAddress.Trim();
-                    folder = folder + fm;
+                    duplicateKey = duplicateKey + fm;
                 }
                 else
                 {
                     fm = "mailForm";
-                    folder = folder + fm;
+                    duplicateKey = duplicateKey + fm;
                 }
             }
 
@@ -995,12 +995,12 @@ namespace RalvoVik.Model
                 if (!string.IsNullOrEmpty(p_Mail.CC))
                 {
                     cc = p_Mail.CC.Trim();
-                    folder = folder + cc;
+                    duplicateKey = duplicateKey + cc;
                 }
                 else
                 {
                     cc = "mailCc";
-                    folder = folder + cc;
+                    duplicateKey = duplicateKey + cc;
                 }
             }
 
@@ -1010,21 +1010,21 @@ namespace RalvoVik.Model
                 {
                     if ((p_Mail.Attachments != null) && (p_Mail.Attachments.Count > 0))
                     {
-                        folder = folder + (p_Mail.Attachments.Count).ToString();
+                        duplicateKey = duplicateKey + (p_Mail.Attachments.Count).ToString();
                         for (int i = 0; i < (p_Mail.Attachments.Count); i++)
                         {
                             Attachment f_objAttachment = (Attachment)(p_Mail.Attachments[i]);
                             if (!string.IsNullOrEmpty(f_objAttachment.FileName))
                             {
-                                folder = folder + f_objAttachment.FileName + "-";
+                                duplicateKey = duplicateKey + f_objAttachment.FileName + "-";
                             }
                         }
-                        folder = folder.TrimEnd(new char[] { '-' });
+                        duplicateKey = duplicateKey.TrimEnd(new char[] { '-' });
                     }
                     else
                     {
-                        folder = folder + "0";
-                        folder = folder.Trim();
+                        duplicateKey = duplicateKey + "0";
+                        duplicateKey = duplicateKey.Trim();
                     }
                 }
                 catch (Exception ex)
@@ -1036,12 +1036,12 @@ namespace RalvoVik.Model
                 if (!string.IsNullOrEmpty(p_Mail.SenderName))
                 {
                     sndr_name = p_Mail.SenderName.Trim();
-                    folder = folder + sndr_name;
+                    duplicateKey = duplicateKey + sndr_name;
                 }
                 else
                 {
                     sndr_name = "mailsendername";
-                    folder = folder + sndr_name;
+                    duplicateKey = duplicateKey + sndr_name;
                 }
             }
 
@@ -1050,12 +1050,12 @@ namespace RalvoVik.Model
                 if (!string.IsNullOrEmpty(p_Mail.InternetMessageID))
                 {
                     internetid = p_Mail.InternetMessageID.Trim();
-                    folder = folder + internetid;
+                    duplicateKey = duplicateKey + internetid;
                 }
                 else
                 {
                     internetid = "mailinternetid";
-                    folder = folder + internetid;
+                    duplicateKey = duplicateKey + internetid;
                 }
             }
 
@@ -1071,7 +1071,7 @@ namespace RalvoVik.Model
                 {
                     sent_time = "";
                 }
-                folder = folder + sent_time;
+                duplicateKey = duplicateKey + sent_time;
             }
 
             if (MessageClass.Mail_BCC)
@@ -1079,12 +1079,12 @@ namespace RalvoVik.Model
                 if (!string.IsNullOrEmpty(p_Mail.BCC))
                 {
                     bcc = p_Mail.BCC.Trim();
-                    folder = folder + bcc;
+                    duplicateKey = duplicateKey + bcc;
                 }
                 else
                 {
                     bcc = "mailbcc";
-                    folder = folder + bcc;
+                    duplicateKey = duplicateKey + bcc;
                 }
             }
 
@@ -1100,7 +1100,7 @@ namespace RalvoVik.Model
                 {
                     recpnt = "";
                 }
-                folder = folder + recpnt;
+                duplicateKey = duplicateKey + recpnt;
             }
 
             if (MessageClass.Mail_SenderEmail)
@@ -1108,12 +1108,12 @@ namespace RalvoVik.Model
                 if (!string.IsNullOrEmpty(p_Mail.SenderEmailAddress))
                 {
                     senderID = p_Mail.SenderEmailAddress.Trim();
-                    folder = folder + senderID;
+                    duplicateKey = duplicateKey + senderID;
                 }
                 else
                 {
                     senderID = "mailSenderemailid";
-                    folder = folder + senderID;
+                    duplicateKey = duplicateKey + senderID;
                 }
             }
 
@@ -1122,12 +1122,12 @@ namespace RalvoVik.Model
                 if (!string.IsNullOrEmpty(p_Mail.TransportMessageHeader))
                 {
                     transportheader = p_Mail.TransportMessageHeader.Trim();
-                    folder = folder + transportheader;
+                    duplicateKey = duplicateKey + transportheader;
                 }
                 else
                 {
                     transportheader = "mailTransportheader";
-                    folder = folder + transportheader;
+                    duplicateKey = duplicateKey + transportheader;
                 }
             }
 
@@ -1136,12 +1136,12 @@ namespace RalvoVik.Model
                 if (!string.IsNullOrEmpty(p_Mail.BillingInformation))
                 {
                     billingInformation = p_Mail.BillingInformation.Trim();
-                    folder = folder + billingInformation;
+                    duplicateKey = duplicateKey + billingInformation;
                 }
                 else
                 {
                     billingInformation = "mailbillinfor";
-                    folder = folder + billingInformation;
+                    duplicateKey = duplicateKey + billingInformation;
                 }
             }
 
@@ -1149,24 +1149,24 @@ namespace RalvoVik.Model
             {
                 // Keys that hold only the prefix plus one placeholder or "0" are rejected. This
                 // leaves them out of both counting and duplicate detection.
-                if (folder.Equals(origFolder) || folder.Equals(origFolder + "0") || folder.Equals(origFolder + "mailTransportheader") || folder.Equals(origFolder + "mailsubject") || folder.Equals(origFolder + "mailTo") || folder.Equals(origFolder + "mailForm") || folder.Equals(origFolder + "mailCc") || folder.Equals(origFolder + "mailsendername") || folder.Equals(origFolder + "mailbillinfor") || folder.Equals(origFolder + "mailinternetid") || folder.Equals(origFolder + "mailbcc") || folder.Equals(origFolder + "mailSenderemailid"))
+                if (duplicateKey.Equals(origFolder) || duplicateKey.Equals(origFolder + "0") || duplicateKey.Equals(origFolder + "mailTransportheader") || duplicateKey.Equals(origFolder + "mailsubject") || duplicateKey.Equals(origFolder + "mailTo") || duplicateKey.Equals(origFolder + "mailForm") || duplicateKey.Equals(origFolder + "mailCc") || duplicateKey.Equals(origFolder + "mailsendername") || duplicateKey.Equals(origFolder + "mailbillinfor") || duplicateKey.Equals(origFolder + "mailinternetid") || duplicateKey.Equals(origFolder + "mailbcc") || duplicateKey.Equals(origFolder + "mailSenderemailid"))
                 {
                     return false;
                 }
             }
             else
             {
-                if (folder.Equals(p_Mail.FolderPath.Trim()) || folder.Equals(p_Mail.FolderPath.Trim() + "0") || folder.Equals(p_Mail.FolderPath.Trim() + "mailTransportheader") || folder.Equals(p_Mail.FolderPath.Trim() + "mailsubject") || folder.Equals(p_Mail.FolderPath.Trim() + "mailTo") || folder.Equals(p_Mail.FolderPath.Trim() + "mailForm") || folder.Equals(p_Mail.FolderPath.Trim() + "mailCc") || folder.Equals(p_Mail.FolderPath.Trim() + "mailsendername") || folder.Equals(p_Mail.FolderPath.Trim() + "mailbillinfor") || folder.Equals(p_Mail.FolderPath.Trim() + "mailinternetid") || folder.Equals(p_Mail.FolderPath.Trim() + "mailbcc") || folder.Equals(p_Mail.FolderPath.Trim() + "mailSenderemailid"))
+                if (duplicateKey.Equals(p_Mail.FolderPath.Trim()) || duplicateKey.Equals(p_Mail.FolderPath.Trim() + "0") || duplicateKey.Equals(p_Mail.FolderPath.Trim() + "mailTransportheader") || duplicateKey.Equals(p_Mail.FolderPath.Trim() + "mailsubject") || duplicateKey.Equals(p_Mail.FolderPath.Trim() + "mailTo") || duplicateKey.Equals(p_Mail.FolderPath.Trim() + "mailForm") || duplicateKey.Equals(p_Mail.FolderPath.Trim() + "mailCc") || duplicateKey.Equals(p_Mail.FolderPath.Trim() + "mailsendername") || duplicateKey.Equals(p_Mail.FolderPath.Trim() + "mailbillinfor") || duplicateKey.Equals(p_Mail.FolderPath.Trim() + "mailinternetid") || duplicateKey.Equals(p_Mail.FolderPath.Trim() + "mailbcc") || duplicateKey.Equals(p_Mail.FolderPath.Trim() + "mailSenderemailid"))
                 {
                     return false;
                 }
             }
 
             // An empty key is also rejected, so key is returned as "" with false.
-            if (string.IsNullOrEmpty(folder))
+            if (string.IsNullOrEmpty(duplicateKey))
                 return false;
 
-            key = folder;
+            key = duplicateKey;
             return true;
         }
 

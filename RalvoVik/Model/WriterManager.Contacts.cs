@@ -21,7 +21,7 @@ namespace RalvoVik.Model
         /// </summary>
         private bool TryBuildTaskDuplicateKey(TaskItem f_objTaskItem, out string key)
         {
-            string strFolder = "";
+            string strKey = "";
             string strSubject = "";
             string strStartDate = "";
             string strTaskActualWork = "";
@@ -34,7 +34,7 @@ namespace RalvoVik.Model
             string strTaskConverTopic = "";
             string strTaskCreationTime = "";
             string strTaskLastmodification = "";
-            string FolderpathVal = "";
+            string strAccountFolder = "";
 
             key = "";
             // When matching across folders, only the first segment of the folder path goes into
@@ -49,8 +49,8 @@ namespace RalvoVik.Model
                     string[] SplitVal = strTrimmedPath.Split('\\');
                     if (SplitVal.Length > 1)
                     {
-                        FolderpathVal = SplitVal[0];
-                        strFolder = FolderpathVal;
+                        strAccountFolder = SplitVal[0];
+                        strKey = strAccountFolder;
                     }
                 }
             }
@@ -59,7 +59,7 @@ namespace RalvoVik.Model
                 // Within a single folder the whole trimmed path is the prefix, so identical tasks
                 // in different folders never share a key. This line assumes FolderPath is not
                 // null.
-                strFolder = f_objTaskItem.FolderPath.Trim();
+                strKey = f_objTaskItem.FolderPath.Trim();
             }
             if (MessageClass.Task_Subject)
             {
@@ -70,7 +70,7 @@ namespace RalvoVik.Model
                 // The subject is appended even when it is empty. In that case nothing is added, so
                 // an empty subject adds no placeholder and does not count toward the refusal check
                 // below.
-                strFolder += strSubject;
+                strKey += strSubject;
             }
             if (MessageClass.Task_StartDate)
             {
@@ -84,7 +84,7 @@ namespace RalvoVik.Model
                     f_objTaskItem.StartDate.Minute,
                     f_objTaskItem.StartDate.Hour,
                     f_objTaskItem.StartDate.Year);
-                strFolder += strStartDate;
+                strKey += strStartDate;
             }
             if (MessageClass.Task_Body)
             {
@@ -99,7 +99,7 @@ namespace RalvoVik.Model
                 {
                     strBody = createMD5Hash(f_objTaskItem.HTMLBody.Trim().Replace(" ", string.Empty));
                 }
-                strFolder += strBody;
+                strKey += strBody;
             }
             if (MessageClass.Task_DueDate)
             {
@@ -110,7 +110,7 @@ namespace RalvoVik.Model
                     f_objTaskItem.DueDate.Minute,
                     f_objTaskItem.DueDate.Hour,
                     f_objTaskItem.DueDate.Year);
-                strFolder += strDueDate;
+                strKey += strDueDate;
 
             }
 
@@ -119,7 +119,7 @@ namespace RalvoVik.Model
                 if (!string.IsNullOrEmpty(f_objTaskItem.Categories))
                 {
                     strTaskCat = f_objTaskItem.Categories.Trim();
-                    strFolder += strTaskCat;
+                    strKey += strTaskCat;
                 }
                 else
                 {
@@ -127,8 +127,8 @@ namespace RalvoVik.Model
                     // a place in the key. The refusal check at the end compares against these
                     // exact strings, so renaming one here means renaming it there too.
                     strTaskCat = "taskcat";
-                    strFolder += strTaskCat;
-                    strFolder = strFolder.Trim();
+                    strKey += strTaskCat;
+                    strKey = strKey.Trim();
                 }
             }
 
@@ -137,13 +137,13 @@ namespace RalvoVik.Model
                 if (!string.IsNullOrEmpty(f_objTaskItem.Companies))
                 {
                     strTaskComp = f_objTaskItem.Companies.Trim();
-                    strFolder += strTaskComp;
+                    strKey += strTaskComp;
                 }
                 else
                 {
                     strTaskComp = "taskcompany";
-                    strFolder += strTaskComp;
-                    strFolder = strFolder.Trim();
+                    strKey += strTaskComp;
+                    strKey = strKey.Trim();
                 }
             }
             if (MessageClass.Task_status) 
@@ -158,8 +158,8 @@ namespace RalvoVik.Model
                         {
                             Status eStatus = f_objTaskItem.Status;
                             String strStatus = eStatus.ToString().Trim(new Char[] { '"' });
-                            strFolder += strStatus;
-                            strFolder = strFolder.Trim();
+                            strKey += strStatus;
+                            strKey = strKey.Trim();
                         }
                         catch (Exception ex)
                         {
@@ -168,7 +168,7 @@ namespace RalvoVik.Model
                     }
                     else
                     {
-                        strFolder += "stat0";
+                        strKey += "stat0";
                     }
                 }
                 catch (Exception ex)
@@ -184,24 +184,24 @@ namespace RalvoVik.Model
                         // The attachment count comes first, then each non-empty file name followed
                         // by "-", and the last "-" is trimmed. For two attachments "a.txt" and
                         // "b.doc" the key gains "2a.txt-b.doc".
-                        strFolder += (f_objTaskItem.Attachments.Count.ToString());
+                        strKey += (f_objTaskItem.Attachments.Count.ToString());
                         for (int iAttCount = 0; iAttCount < f_objTaskItem.Attachments.Count; iAttCount++)
                         {
                             Attachment o_objAtt = (Attachment)(f_objTaskItem.Attachments[iAttCount]);
                             if (!string.IsNullOrEmpty(o_objAtt.FileName))
                             {
-                                strFolder = strFolder + o_objAtt.FileName + "-";
+                                strKey = strKey + o_objAtt.FileName + "-";
                             }
                         }
-                        strFolder = strFolder.TrimEnd(new char[] { '-' });
+                        strKey = strKey.TrimEnd(new char[] { '-' });
                     }
                     else
                     {
 
                         // "taskatt" marks a task with no attachments, so it can never match a task
                         // that has attachments.
-                        strFolder += ("taskatt");
-                        strFolder = strFolder.Trim();
+                        strKey += ("taskatt");
+                        strKey = strKey.Trim();
                     }
 
                 }
@@ -217,13 +217,13 @@ namespace RalvoVik.Model
                 if (!string.IsNullOrEmpty(f_objTaskItem.ActualWork.ToString()))
                 {
                     strTaskActualWork = f_objTaskItem.ActualWork.ToString();
-                    strFolder += strTaskActualWork;
+                    strKey += strTaskActualWork;
                 }
                 else
                 {
                     strTaskActualWork = "taskActualwork";
-                    strFolder += strTaskActualWork;
-                    strFolder = strFolder.Trim();
+                    strKey += strTaskActualWork;
+                    strKey = strKey.Trim();
                 }
 
             }
@@ -232,13 +232,13 @@ namespace RalvoVik.Model
                 if (!string.IsNullOrEmpty(f_objTaskItem.BillingInformation))
                 {
                     strBillInfo = f_objTaskItem.BillingInformation;
-                    strFolder += strBillInfo;
+                    strKey += strBillInfo;
                 }
                 else
                 {
                     strBillInfo = "taskBillInfo";
-                    strFolder += strBillInfo;
-                    strFolder = strFolder.Trim();
+                    strKey += strBillInfo;
+                    strKey = strKey.Trim();
                 }
             }
 
@@ -247,13 +247,13 @@ namespace RalvoVik.Model
                 if (!string.IsNullOrEmpty(f_objTaskItem.ConversationIndex))
                 {
                     strTaskConverIndex = f_objTaskItem.ConversationIndex.Trim();
-                    strFolder += strTaskConverIndex;
+                    strKey += strTaskConverIndex;
                 }
                 else
                 {
                     strTaskConverIndex = "taskconverindex";
-                    strFolder += strTaskConverIndex;
-                    strFolder = strFolder.Trim();
+                    strKey += strTaskConverIndex;
+                    strKey = strKey.Trim();
                 }
             }
             if (MessageClass.Task_ConversationTopic)
@@ -261,13 +261,13 @@ namespace RalvoVik.Model
                 if (!string.IsNullOrEmpty(f_objTaskItem.ConversationTopic))
                 {
                     strTaskConverTopic = f_objTaskItem.ConversationTopic.Trim();
-                    strFolder += strTaskConverTopic;
+                    strKey += strTaskConverTopic;
                 }
                 else
                 {
                     strTaskConverTopic = "taskconversionTopic";
-                    strFolder += strTaskConverTopic;
-                    strFolder = strFolder.Trim();
+                    strKey += strTaskConverTopic;
+                    strKey = strKey.Trim();
                 }
             }
             // Creation and modification times are taken to the second, so copies of an item made
@@ -281,7 +281,7 @@ namespace RalvoVik.Model
                        f_objTaskItem.CreationTime.Minute,
                        f_objTaskItem.CreationTime.Hour,
                        f_objTaskItem.CreationTime.Year);
-                strFolder += strTaskCreationTime;
+                strKey += strTaskCreationTime;
             }
             if (MessageClass.Task_LastModificationTime)
             {
@@ -292,7 +292,7 @@ namespace RalvoVik.Model
                     f_objTaskItem.LastModificationTime.Minute,
                     f_objTaskItem.LastModificationTime.Hour,
                     f_objTaskItem.LastModificationTime.Year);
-                strFolder += strTaskLastmodification;
+                strKey += strTaskLastmodification;
 
             }
             if (MessageClass.AccrossFolders)
@@ -302,9 +302,9 @@ namespace RalvoVik.Model
                 // than grouping every such task in the folder as duplicates. This holds only when
                 // exactly one option was selected; two placeholders in a row do not match any
                 // listed form.
-                if (strFolder.Equals(FolderpathVal) || strFolder.Equals(FolderpathVal + "taskatt") || strFolder.Equals(FolderpathVal + "taskcompany") || strFolder.Equals(FolderpathVal + "taskcat") ||
-                  strFolder.Equals(FolderpathVal + "taskActualwork") || strFolder.Equals(FolderpathVal + "taskBillInfo") ||
-                  strFolder.Equals(FolderpathVal + "taskconverindex") || strFolder.Equals(FolderpathVal + "taskconversionTopic"))
+                if (strKey.Equals(strAccountFolder) || strKey.Equals(strAccountFolder + "taskatt") || strKey.Equals(strAccountFolder + "taskcompany") || strKey.Equals(strAccountFolder + "taskcat") ||
+                  strKey.Equals(strAccountFolder + "taskActualwork") || strKey.Equals(strAccountFolder + "taskBillInfo") ||
+                  strKey.Equals(strAccountFolder + "taskconverindex") || strKey.Equals(strAccountFolder + "taskconversionTopic"))
                 {
                     return false;
                 }
@@ -314,19 +314,19 @@ namespace RalvoVik.Model
                 // Same refusal rule as the across-folders branch, but the prefix is the full
                 // trimmed folder path, so it must be rebuilt exactly as it was built at the start
                 // of the method.
-                if (strFolder.Equals(f_objTaskItem.FolderPath.Trim()) || strFolder.Equals(f_objTaskItem.FolderPath.Trim() + "taskatt") || strFolder.Equals(f_objTaskItem.FolderPath.Trim() + "taskcompany") || strFolder.Equals(f_objTaskItem.FolderPath.Trim() + "taskcat") ||
-                  strFolder.Equals(f_objTaskItem.FolderPath.Trim() + "taskActualwork") || strFolder.Equals(f_objTaskItem.FolderPath.Trim() + "taskBillInfo") ||
-                  strFolder.Equals(f_objTaskItem.FolderPath.Trim() + "taskconverindex") || strFolder.Equals(f_objTaskItem.FolderPath.Trim() + "taskconversionTopic"))
+                if (strKey.Equals(f_objTaskItem.FolderPath.Trim()) || strKey.Equals(f_objTaskItem.FolderPath.Trim() + "taskatt") || strKey.Equals(f_objTaskItem.FolderPath.Trim() + "taskcompany") || strKey.Equals(f_objTaskItem.FolderPath.Trim() + "taskcat") ||
+                  strKey.Equals(f_objTaskItem.FolderPath.Trim() + "taskActualwork") || strKey.Equals(f_objTaskItem.FolderPath.Trim() + "taskBillInfo") ||
+                  strKey.Equals(f_objTaskItem.FolderPath.Trim() + "taskconverindex") || strKey.Equals(f_objTaskItem.FolderPath.Trim() + "taskconversionTopic"))
                 {
                     return false;
                 }
             }
             // An empty key is never returned as valid. The out value stays "" whenever the method
             // returns false.
-            if (string.IsNullOrEmpty(strFolder))
+            if (string.IsNullOrEmpty(strKey))
                 return false;
 
-            key = strFolder;
+            key = strKey;
             return true;
 
             
@@ -669,7 +669,7 @@ namespace RalvoVik.Model
         {
 
             bool bCreate = false;
-            string strFolder = "";
+            string strKey = "";
             string strMobile = "";
             string strMail = "";
             string strFullName = "";
@@ -685,7 +685,7 @@ namespace RalvoVik.Model
             string strContCBusTelNo = "";
             string strContactBillInfo = "";
             string strContactSub = "";
-            string FolderpathVal = "";
+            string strAccountFolder = "";
             string strOriginalKey;
             DataRow[] duplicateRows;
             // The folder prefix follows the same rules as the task key: across folders it uses
@@ -698,14 +698,14 @@ namespace RalvoVik.Model
                     string[] SplitVal = strTrimmedPath.Split('\\');
                     if (SplitVal.Length > 1)
                     {
-                        FolderpathVal = SplitVal[0];
-                        strFolder = FolderpathVal;
+                        strAccountFolder = SplitVal[0];
+                        strKey = strAccountFolder;
                     }
                 }
             }
             else
             {
-                strFolder = f_objContactItem.FoldePath.Trim();
+                strKey = f_objContactItem.FoldePath.Trim();
             }
 
 
@@ -715,13 +715,13 @@ namespace RalvoVik.Model
                 if (string.IsNullOrEmpty(f_objContactItem.FullName))
                 {
                     strFullName = "fullname";
-                    strFolder += strFullName;
-                    strFolder = strFolder.Trim();
+                    strKey += strFullName;
+                    strKey = strKey.Trim();
                 }
                 else
                 {
                     strFullName = f_objContactItem.FullName.Trim();
-                    strFolder += strFullName;
+                    strKey += strFullName;
                 }
 
             }
@@ -730,13 +730,13 @@ namespace RalvoVik.Model
                 if (string.IsNullOrEmpty(f_objContactItem.Subject))
                 {
                     strContactSub = "contactsubjects";
-                    strFolder += strContactSub;
-                    strFolder = strFolder.Trim();
+                    strKey += strContactSub;
+                    strKey = strKey.Trim();
                 }
                 else
                 {
                     strContactSub = f_objContactItem.Subject.Trim();
-                    strFolder += strContactSub;
+                    strKey += strContactSub;
                 }
 
             }
@@ -754,20 +754,20 @@ namespace RalvoVik.Model
                 {
                     strMail = f_objContactItem.Email1Address.Trim();
                 }
-                strFolder += strMail;
+                strKey += strMail;
             }
             if (MessageClass.Contact_MobileNo)
             {
                 if (string.IsNullOrEmpty(f_objContactItem.MobileTelephoneNumber))
                 {
                     strMobile = "mobile";
-                    strFolder += strMobile;
-                    strFolder = strFolder.Trim();
+                    strKey += strMobile;
+                    strKey = strKey.Trim();
                 }
                 else
                 {
                     strMobile = f_objContactItem.MobileTelephoneNumber.Trim();
-                    strFolder += strMobile;
+                    strKey += strMobile;
                 }
 
             }
@@ -778,14 +778,14 @@ namespace RalvoVik.Model
                 if (string.IsNullOrEmpty(f_objContactItem.JobTitle))
                 {
                     strJobTitle = "jobtitle";
-                    strFolder += strJobTitle;
-                    strFolder = strFolder.Trim();
+                    strKey += strJobTitle;
+                    strKey = strKey.Trim();
 
                 }
                 else
                 {
                     strJobTitle = f_objContactItem.JobTitle.Trim();
-                    strFolder += strJobTitle;
+                    strKey += strJobTitle;
                 }
 
             }
@@ -795,14 +795,14 @@ namespace RalvoVik.Model
                 if (string.IsNullOrEmpty(f_objContactItem.Categories))
                 {
                     strCategory = "cat";
-                    strFolder += strCategory;
-                    strFolder = strFolder.Trim();
+                    strKey += strCategory;
+                    strKey = strKey.Trim();
 
                 }
                 else
                 {
                     strCategory = f_objContactItem.Categories.Trim();
-                    strFolder += strCategory;
+                    strKey += strCategory;
                 }
 
             }
@@ -811,13 +811,13 @@ namespace RalvoVik.Model
                 if (string.IsNullOrEmpty(f_objContactItem.CompanyName))
                 {
                     strCompany = "company";
-                    strFolder += strCompany;
-                    strFolder = strFolder.Trim();
+                    strKey += strCompany;
+                    strKey = strKey.Trim();
                 }
                 else
                 {
                     strCompany = f_objContactItem.CompanyName.Trim();
-                    strFolder += strCompany;
+                    strKey += strCompany;
                 }
 
             }
@@ -833,7 +833,7 @@ namespace RalvoVik.Model
                     f_objContactItem.Birthday.Minute,
                     f_objContactItem.Birthday.Hour,
                     f_objContactItem.Birthday.Year);
-                strFolder += strCContBith;
+                strKey += strCContBith;
             }
 
             if (MessageClass.Contact_BusinessAddress)
@@ -841,14 +841,14 @@ namespace RalvoVik.Model
                 if (string.IsNullOrEmpty(f_objContactItem.BusinessAddress))
                 {
                     strCContBusAdd = "busAddress";
-                    strFolder += strCContBusAdd;
-                    strFolder = strFolder.Trim();
+                    strKey += strCContBusAdd;
+                    strKey = strKey.Trim();
                 }
                 else
                 {
                     strCContBusAdd = f_objContactItem.BusinessAddress.Trim();
-                    strFolder += strCContBusAdd;
-                    strFolder = strFolder.Trim();
+                    strKey += strCContBusAdd;
+                    strKey = strKey.Trim();
                 }
 
             }
@@ -857,14 +857,14 @@ namespace RalvoVik.Model
                 if (string.IsNullOrEmpty(f_objContactItem.HomeTelephoneNumber))
                 {
                     strHomePhone = "homephone";
-                    strFolder += strHomePhone;
-                    strFolder = strFolder.Trim();
+                    strKey += strHomePhone;
+                    strKey = strKey.Trim();
                 }
                 else
                 {
                     strHomePhone = f_objContactItem.HomeTelephoneNumber.Trim();
-                    strFolder += strHomePhone;
-                    strFolder = strFolder.Trim();
+                    strKey += strHomePhone;
+                    strKey = strKey.Trim();
                 }
             }
 
@@ -873,14 +873,14 @@ namespace RalvoVik.Model
                 if (string.IsNullOrEmpty(f_objContactItem.Location))
                 {
                     strCLoc = "clocation";
-                    strFolder += strCLoc;
-                    strFolder = strFolder.Trim();
+                    strKey += strCLoc;
+                    strKey = strKey.Trim();
                 }
                 else
                 {
                     strCLoc = f_objContactItem.Location.Trim();
-                    strFolder += strCLoc;
-                    strFolder = strFolder.Trim();
+                    strKey += strCLoc;
+                    strKey = strKey.Trim();
                 }
             }
 
@@ -889,14 +889,14 @@ namespace RalvoVik.Model
                 if (string.IsNullOrEmpty(f_objContactItem.BusinessFaxNumber))
                 {
                     strCcBusfax = "cbusfax";
-                    strFolder += strCcBusfax;
-                    strFolder = strFolder.Trim();
+                    strKey += strCcBusfax;
+                    strKey = strKey.Trim();
                 }
                 else
                 {
                     strCcBusfax = f_objContactItem.BusinessFaxNumber.Trim();
-                    strFolder += strCcBusfax;
-                    strFolder = strFolder.Trim();
+                    strKey += strCcBusfax;
+                    strKey = strKey.Trim();
                 }
             }
 
@@ -905,14 +905,14 @@ namespace RalvoVik.Model
                 if (string.IsNullOrEmpty(f_objContactItem.BusinessTelephoneNumber))
                 {
                     strContCBusTelNo = "cbustelno";
-                    strFolder += strContCBusTelNo;
-                    strFolder = strFolder.Trim();
+                    strKey += strContCBusTelNo;
+                    strKey = strKey.Trim();
                 }
                 else
                 {
                     strContCBusTelNo = f_objContactItem.BusinessTelephoneNumber.Trim();
-                    strFolder += strContCBusTelNo;
-                    strFolder = strFolder.Trim();
+                    strKey += strContCBusTelNo;
+                    strKey = strKey.Trim();
                 }
 
             }
@@ -922,14 +922,14 @@ namespace RalvoVik.Model
                 if (string.IsNullOrEmpty(f_objContactItem.BillingInformation))
                 {
                     strContactBillInfo = "contactbillinfos";
-                    strFolder += strContactBillInfo;
-                    strFolder = strFolder.Trim();
+                    strKey += strContactBillInfo;
+                    strKey = strKey.Trim();
                 }
                 else
                 {
                     strContactBillInfo = f_objContactItem.BillingInformation.Trim();
-                    strFolder += strContactBillInfo;
-                    strFolder = strFolder.Trim();
+                    strKey += strContactBillInfo;
+                    strKey = strKey.Trim();
                 }
 
             }
@@ -938,35 +938,35 @@ namespace RalvoVik.Model
                 // A key with no real field data is treated as not a duplicate, so such contacts
                 // are kept and written, not grouped together. They are also never stored in the
                 // table.
-                if (strFolder.Equals(FolderpathVal) || strFolder.Equals(FolderpathVal + "cat") || strFolder.Equals(FolderpathVal + "company") || strFolder.Equals(FolderpathVal + "fullname") ||
-                    strFolder.Equals(FolderpathVal + "birthday") || strFolder.Equals(FolderpathVal + "jobtitle") || strFolder.Equals(FolderpathVal + "mobile") || strFolder.Equals(FolderpathVal + "contmailingadd") ||
-                    strFolder.Equals(FolderpathVal + "busAddress") || strFolder.Equals(FolderpathVal + "homephone") || strFolder.Equals(FolderpathVal + "contactbillinfos") || strFolder.Equals(FolderpathVal + "contactsubjects") ||
-                    strFolder.Equals(FolderpathVal + "clocation") || strFolder.Equals(FolderpathVal + "cbusfax") || strFolder.Equals(FolderpathVal + "cbustelno"))
+                if (strKey.Equals(strAccountFolder) || strKey.Equals(strAccountFolder + "cat") || strKey.Equals(strAccountFolder + "company") || strKey.Equals(strAccountFolder + "fullname") ||
+                    strKey.Equals(strAccountFolder + "birthday") || strKey.Equals(strAccountFolder + "jobtitle") || strKey.Equals(strAccountFolder + "mobile") || strKey.Equals(strAccountFolder + "contmailingadd") ||
+                    strKey.Equals(strAccountFolder + "busAddress") || strKey.Equals(strAccountFolder + "homephone") || strKey.Equals(strAccountFolder + "contactbillinfos") || strKey.Equals(strAccountFolder + "contactsubjects") ||
+                    strKey.Equals(strAccountFolder + "clocation") || strKey.Equals(strAccountFolder + "cbusfax") || strKey.Equals(strAccountFolder + "cbustelno"))
                 {
                     return true;
                 }
             }
             else
             {
-                if (strFolder.Equals(f_objContactItem.FoldePath.Trim()) || strFolder.Equals(f_objContactItem.FoldePath.Trim() + "cat") || strFolder.Equals(f_objContactItem.FoldePath.Trim() + "company") || strFolder.Equals(f_objContactItem.FoldePath.Trim() + "fullname") ||
-                 strFolder.Equals(f_objContactItem.FoldePath.Trim() + "birthday") || strFolder.Equals(f_objContactItem.FoldePath.Trim() + "jobtitle") || strFolder.Equals(f_objContactItem.FoldePath.Trim() + "mobile") || strFolder.Equals(f_objContactItem.FoldePath.Trim() + "contmailingadd") ||
-                 strFolder.Equals(f_objContactItem.FoldePath.Trim() + "busAddress") || strFolder.Equals(f_objContactItem.FoldePath.Trim() + "homephone") || strFolder.Equals(f_objContactItem.FoldePath.Trim() + "contactbillinfos") || strFolder.Equals(f_objContactItem.FoldePath.Trim() + "contactsubjects") ||
-                 strFolder.Equals(f_objContactItem.FoldePath.Trim() + "clocation") || strFolder.Equals(f_objContactItem.FoldePath.Trim() + "cbusfax") || strFolder.Equals(f_objContactItem.FoldePath.Trim() + "cbustelno"))
+                if (strKey.Equals(f_objContactItem.FoldePath.Trim()) || strKey.Equals(f_objContactItem.FoldePath.Trim() + "cat") || strKey.Equals(f_objContactItem.FoldePath.Trim() + "company") || strKey.Equals(f_objContactItem.FoldePath.Trim() + "fullname") ||
+                 strKey.Equals(f_objContactItem.FoldePath.Trim() + "birthday") || strKey.Equals(f_objContactItem.FoldePath.Trim() + "jobtitle") || strKey.Equals(f_objContactItem.FoldePath.Trim() + "mobile") || strKey.Equals(f_objContactItem.FoldePath.Trim() + "contmailingadd") ||
+                 strKey.Equals(f_objContactItem.FoldePath.Trim() + "busAddress") || strKey.Equals(f_objContactItem.FoldePath.Trim() + "homephone") || strKey.Equals(f_objContactItem.FoldePath.Trim() + "contactbillinfos") || strKey.Equals(f_objContactItem.FoldePath.Trim() + "contactsubjects") ||
+                 strKey.Equals(f_objContactItem.FoldePath.Trim() + "clocation") || strKey.Equals(f_objContactItem.FoldePath.Trim() + "cbusfax") || strKey.Equals(f_objContactItem.FoldePath.Trim() + "cbustelno"))
                 {
                     return true;
                 }
             }
-            strOriginalKey = strFolder;
+            strOriginalKey = strKey;
             // Single quotes are doubled because the key is embedded in a DataTable.Select filter
             // literal. For example, "O'Brien" becomes "O''Brien" in the filter. The row stores the
             // original unescaped key, so later filters match it.
-            strFolder = strFolder.Replace("'", "''");
-            duplicateRows = m_DupItemsDataTable.Select("DuplicateStr='" + strFolder + "'");
+            strKey = strKey.Replace("'", "''");
+            duplicateRows = m_DupItemsDataTable.Select("DuplicateStr='" + strKey + "'");
             // Only the first contact with a given key is stored and reported as unique. Every
             // later contact with the same key returns false.
             if (duplicateRows.Length < 1)
             {
-                if (!string.IsNullOrEmpty(strFolder))
+                if (!string.IsNullOrEmpty(strKey))
                 {
                     DataRow newRow = m_DupItemsDataTable.NewRow();
                     newRow[0] = strOriginalKey;

@@ -62,7 +62,7 @@ namespace RalvoVik.Model
             // These starting values do not reach the key. Each field is either skipped or
             // overwritten before it is appended.
             To = CC = BCC = loc = Categories = Companies = FromName = Body = CreationTime = null;
-            string FolderPath = "";
+            string Key = "";
             string foldername = "";
             key = "";
 
@@ -80,7 +80,7 @@ namespace RalvoVik.Model
                     if (names.Length > 1)
                     {
                         foldername = names[0];
-                        FolderPath = foldername;
+                        Key = foldername;
                     }
                 }
             }
@@ -88,7 +88,7 @@ namespace RalvoVik.Model
             {
                 // Within one folder, the whole trimmed path is the prefix, so only items in the
                 // same folder can match. A null FolderPath throws here.
-                FolderPath = f_objAppointment.FolderPath.Trim();
+                Key = f_objAppointment.FolderPath.Trim();
             }
 
             if (RalvoVik.Classes.MessageClass.Calender_Subject)
@@ -96,17 +96,17 @@ namespace RalvoVik.Model
                 if (!String.IsNullOrEmpty(f_objAppointment.Subject))
                 {
                     s_SubJect = f_objAppointment.Subject.Trim();
-                    FolderPath = FolderPath + s_SubJect;
+                    Key = Key + s_SubJect;
                 }
                 else
                 {
                     // An empty field is replaced by a fixed placeholder, so two items that both
                     // lack the field still compare equal on it.
                     s_SubJect = "apposubject";
-                    FolderPath = FolderPath + s_SubJect;
+                    Key = Key + s_SubJect;
                     // This Trim applies to the whole key built so far, including any whitespace at
                     // the ends of the folder prefix.
-                    FolderPath = FolderPath.Trim();
+                    Key = Key.Trim();
                 }
             }
             if (RalvoVik.Classes.MessageClass.Calender_StartDate)
@@ -114,12 +114,12 @@ namespace RalvoVik.Model
                 // Arguments are passed as day, month, second, minute, hour, year. This order must
                 // match createDateTime's parameters, or parts of the timestamp would be swapped.
                 StartDateTime = createDateTime(f_objAppointment.Start.Day, f_objAppointment.Start.Month, f_objAppointment.Start.Second, f_objAppointment.Start.Minute, f_objAppointment.Start.Hour, f_objAppointment.Start.Year);
-                FolderPath = FolderPath + StartDateTime;
+                Key = Key + StartDateTime;
             }
             if (RalvoVik.Classes.MessageClass.Calender_EndDate)
             {
                 EndDateTime = createDateTime(f_objAppointment.End.Day, f_objAppointment.End.Month, f_objAppointment.End.Second, f_objAppointment.End.Minute, f_objAppointment.End.Hour, f_objAppointment.End.Year);
-                FolderPath = FolderPath + EndDateTime;
+                Key = Key + EndDateTime;
             }
             if (RalvoVik.Classes.MessageClass.Calender_Attachment)
             {
@@ -129,7 +129,7 @@ namespace RalvoVik.Model
                     // For example, two attachments "a.txt" and "b.doc" add "2a.txt-b.doc".
                     if (f_objAppointment.Attachments != null && f_objAppointment.Attachments.Count > 0)
                     {
-                        FolderPath = FolderPath + f_objAppointment.Attachments.Count.ToString();
+                        Key = Key + f_objAppointment.Attachments.Count.ToString();
                         for (int i = 0; i < f_objAppointment.Attachments.Count; i++)
                         {
                             // Attachments with an empty file name still add to the count but
@@ -137,19 +137,19 @@ namespace RalvoVik.Model
                             var attachment = (CDT.SysMessagingItems.Attachment)f_objAppointment.Attachments[i];
                             if (!string.IsNullOrEmpty(attachment.FileName))
                             {
-                                FolderPath = FolderPath + attachment.FileName + "-";
+                                Key = Key + attachment.FileName + "-";
                             }
                         }
                         // This strips every trailing "-", including any that end the last file
                         // name itself.
-                        FolderPath = FolderPath.TrimEnd('-');
+                        Key = Key.TrimEnd('-');
                     }
                     else
                     {
                         // With no attachments, "0" is appended, so attachment-less items still
                         // compare equal on this field.
-                        FolderPath = FolderPath + "0";
-                        FolderPath = FolderPath.Trim();
+                        Key = Key + "0";
+                        Key = Key.Trim();
                     }
                 }
                 catch (Exception)
@@ -161,13 +161,13 @@ namespace RalvoVik.Model
                 if (!String.IsNullOrEmpty(f_objAppointment.Categories))
                 {
                     Categories = f_objAppointment.Categories.Trim();
-                    FolderPath = FolderPath + Categories;
+                    Key = Key + Categories;
                 }
                 else
                 {
                     Categories = "appocat";
-                    FolderPath = FolderPath + Categories;
-                    FolderPath = FolderPath.Trim();
+                    Key = Key + Categories;
+                    Key = Key.Trim();
                 }
             }
             if (RalvoVik.Classes.MessageClass.Calender_To)
@@ -175,13 +175,13 @@ namespace RalvoVik.Model
                 if (!String.IsNullOrEmpty(f_objAppointment.To))
                 {
                     To = f_objAppointment.To.Trim();
-                    FolderPath = FolderPath + To;
+                    Key = Key + To;
                 }
                 else
                 {
                     To = "appoto";
-                    FolderPath = FolderPath + To;
-                    FolderPath = FolderPath.Trim();
+                    Key = Key + To;
+                    Key = Key.Trim();
                 }
             }
             if (RalvoVik.Classes.MessageClass.Calender_CC)
@@ -189,13 +189,13 @@ namespace RalvoVik.Model
                 if (!String.IsNullOrEmpty(f_objAppointment.CC))
                 {
                     CC = f_objAppointment.CC.Trim();
-                    FolderPath = FolderPath + CC;
+                    Key = Key + CC;
                 }
                 else
                 {
                     CC = "appocc";
-                    FolderPath = FolderPath + CC;
-                    FolderPath = FolderPath.Trim();
+                    Key = Key + CC;
+                    Key = Key.Trim();
                 }
             }
             if (RalvoVik.Classes.MessageClass.Calender_Bcc)
@@ -203,13 +203,13 @@ namespace RalvoVik.Model
                 if (!String.IsNullOrEmpty(f_objAppointment.BCC))
                 {
                     BCC = f_objAppointment.BCC.Trim();
-                    FolderPath = FolderPath + BCC;
+                    Key = Key + BCC;
                 }
                 else
                 {
                     BCC = "appobcc";
-                    FolderPath = FolderPath + BCC;
-                    FolderPath = FolderPath.Trim();
+                    Key = Key + BCC;
+                    Key = Key.Trim();
                 }
             }
             if (RalvoVik.Classes.MessageClass.Calender_SenderName)
@@ -217,13 +217,13 @@ namespace RalvoVik.Model
                 if (!String.IsNullOrEmpty(f_objAppointment.SenderName))
                 {
                     FromName = f_objAppointment.SenderName.Trim();
-                    FolderPath = FolderPath + FromName;
+                    Key = Key + FromName;
                 }
                 else
                 {
                     FromName = "appfromname";
-                    FolderPath = FolderPath + FromName;
-                    FolderPath = FolderPath.Trim();
+                    Key = Key + FromName;
+                    Key = Key.Trim();
                 }
             }
             if (RalvoVik.Classes.MessageClass.Calender_Location)
@@ -231,37 +231,37 @@ namespace RalvoVik.Model
                 if (!String.IsNullOrEmpty(f_objAppointment.Location))
                 {
                     loc = f_objAppointment.Location.Trim();
-                    FolderPath = FolderPath + loc;
+                    Key = Key + loc;
                 }
                 else
                 {
                     loc = "apploc";
-                    FolderPath = FolderPath + loc;
-                    FolderPath = FolderPath.Trim();
+                    Key = Key + loc;
+                    Key = Key.Trim();
                 }
             }
             if (RalvoVik.Classes.MessageClass.Calender_CreationTime)
             {
                 CreationTime = createDateTime(f_objAppointment.CreationTime.Day, f_objAppointment.CreationTime.Month, f_objAppointment.CreationTime.Second, f_objAppointment.CreationTime.Minute, f_objAppointment.CreationTime.Hour, f_objAppointment.CreationTime.Year);
-                FolderPath = FolderPath + CreationTime;
+                Key = Key + CreationTime;
             }
             if (RalvoVik.Classes.MessageClass.Calender_LastModTime)
             {
                 LastModTime = createDateTime(f_objAppointment.LastModificationTime.Day, f_objAppointment.LastModificationTime.Month, f_objAppointment.LastModificationTime.Second, f_objAppointment.LastModificationTime.Minute, f_objAppointment.LastModificationTime.Hour, f_objAppointment.LastModificationTime.Year);
-                FolderPath = FolderPath + LastModTime;
+                Key = Key + LastModTime;
             }
             if (RalvoVik.Classes.MessageClass.Calender_BillInfo)
             {
                 if (!String.IsNullOrEmpty(f_objAppointment.BillingInformation))
                 {
                     BillingInformation = f_objAppointment.BillingInformation.Trim();
-                    FolderPath = FolderPath + BillingInformation;
+                    Key = Key + BillingInformation;
                 }
                 else
                 {
                     BillingInformation = "appbillinfo";
-                    FolderPath = FolderPath + BillingInformation;
-                    FolderPath = FolderPath.Trim();
+                    Key = Key + BillingInformation;
+                    Key = Key.Trim();
                 }
             }
             if (RalvoVik.Classes.MessageClass.Calender_Companies)
@@ -269,13 +269,13 @@ namespace RalvoVik.Model
                 if (!String.IsNullOrEmpty(f_objAppointment.Companies))
                 {
                     Companies = f_objAppointment.Companies.Trim();
-                    FolderPath = FolderPath + Companies;
+                    Key = Key + Companies;
                 }
                 else
                 {
                     Companies = "appcompany";
-                    FolderPath = FolderPath + Companies;
-                    FolderPath = FolderPath.Trim();
+                    Key = Key + Companies;
+                    Key = Key.Trim();
                 }
             }
             if (RalvoVik.Classes.MessageClass.Calender_Body)
@@ -292,7 +292,7 @@ namespace RalvoVik.Model
                     Body = createMD5Hash(f_objAppointment.HTMLBody.Trim().Replace(" ", string.Empty));
                 }
                 // If both bodies are empty, nothing is appended for this field.
-                FolderPath = FolderPath + Body;
+                Key = Key + Body;
             }
 
             // Reject keys made of nothing but the prefix, or the prefix plus one placeholder (or
@@ -301,17 +301,17 @@ namespace RalvoVik.Model
             // not in this list and is kept.
             if (RalvoVik.Classes.MessageClass.AccrossFolders)
             {
-                if (FolderPath.Equals(foldername) ||
-                    FolderPath.Equals(foldername + "0") ||
-                    FolderPath.Equals(foldername + "apploc") ||
-                    FolderPath.Equals(foldername + "appobcc") ||
-                    FolderPath.Equals(foldername + "appocc") ||
-                    FolderPath.Equals(foldername + "appoto") ||
-                    FolderPath.Equals(foldername + "appocat") ||
-                    FolderPath.Equals(foldername + "apposubject") ||
-                    FolderPath.Equals(foldername + "appfromname") ||
-                    FolderPath.Equals(foldername + "appbillinfo") ||
-                    FolderPath.Equals(foldername + "appcompany")
+                if (Key.Equals(foldername) ||
+                    Key.Equals(foldername + "0") ||
+                    Key.Equals(foldername + "apploc") ||
+                    Key.Equals(foldername + "appobcc") ||
+                    Key.Equals(foldername + "appocc") ||
+                    Key.Equals(foldername + "appoto") ||
+                    Key.Equals(foldername + "appocat") ||
+                    Key.Equals(foldername + "apposubject") ||
+                    Key.Equals(foldername + "appfromname") ||
+                    Key.Equals(foldername + "appbillinfo") ||
+                    Key.Equals(foldername + "appcompany")
                     )
                 {
                     return false;
@@ -320,17 +320,17 @@ namespace RalvoVik.Model
             else
             {
                 // Same rejection rule, using the full trimmed folder path as the prefix.
-                if (FolderPath.Equals(f_objAppointment.FolderPath.Trim()) ||
-                    FolderPath.Equals(f_objAppointment.FolderPath.Trim() + "0") ||
-                    FolderPath.Equals(f_objAppointment.FolderPath.Trim() + "apploc") ||
-                    FolderPath.Equals(f_objAppointment.FolderPath.Trim() + "appobcc") ||
-                    FolderPath.Equals(f_objAppointment.FolderPath.Trim() + "appocc") ||
-                    FolderPath.Equals(f_objAppointment.FolderPath.Trim() + "appoto") ||
-                    FolderPath.Equals(f_objAppointment.FolderPath.Trim() + "appocat") ||
-                    FolderPath.Equals(f_objAppointment.FolderPath.Trim() + "apposubject") ||
-                    FolderPath.Equals(f_objAppointment.FolderPath.Trim() + "appfromname") ||
-                    FolderPath.Equals(f_objAppointment.FolderPath.Trim() + "appbillinfo") ||
-                    FolderPath.Equals(f_objAppointment.FolderPath.Trim() + "appcompany")
+                if (Key.Equals(f_objAppointment.FolderPath.Trim()) ||
+                    Key.Equals(f_objAppointment.FolderPath.Trim() + "0") ||
+                    Key.Equals(f_objAppointment.FolderPath.Trim() + "apploc") ||
+                    Key.Equals(f_objAppointment.FolderPath.Trim() + "appobcc") ||
+                    Key.Equals(f_objAppointment.FolderPath.Trim() + "appocc") ||
+                    Key.Equals(f_objAppointment.FolderPath.Trim() + "appoto") ||
+                    Key.Equals(f_objAppointment.FolderPath.Trim() + "appocat") ||
+                    Key.Equals(f_objAppointment.FolderPath.Trim() + "apposubject") ||
+                    Key.Equals(f_objAppointment.FolderPath.Trim() + "appfromname") ||
+                    Key.Equals(f_objAppointment.FolderPath.Trim() + "appbillinfo") ||
+                    Key.Equals(f_objAppointment.FolderPath.Trim() + "appcompany")
                     )
                 {
                     return false;
@@ -339,9 +339,9 @@ namespace RalvoVik.Model
 
             // An empty key cannot be counted. This can happen across folders when the prefix is
             // empty and no field is selected.
-            if (string.IsNullOrEmpty(FolderPath)) return false;
+            if (string.IsNullOrEmpty(Key)) return false;
 
-            key = FolderPath;
+            key = Key;
             return true;
 
         }
@@ -709,7 +709,7 @@ namespace RalvoVik.Model
             string CreationTime = "";
             string NSize = "";
 
-            string FolderPath = "";
+            string Key = "";
             string foldername = "";
             key = "";
 
@@ -722,13 +722,13 @@ namespace RalvoVik.Model
                     if (names.Length > 1)
                     {
                         foldername = names[0];
-                        FolderPath = foldername;
+                        Key = foldername;
                     }
                 }
             }
             else
             {
-                FolderPath = f_objNoteItem.FolderPath.Trim();
+                Key = f_objNoteItem.FolderPath.Trim();
             }
 
 
@@ -737,13 +737,13 @@ namespace RalvoVik.Model
                 if (!String.IsNullOrEmpty(f_objNoteItem.Subject))
                 {
                     s_SubJect = f_objNoteItem.Subject.Trim();
-                    FolderPath = FolderPath + s_SubJect;
+                    Key = Key + s_SubJect;
                 }
                 else
                 {
                     s_SubJect = "notesubject";
-                    FolderPath = FolderPath + s_SubJect;
-                    FolderPath = FolderPath.Trim();
+                    Key = Key + s_SubJect;
+                    Key = Key.Trim();
                 }
             }
             if (RalvoVik.Classes.MessageClass.Notes_Body)
@@ -758,26 +758,26 @@ namespace RalvoVik.Model
                 {
                     Body = createMD5Hash(f_objNoteItem.HTMLBody.Trim().Replace(" ", string.Empty));
                 }
-                FolderPath = FolderPath + Body;
+                Key = Key + Body;
             }
             if (RalvoVik.Classes.MessageClass.Notes_Categories)
             {
                 if (!String.IsNullOrEmpty(f_objNoteItem.Categories))
                 {
                     Categories = f_objNoteItem.Categories.Trim();
-                    FolderPath = FolderPath + Categories;
+                    Key = Key + Categories;
                 }
                 else
                 {
                     Categories = "notescat";
-                    FolderPath = FolderPath + Categories;
-                    FolderPath = FolderPath.Trim();
+                    Key = Key + Categories;
+                    Key = Key.Trim();
                 }
             }
             if (RalvoVik.Classes.MessageClass.Notes_CreationTime)
             {
                 CreationTime = createDateTime(f_objNoteItem.CreationTime.Day, f_objNoteItem.CreationTime.Month, f_objNoteItem.CreationTime.Second, f_objNoteItem.CreationTime.Minute, f_objNoteItem.CreationTime.Hour, f_objNoteItem.CreationTime.Year);
-                FolderPath = FolderPath + CreationTime;
+                Key = Key + CreationTime;
             }
             if (RalvoVik.Classes.MessageClass.Notes_Size)
             {
@@ -787,16 +787,16 @@ namespace RalvoVik.Model
                 {
                     NSize = f_objNoteItem.Size.ToString();
                 }
-                FolderPath = FolderPath + NSize;
+                Key = Key + NSize;
             }
 
             // Keys that are only the prefix, or the prefix plus one of the two note placeholders,
             // are rejected.
             if (RalvoVik.Classes.MessageClass.AccrossFolders)
             {
-                if (FolderPath.Equals(foldername) ||
-                    FolderPath.Equals(foldername + "notescat") ||
-                    FolderPath.Equals(foldername + "notesubject")
+                if (Key.Equals(foldername) ||
+                    Key.Equals(foldername + "notescat") ||
+                    Key.Equals(foldername + "notesubject")
                     )
                 {
                     return false;
@@ -804,16 +804,16 @@ namespace RalvoVik.Model
             }
             else
             {
-                if (FolderPath.Equals(f_objNoteItem.FolderPath.Trim()) ||
-                    FolderPath.Equals(f_objNoteItem.FolderPath.Trim() + "notescat") ||
-                    FolderPath.Equals(f_objNoteItem.FolderPath.Trim() + "notesubject")
+                if (Key.Equals(f_objNoteItem.FolderPath.Trim()) ||
+                    Key.Equals(f_objNoteItem.FolderPath.Trim() + "notescat") ||
+                    Key.Equals(f_objNoteItem.FolderPath.Trim() + "notesubject")
                     )
                 {
                     return false;
                 }
             }
-            if (string.IsNullOrEmpty(FolderPath)) return false;
-            key = FolderPath;
+            if (string.IsNullOrEmpty(Key)) return false;
+            key = Key;
             return true;
         }
 
@@ -863,7 +863,7 @@ namespace RalvoVik.Model
             string CreationTime = "";
             string EntryType = "";
 
-            string FolderPath = "";
+            string Key = "";
             string foldername = "";
             key = "";
 
@@ -876,13 +876,13 @@ namespace RalvoVik.Model
                     if (names.Length > 1)
                     {
                         foldername = names[0];
-                        FolderPath = foldername;
+                        Key = foldername;
                     }
                 }
             }
             else
             {
-                FolderPath = f_objJrnlItem.FolderPath.Trim();
+                Key = f_objJrnlItem.FolderPath.Trim();
             }
 
             if (RalvoVik.Classes.MessageClass.Journal_Subject)
@@ -890,19 +890,19 @@ namespace RalvoVik.Model
                 if (!String.IsNullOrEmpty(f_objJrnlItem.Subject))
                 {
                     s_SubJect = f_objJrnlItem.Subject.Trim();
-                    FolderPath = FolderPath + s_SubJect;
+                    Key = Key + s_SubJect;
                 }
                 else
                 {
                     s_SubJect = "journalsubject";
-                    FolderPath = FolderPath + s_SubJect;
-                    FolderPath = FolderPath.Trim();
+                    Key = Key + s_SubJect;
+                    Key = Key.Trim();
                 }
             }
             if (RalvoVik.Classes.MessageClass.Journal_Start)
             {
                 StartDateTime = createDateTime(f_objJrnlItem.Start.Day, f_objJrnlItem.Start.Month, f_objJrnlItem.Start.Second, f_objJrnlItem.Start.Minute, f_objJrnlItem.Start.Hour, f_objJrnlItem.Start.Year);
-                FolderPath = FolderPath + StartDateTime;
+                Key = Key + StartDateTime;
             }
             if (RalvoVik.Classes.MessageClass.Journal_Attachment)
             {
@@ -912,21 +912,21 @@ namespace RalvoVik.Model
                     // case with no attachments uses "jouratt" instead of "0".
                     if (f_objJrnlItem.Attachments != null && f_objJrnlItem.Attachments.Count > 0)
                     {
-                        FolderPath = FolderPath + f_objJrnlItem.Attachments.Count.ToString();
+                        Key = Key + f_objJrnlItem.Attachments.Count.ToString();
                         for (int i = 0; i < f_objJrnlItem.Attachments.Count; i++)
                         {
                             var attachment = (CDT.SysMessagingItems.Attachment)f_objJrnlItem.Attachments[i];
                             if (!string.IsNullOrEmpty(attachment.FileName))
                             {
-                                FolderPath = FolderPath + attachment.FileName + "-";
+                                Key = Key + attachment.FileName + "-";
                             }
                         }
-                        FolderPath = FolderPath.TrimEnd('-');
+                        Key = Key.TrimEnd('-');
                     }
                     else
                     {
-                        FolderPath = FolderPath + "jouratt";
-                        FolderPath = FolderPath.Trim();
+                        Key = Key + "jouratt";
+                        Key = Key.Trim();
                     }
                 }
                 catch (Exception)
@@ -943,20 +943,20 @@ namespace RalvoVik.Model
                 {
                     Body = createMD5Hash(f_objJrnlItem.HTMLBody.Trim().Replace(" ", string.Empty));
                 }
-                FolderPath = FolderPath + Body;
+                Key = Key + Body;
             }
             if (RalvoVik.Classes.MessageClass.Journal_Categories)
             {
                 if (!String.IsNullOrEmpty(f_objJrnlItem.Categories))
                 {
                     Categories = f_objJrnlItem.Categories.Trim();
-                    FolderPath = FolderPath + Categories;
+                    Key = Key + Categories;
                 }
                 else
                 {
                     Categories = "journalcat";
-                    FolderPath = FolderPath + Categories;
-                    FolderPath = FolderPath.Trim();
+                    Key = Key + Categories;
+                    Key = Key.Trim();
                 }
             }
             if (RalvoVik.Classes.MessageClass.Journal_EntryType)
@@ -967,44 +967,44 @@ namespace RalvoVik.Model
                 {
                     EntryType = f_objJrnlItem.Type.Trim();
                 }
-                FolderPath = FolderPath + EntryType;
+                Key = Key + EntryType;
             }
             if (RalvoVik.Classes.MessageClass.Journal_Companies)
             {
                 if (!String.IsNullOrEmpty(f_objJrnlItem.Companies))
                 {
                     Companies = f_objJrnlItem.Companies.Trim();
-                    FolderPath = FolderPath + Companies;
+                    Key = Key + Companies;
                 }
                 else
                 {
                     Companies = "journalcompny";
-                    FolderPath = FolderPath + Companies;
-                    FolderPath = FolderPath.Trim();
+                    Key = Key + Companies;
+                    Key = Key.Trim();
                 }
             }
             if (RalvoVik.Classes.MessageClass.Journal_End)
             {
                 EndDateTime = createDateTime(f_objJrnlItem.End.Day, f_objJrnlItem.End.Month, f_objJrnlItem.End.Second, f_objJrnlItem.End.Minute, f_objJrnlItem.End.Hour, f_objJrnlItem.End.Year);
-                FolderPath = FolderPath + EndDateTime;
+                Key = Key + EndDateTime;
             }
             if (RalvoVik.Classes.MessageClass.Journal_LastModTime)
             {
                 LastModTime = createDateTime(f_objJrnlItem.LastModificationTime.Day, f_objJrnlItem.LastModificationTime.Month, f_objJrnlItem.LastModificationTime.Second, f_objJrnlItem.LastModificationTime.Minute, f_objJrnlItem.LastModificationTime.Hour, f_objJrnlItem.LastModificationTime.Year);
-                FolderPath = FolderPath + LastModTime;
+                Key = Key + LastModTime;
             }
             if (RalvoVik.Classes.MessageClass.Journal_ConversationTopic)
             {
                 if (!String.IsNullOrEmpty(f_objJrnlItem.ConversationTopic))
                 {
                     ConversationTopic = f_objJrnlItem.ConversationTopic.Trim();
-                    FolderPath = FolderPath + ConversationTopic;
+                    Key = Key + ConversationTopic;
                 }
                 else
                 {
                     ConversationTopic = "journalcoversionTop";
-                    FolderPath = FolderPath + ConversationTopic;
-                    FolderPath = FolderPath.Trim();
+                    Key = Key + ConversationTopic;
+                    Key = Key.Trim();
                 }
             }
             if (RalvoVik.Classes.MessageClass.Journal_BillInfo)
@@ -1012,32 +1012,32 @@ namespace RalvoVik.Model
                 if (!String.IsNullOrEmpty(f_objJrnlItem.BillingInformation))
                 {
                     BillingInformation = f_objJrnlItem.BillingInformation.Trim();
-                    FolderPath = FolderPath + BillingInformation;
+                    Key = Key + BillingInformation;
                 }
                 else
                 {
                     BillingInformation = "journalBillinfo";
-                    FolderPath = FolderPath + BillingInformation;
-                    FolderPath = FolderPath.Trim();
+                    Key = Key + BillingInformation;
+                    Key = Key.Trim();
                 }
             }
             if (RalvoVik.Classes.MessageClass.Journal_CreationTime)
             {
                 CreationTime = createDateTime(f_objJrnlItem.CreationTime.Day, f_objJrnlItem.CreationTime.Month, f_objJrnlItem.CreationTime.Second, f_objJrnlItem.CreationTime.Minute, f_objJrnlItem.CreationTime.Hour, f_objJrnlItem.CreationTime.Year);
-                FolderPath = FolderPath + CreationTime;
+                Key = Key + CreationTime;
             }
 
             // Keys that are only the prefix, or the prefix plus one journal placeholder, are
             // rejected.
             if (RalvoVik.Classes.MessageClass.AccrossFolders)
             {
-                if (FolderPath.Equals(foldername) ||
-                    FolderPath.Equals(foldername + "jouratt") ||
-                    FolderPath.Equals(foldername + "journalcompny") ||
-                    FolderPath.Equals(foldername + "journalcat") ||
-                    FolderPath.Equals(foldername + "journalsubject") ||
-                    FolderPath.Equals(foldername + "journalcoversionTop") ||
-                    FolderPath.Equals(foldername + "journalBillinfo")
+                if (Key.Equals(foldername) ||
+                    Key.Equals(foldername + "jouratt") ||
+                    Key.Equals(foldername + "journalcompny") ||
+                    Key.Equals(foldername + "journalcat") ||
+                    Key.Equals(foldername + "journalsubject") ||
+                    Key.Equals(foldername + "journalcoversionTop") ||
+                    Key.Equals(foldername + "journalBillinfo")
                     )
                 {
                     return false;
@@ -1045,21 +1045,21 @@ namespace RalvoVik.Model
             }
             else
             {
-                if (FolderPath.Equals(f_objJrnlItem.FolderPath.Trim()) ||
-                    FolderPath.Equals(f_objJrnlItem.FolderPath.Trim() + "jouratt") ||
-                    FolderPath.Equals(f_objJrnlItem.FolderPath.Trim() + "journalcompny") ||
-                    FolderPath.Equals(f_objJrnlItem.FolderPath.Trim() + "journalcat") ||
-                    FolderPath.Equals(f_objJrnlItem.FolderPath.Trim() + "journalsubject") ||
-                    FolderPath.Equals(f_objJrnlItem.FolderPath.Trim() + "journalcoversionTop") ||
-                    FolderPath.Equals(f_objJrnlItem.FolderPath.Trim() + "journalBillinfo")
+                if (Key.Equals(f_objJrnlItem.FolderPath.Trim()) ||
+                    Key.Equals(f_objJrnlItem.FolderPath.Trim() + "jouratt") ||
+                    Key.Equals(f_objJrnlItem.FolderPath.Trim() + "journalcompny") ||
+                    Key.Equals(f_objJrnlItem.FolderPath.Trim() + "journalcat") ||
+                    Key.Equals(f_objJrnlItem.FolderPath.Trim() + "journalsubject") ||
+                    Key.Equals(f_objJrnlItem.FolderPath.Trim() + "journalcoversionTop") ||
+                    Key.Equals(f_objJrnlItem.FolderPath.Trim() + "journalBillinfo")
                     )
                 {
                     return false;
                 }
             }
             // An empty key is never counted.
-            if (string.IsNullOrEmpty(FolderPath)) return false;
-            key = FolderPath;
+            if (string.IsNullOrEmpty(Key)) return false;
+            key = Key;
             return true;
         }
 

@@ -133,7 +133,7 @@ namespace RalvoVik.Model
         {
             bool retFlag = false;
             string sNotesSubject = "";
-            string sNotesFolderpath = "";
+            string sNotesKey = "";
             string sNotesSize = "";
             string sNotesCategories = "";
             string sNotesBody = "";
@@ -153,7 +153,7 @@ namespace RalvoVik.Model
                     if (otmpArr.Length > 1)
                     {
                         sNotesAccountFolder = otmpArr[0];
-                        sNotesFolderpath = sNotesAccountFolder;
+                        sNotesKey = sNotesAccountFolder;
                     }
                 }
             }
@@ -161,7 +161,7 @@ namespace RalvoVik.Model
             {
                 // Without AccrossFolders the whole folder path starts the key, so only items in
                 // the same folder can match each other. This line assumes FolderPath is not null.
-                sNotesFolderpath = f_objNoteItem.FolderPath.Trim();
+                sNotesKey = f_objNoteItem.FolderPath.Trim();
             }
 
             if (MessageClass.Notes_Subject)
@@ -169,7 +169,7 @@ namespace RalvoVik.Model
                 if (!string.IsNullOrEmpty(f_objNoteItem.Subject))
                 {
                     sNotesSubject = f_objNoteItem.Subject.Trim();
-                    sNotesFolderpath = sNotesFolderpath + sNotesSubject;
+                    sNotesKey = sNotesKey + sNotesSubject;
 
                 }else
                 {
@@ -177,8 +177,8 @@ namespace RalvoVik.Model
                     // still match each other; the empty-key test at the end recognises this exact
                     // text.
                     sNotesSubject = "notesubject";
-                    sNotesFolderpath = sNotesFolderpath + sNotesSubject;
-                    sNotesFolderpath = sNotesFolderpath.Trim();
+                    sNotesKey = sNotesKey + sNotesSubject;
+                    sNotesKey = sNotesKey.Trim();
                 }
             }
                 
@@ -196,7 +196,7 @@ namespace RalvoVik.Model
                 {
                     sNotesBody = createMD5Hash(f_objNoteItem.HTMLBody.Trim().Replace(" ", string.Empty));
                 }
-              sNotesFolderpath = sNotesFolderpath + sNotesBody;
+              sNotesKey = sNotesKey + sNotesBody;
              }
          
              if(MessageClass.Notes_Categories)
@@ -204,15 +204,15 @@ namespace RalvoVik.Model
                 if (!string.IsNullOrEmpty(f_objNoteItem.Categories))
                 {
                     sNotesCategories = f_objNoteItem.Categories.Trim();
-                    sNotesFolderpath = sNotesFolderpath + sNotesCategories;
+                    sNotesKey = sNotesKey + sNotesCategories;
                 }
                 else
                 {
                     // The placeholder must match the text checked in the empty-key test below;
                     // renaming one without the other changes which items count as empty.
                     sNotesCategories = "notescat";
-                    sNotesFolderpath = sNotesFolderpath + sNotesCategories;
-                    sNotesFolderpath = sNotesFolderpath.Trim();
+                    sNotesKey = sNotesKey + sNotesCategories;
+                    sNotesKey = sNotesKey.Trim();
                 }
              }
              
@@ -223,7 +223,7 @@ namespace RalvoVik.Model
                                             f_objNoteItem.CreationTime.Month, f_objNoteItem.CreationTime.Second,
                                             f_objNoteItem.CreationTime.Minute, f_objNoteItem.CreationTime.Hour,
                                             f_objNoteItem.CreationTime.Year);
-                sNotesFolderpath = sNotesFolderpath + sNotesCreationTime;
+                sNotesKey = sNotesKey + sNotesCreationTime;
              }
              
              if(MessageClass.Notes_Size)
@@ -234,7 +234,7 @@ namespace RalvoVik.Model
                 {
                     sNotesSize = f_objNoteItem.Size.ToString();
                 }
-                sNotesFolderpath = sNotesFolderpath + sNotesSize;
+                sNotesKey = sNotesKey + sNotesSize;
              }
              
              if (MessageClass.AccrossFolders)
@@ -244,7 +244,7 @@ namespace RalvoVik.Model
                  // written rather than matched against every other empty item. The size and
                  // creation time parts are not listed here, so a key made of only those still goes
                  // through the lookup.
-                 if (sNotesFolderpath.Equals(sNotesAccountFolder) || sNotesFolderpath.Equals(sNotesAccountFolder + "notescat") || sNotesFolderpath.Equals(sNotesAccountFolder + "notesubject"))
+                 if (sNotesKey.Equals(sNotesAccountFolder) || sNotesKey.Equals(sNotesAccountFolder + "notescat") || sNotesKey.Equals(sNotesAccountFolder + "notesubject"))
                  {
                      return true;
                  }
@@ -253,23 +253,23 @@ namespace RalvoVik.Model
              {
                  // Same empty-key rule as the across-folders case, but compared against the item's
                  // own trimmed folder path, since that is the key's starting text here.
-                 if (sNotesFolderpath.Equals(f_objNoteItem.FolderPath.Trim()) || sNotesFolderpath.Equals(f_objNoteItem.FolderPath.Trim() + "notescat") || sNotesFolderpath.Equals(f_objNoteItem.FolderPath.Trim() + "notesubject"))
+                 if (sNotesKey.Equals(f_objNoteItem.FolderPath.Trim()) || sNotesKey.Equals(f_objNoteItem.FolderPath.Trim() + "notescat") || sNotesKey.Equals(f_objNoteItem.FolderPath.Trim() + "notesubject"))
                  {
                      return true;
                  }
              }
-             strOriginalKey = sNotesFolderpath;
-             sNotesFolderpath = sNotesFolderpath.Replace("'", "''");
+             strOriginalKey = sNotesKey;
+             sNotesKey = sNotesKey.Replace("'", "''");
              // The key is matched against the DuplicateStr column with a DataTable filter
              // expression, so single quotes are doubled above to keep the literal intact; the
              // unescaped key is what gets stored, so a later lookup escapes it the same way and
              // finds it. Example: a key of O'Neil is filtered as 'O''Neil' but stored as O'Neil.
-             DataRow[] dr = m_DupItemsDataTable.Select("DuplicateStr='" + sNotesFolderpath + "'");
+             DataRow[] dr = m_DupItemsDataTable.Select("DuplicateStr='" + sNotesKey + "'");
              // A new key is stored and the item reported unique; an existing key means a duplicate
              // and returns false. The first item with a given key is always kept this way.
              if (dr.Length < 1)
              {
-                 if (!string.IsNullOrEmpty(sNotesFolderpath))
+                 if (!string.IsNullOrEmpty(sNotesKey))
                  {
                      DataRow newRow = m_DupItemsDataTable.NewRow();
                      newRow[0] = strOriginalKey;
@@ -545,7 +545,7 @@ namespace RalvoVik.Model
         {
             bool retFlag = false;
             string sJournalSubject = "";
-            string sJournalFolderpath = "";
+            string sJournalKey = "";
             string sJournalStart = "";
             string sJournalAttachment = "";
             string sJournalCreationTime = "";
@@ -568,13 +568,13 @@ namespace RalvoVik.Model
                     if (otmpArr.Length > 1)
                     {
                         sJournalAccountFolder = otmpArr[0];
-                        sJournalFolderpath = sJournalAccountFolder;
+                        sJournalKey = sJournalAccountFolder;
                     }
                 }
             }
             else
             {
-                sJournalFolderpath = f_objJrnlItem.FolderPath.Trim();
+                sJournalKey = f_objJrnlItem.FolderPath.Trim();
             }
 
             if (MessageClass.Journal_Subject)
@@ -582,13 +582,13 @@ namespace RalvoVik.Model
                 if (!string.IsNullOrEmpty(f_objJrnlItem.Subject))
                 {
                     sJournalSubject = f_objJrnlItem.Subject.Trim();
-                    sJournalFolderpath = sJournalFolderpath + sJournalSubject;
+                    sJournalKey = sJournalKey + sJournalSubject;
                 }
                 else
                 {
                     sJournalSubject = "journalsubject";
-                    sJournalFolderpath = sJournalFolderpath + sJournalSubject;
-                    sJournalFolderpath = sJournalFolderpath.Trim();
+                    sJournalKey = sJournalKey + sJournalSubject;
+                    sJournalKey = sJournalKey.Trim();
                 }
             }
             if (MessageClass.Journal_Start)
@@ -597,7 +597,7 @@ namespace RalvoVik.Model
                                           f_objJrnlItem.Start.Month, f_objJrnlItem.Start.Second,
                                           f_objJrnlItem.Start.Minute, f_objJrnlItem.Start.Hour,
                                           f_objJrnlItem.Start.Year);
-                sJournalFolderpath = sJournalFolderpath + sJournalStart;
+                sJournalKey = sJournalKey + sJournalStart;
             }
             if (MessageClass.Journal_Attachment)
             {
@@ -608,16 +608,16 @@ namespace RalvoVik.Model
                         // The attachment count goes ahead of the dash-joined file names, so items
                         // with the same names but a different number of unnamed attachments still
                         // differ. Example: two attachments a.txt and b.txt give 2a.txt-b.txt.
-                        sJournalFolderpath = sJournalFolderpath + f_objJrnlItem.Attachments.Count;
+                        sJournalKey = sJournalKey + f_objJrnlItem.Attachments.Count;
                         for (int itrAttachmentCnt = 0; itrAttachmentCnt < f_objJrnlItem.Attachments.Count; itrAttachmentCnt++)
                         {
                             Attachment objAttch = (Attachment)f_objJrnlItem.Attachments[itrAttachmentCnt];
                             if (!string.IsNullOrEmpty(objAttch.FileName))
                             {
-                                sJournalFolderpath = sJournalFolderpath + objAttch.FileName + "-";
+                                sJournalKey = sJournalKey + objAttch.FileName + "-";
                             }
                         }
-                        sJournalFolderpath = sJournalFolderpath.TrimEnd(new Char[] { '-' });
+                        sJournalKey = sJournalKey.TrimEnd(new Char[] { '-' });
 
                     }
                     else
@@ -626,8 +626,8 @@ namespace RalvoVik.Model
                         // exception while reading attachments is swallowed and leaves that part
                         // out of the key.
                         sJournalAttachment = "jouratt";
-                        sJournalFolderpath = sJournalFolderpath + sJournalAttachment;
-                        sJournalFolderpath = sJournalFolderpath.Trim();
+                        sJournalKey = sJournalKey + sJournalAttachment;
+                        sJournalKey = sJournalKey.Trim();
                     }
                 }
                 catch (Exception)
@@ -645,20 +645,20 @@ namespace RalvoVik.Model
                 {
                     sJournalBody = createMD5Hash(f_objJrnlItem.HTMLBody.Trim().Replace(" ", string.Empty));
                 }
-                sJournalFolderpath = sJournalFolderpath + sJournalBody;
+                sJournalKey = sJournalKey + sJournalBody;
             }
             if (MessageClass.Journal_Categories)
             {
                 if(!string.IsNullOrEmpty(f_objJrnlItem.Categories))
                 {
                      sJournalCategory = f_objJrnlItem.Categories.Trim();
-                     sJournalFolderpath = sJournalFolderpath + sJournalCategory;
+                     sJournalKey = sJournalKey + sJournalCategory;
                 }
                 else
                 {
                     sJournalCategory = "journalcat";
-                    sJournalFolderpath = sJournalFolderpath + sJournalCategory;
-                    sJournalFolderpath = sJournalFolderpath.Trim();
+                    sJournalKey = sJournalKey + sJournalCategory;
+                    sJournalKey = sJournalKey.Trim();
                 }
             }
             if (MessageClass.Journal_EntryType)
@@ -668,20 +668,20 @@ namespace RalvoVik.Model
                 {
                     sJournalEntryType = f_objJrnlItem.Type.Trim();
                 }
-                sJournalFolderpath = sJournalFolderpath + sJournalEntryType;
+                sJournalKey = sJournalKey + sJournalEntryType;
             }
             if (MessageClass.Journal_Companies)
             {
                 if (!string.IsNullOrEmpty(f_objJrnlItem.Companies))
                     {
                         sJournalCompanies = f_objJrnlItem.Companies.Trim();
-                        sJournalFolderpath = sJournalFolderpath + sJournalCompanies;
+                        sJournalKey = sJournalKey + sJournalCompanies;
                     }
                     else
                     {
                         sJournalCompanies = "journalcompny";
-                        sJournalFolderpath = sJournalFolderpath + sJournalCompanies;
-                        sJournalFolderpath = sJournalFolderpath.Trim();
+                        sJournalKey = sJournalKey + sJournalCompanies;
+                        sJournalKey = sJournalKey.Trim();
                     }
             }
             if (MessageClass.Journal_End)
@@ -690,7 +690,7 @@ namespace RalvoVik.Model
                                     f_objJrnlItem.End.Month, f_objJrnlItem.End.Second,
                                     f_objJrnlItem.End.Minute, f_objJrnlItem.End.Hour,
                                     f_objJrnlItem.End.Year);
-                sJournalFolderpath = sJournalFolderpath + sJournalEnd;
+                sJournalKey = sJournalKey + sJournalEnd;
             }
             if (MessageClass.Journal_LastModTime)
             {
@@ -698,20 +698,20 @@ namespace RalvoVik.Model
                                             f_objJrnlItem.LastModificationTime.Month, f_objJrnlItem.LastModificationTime.Second,
                                             f_objJrnlItem.LastModificationTime.Minute, f_objJrnlItem.LastModificationTime.Hour,
                                             f_objJrnlItem.LastModificationTime.Year);
-                sJournalFolderpath = sJournalFolderpath + sJournalLastModTime;
+                sJournalKey = sJournalKey + sJournalLastModTime;
             }
             if (MessageClass.Journal_ConversationTopic)
             {
                 if(!string.IsNullOrEmpty(f_objJrnlItem.ConversationTopic))
                 {
                     sJournalConversationTopic = f_objJrnlItem.ConversationTopic.Trim();
-                    sJournalFolderpath = sJournalFolderpath + sJournalConversationTopic;
+                    sJournalKey = sJournalKey + sJournalConversationTopic;
                 }
                 else
                 {
                     sJournalConversationTopic = "journalcoversionTop";
-                    sJournalFolderpath = sJournalFolderpath + sJournalConversationTopic;
-                    sJournalFolderpath = sJournalFolderpath.Trim();
+                    sJournalKey = sJournalKey + sJournalConversationTopic;
+                    sJournalKey = sJournalKey.Trim();
                 }
             }
             if (MessageClass.Journal_BillInfo)
@@ -719,13 +719,13 @@ namespace RalvoVik.Model
                 if(!string.IsNullOrEmpty(f_objJrnlItem.BillingInformation))
                 {
                     sJournalBillingInfo = f_objJrnlItem.BillingInformation.Trim();
-                    sJournalFolderpath = sJournalFolderpath + sJournalBillingInfo;
+                    sJournalKey = sJournalKey + sJournalBillingInfo;
                 }
                 else
                 {
                     sJournalBillingInfo = "journalBillinfo";
-                    sJournalFolderpath = sJournalFolderpath + sJournalBillingInfo;
-                    sJournalFolderpath = sJournalFolderpath.Trim();
+                    sJournalKey = sJournalKey + sJournalBillingInfo;
+                    sJournalKey = sJournalKey.Trim();
                 }
             }
             if (MessageClass.Journal_CreationTime)
@@ -734,31 +734,31 @@ namespace RalvoVik.Model
                                             f_objJrnlItem.CreationTime.Month, f_objJrnlItem.CreationTime.Second,
                                             f_objJrnlItem.CreationTime.Minute, f_objJrnlItem.CreationTime.Hour,
                                             f_objJrnlItem.CreationTime.Year);
-                sJournalFolderpath = sJournalFolderpath + sJournalCreationTime;
+                sJournalKey = sJournalKey + sJournalCreationTime;
             }
             if (MessageClass.AccrossFolders)
             {
                 // The placeholder strings must match the ones assigned above. The attachment and
                 // subject placeholders are listed, but a key made of only the start, end or other
                 // time parts is still looked up.
-                if (sJournalFolderpath.Equals(sJournalAccountFolder) || sJournalFolderpath.Equals(sJournalAccountFolder + "jouratt") || sJournalFolderpath.Equals(sJournalAccountFolder + "journalcompny") || sJournalFolderpath.Equals(sJournalAccountFolder + "journalcat") || sJournalFolderpath.Equals(sJournalAccountFolder + "journalsubject") || sJournalFolderpath.Equals(sJournalAccountFolder + "journalcoversionTop") || sJournalFolderpath.Equals(sJournalAccountFolder + "journalBillinfo"))
+                if (sJournalKey.Equals(sJournalAccountFolder) || sJournalKey.Equals(sJournalAccountFolder + "jouratt") || sJournalKey.Equals(sJournalAccountFolder + "journalcompny") || sJournalKey.Equals(sJournalAccountFolder + "journalcat") || sJournalKey.Equals(sJournalAccountFolder + "journalsubject") || sJournalKey.Equals(sJournalAccountFolder + "journalcoversionTop") || sJournalKey.Equals(sJournalAccountFolder + "journalBillinfo"))
                 {
                     return true;
                 }
             }
             else
             {
-                if (sJournalFolderpath.Equals(f_objJrnlItem.FolderPath.Trim()) || sJournalFolderpath.Equals(f_objJrnlItem.FolderPath.Trim() + "jouratt") || sJournalFolderpath.Equals(f_objJrnlItem.FolderPath.Trim() + "journalcompny") || sJournalFolderpath.Equals(f_objJrnlItem.FolderPath.Trim() + "journalcat") || sJournalFolderpath.Equals(f_objJrnlItem.FolderPath.Trim() + "journalsubject") || sJournalFolderpath.Equals(f_objJrnlItem.FolderPath.Trim() + "journalcoversionTop") || sJournalFolderpath.Equals(f_objJrnlItem.FolderPath.Trim() + "journalBillinfo"))
+                if (sJournalKey.Equals(f_objJrnlItem.FolderPath.Trim()) || sJournalKey.Equals(f_objJrnlItem.FolderPath.Trim() + "jouratt") || sJournalKey.Equals(f_objJrnlItem.FolderPath.Trim() + "journalcompny") || sJournalKey.Equals(f_objJrnlItem.FolderPath.Trim() + "journalcat") || sJournalKey.Equals(f_objJrnlItem.FolderPath.Trim() + "journalsubject") || sJournalKey.Equals(f_objJrnlItem.FolderPath.Trim() + "journalcoversionTop") || sJournalKey.Equals(f_objJrnlItem.FolderPath.Trim() + "journalBillinfo"))
                 {
                     return true;
                 }
             }
-            strOriginalKey = sJournalFolderpath;
-            sJournalFolderpath = sJournalFolderpath.Replace("'", "''");
-            DataRow[] dr = m_DupItemsDataTable.Select("DuplicateStr='" + sJournalFolderpath + "'");
+            strOriginalKey = sJournalKey;
+            sJournalKey = sJournalKey.Replace("'", "''");
+            DataRow[] dr = m_DupItemsDataTable.Select("DuplicateStr='" + sJournalKey + "'");
             if (dr.Length < 1)
             {
-                if (!string.IsNullOrEmpty(sJournalFolderpath))
+                if (!string.IsNullOrEmpty(sJournalKey))
                 {
                     DataRow newRow = m_DupItemsDataTable.NewRow();
                     newRow[0] = strOriginalKey;
