@@ -295,7 +295,7 @@ namespace RalvoVik
                 SysUtil.ShowAlert(MessageClass.strAppTitle, " Folder still loading please do not proceed.");
                 return;
             }
-            else if (this.m_fileCorruptedMsg == true)
+            else if (this.m_fileCorrupted == true)
             {
                 SysUtil.ShowAlert(MessageClass.strAppTitle, "File is highly corrupted so you can\'t proceed.");
 
@@ -539,14 +539,14 @@ namespace RalvoVik
         /// <summary>
         /// The RemoveDuplicateform_EventcheckChangeSkipCheckbox.
         /// </summary>
-        /// <param name="val">The val<see cref="bool"/>.</param>
-        private void RemoveDuplicateform_EventcheckChangeSkipCheckbox(bool val)
+        /// <param name="p_anyCriteria">The p_anyCriteria<see cref="bool"/>.</param>
+        private void RemoveDuplicateform_EventcheckChangeSkipCheckbox(bool p_anyCriteria)
         {
             // DoEvents lets the dialog finish repainting before the modal warning is shown.
             Application.DoEvents();
             try
             {
-                if (val == false)
+                if (p_anyCriteria == false)
                 {
                     SysUtil.ShowAlert(MessageClass.strAppTitle, "You have unselected all the criteria for remove duplicate,so It will not remove duplicate items.", Choice.OK, IconType.Warning);
                 }
@@ -576,7 +576,7 @@ namespace RalvoVik
                     // numeric suffix if that subfolder already exists.
                     dirPath = Path.Combine(dirPath, "PrinoVex Outlook Duplicates Remover");
 
-                    dirPath = CheckExistance(dirPath);
+                    dirPath = GetUniqueDirPath(dirPath);
                     this.m_DestinationPath = (this.txtdestMergeNew.Text = dirPath);
                     this.m_destinationDirPath = "";
                     try
@@ -700,11 +700,11 @@ namespace RalvoVik
         }
 
         /// <summary>
-        /// The CheckExistance.
+        /// The GetUniqueDirPath.
         /// </summary>
         /// <param name="p_dirPath">The p_dirPath<see cref="string"/>.</param>
         /// <returns>The <see cref="string"/>.</returns>
-        public static string CheckExistance(string p_dirPath)
+        public static string GetUniqueDirPath(string p_dirPath)
         {
             string dirName = Path.GetDirectoryName(p_dirPath);
             string n_dirName = Path.GetFileNameWithoutExtension(p_dirPath);
@@ -752,11 +752,11 @@ namespace RalvoVik
                 ToolStripMenuItem_AddFile.Enabled = false;
                 ToolStripMenuItem_AddFolder.Enabled = false;
 
-                // The default destination is a folder on the Desktop. CheckExistance adds a "(n)"
+                // The default destination is a folder on the Desktop. GetUniqueDirPath adds a "(n)"
                 // suffix, so an earlier output folder is never reused. The same path is also used
                 // for the report.
                 string dirPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Desktop), "PrinoVex Outlook Duplicates Remover");
-                dirPath = CheckExistance(dirPath);
+                dirPath = GetUniqueDirPath(dirPath);
                 this.txtdestMergeNew.Text = dirPath;
                 this.m_DestinationPath = dirPath;
                 this.m_ReportDestPath = dirPath;
@@ -889,16 +889,16 @@ namespace RalvoVik
             }
 
             // An empty tree is treated as a corrupted file only when ReaderManager.InvalidFile is
-            // not set. The m_fileCorruptedMsg flag set here makes btnselectNext_Click refuse to
+            // not set. The m_fileCorrupted flag set here makes btnselectNext_Click refuse to
             // proceed.
             if (tveFolderList.Nodes.Count < 1 && (!ReaderManager.InvalidFile))
             {
                 SysUtil.ShowAlert(MessageClass.strAppTitle, MessageClass.CORRUPTED_FILE_MSG, Choice.OK, IconType.Warning);
-                m_fileCorruptedMsg = true;
+                m_fileCorrupted = true;
             }
             else
             {
-                m_fileCorruptedMsg = false;
+                m_fileCorrupted = false;
             }
         }
 

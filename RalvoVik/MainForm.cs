@@ -50,7 +50,7 @@ namespace RalvoVik
         public string m_DestinationPath = null;
         public string m_destinationDirPath = null;
         public string m_ReportDestPath = null;
-        bool m_fileCorruptedMsg;
+        bool m_fileCorrupted;
         View.MD5_Properties m_MD5_PropertiesObj = null;
         internal ContactFields m_objContactFields = new ContactFields();
         public static System.IO.StreamWriter m_strmwrFile;

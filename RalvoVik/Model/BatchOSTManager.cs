@@ -83,7 +83,7 @@ namespace RalvoVik.Model
 		public ArrayList m_folderLists = new ArrayList();
 
 		public delegate void MergePSTAddRootNode(TreeNode 
-			p_objRootNode, string f_folderName, string p_parent, int p_folderItemCount);
+			p_objRootNode, string p_folderName, string p_parent, int p_folderItemCount);
 
 
 
@@ -1237,8 +1237,8 @@ namespace RalvoVik.Model
 
 
 				string[] split = new string[] { "\\" };
-				string childNodess = "\\";
-				string parentNodess = "\\";
+				string childPath = "\\";
+				string parentPath = "\\";
 
 				string[] splitTypeandPath = p_folderPath.Split(split, StringSplitOptions.RemoveEmptyEntries);
 
@@ -1251,17 +1251,17 @@ namespace RalvoVik.Model
 						p_count = 0;
 					}
 					// Both accumulated paths start with "\" and then add "\" plus each segment.
-					// For "a\b", childNodess becomes "\\\a" and then "\\\a\b".
-					childNodess = childNodess + "\\" + splitTypeandPath[count];
+					// For "a\b", childPath becomes "\\\a" and then "\\\a\b".
+					childPath = childPath + "\\" + splitTypeandPath[count];
 					if (count == 1)
 						addMainSubNode(splitTypeandPath[count]);
 					else if (count == 2)
 					{
-						addRootNodeToTreeView(splitTypeandPath[count], p_itemType, childNodess, splitTypeandPath[count - 1], p_count);
+						addRootNodeToTreeView(splitTypeandPath[count], p_itemType, childPath, splitTypeandPath[count - 1], p_count);
 					}
 					else
-						addNodesToTreeView(splitTypeandPath[count], p_itemType, parentNodess, childNodess, p_count);
-					parentNodess = parentNodess + "\\" + splitTypeandPath[count];
+						addNodesToTreeView(splitTypeandPath[count], p_itemType, parentPath, childPath, p_count);
+					parentPath = parentPath + "\\" + splitTypeandPath[count];
 				}
 			}
 			catch (Exception ex)

@@ -951,7 +951,7 @@ namespace RalvoVik.Model
             // Use input string to calculate MD5 hash
             MD5 md5 = System.Security.Cryptography.MD5.Create();
             // UTF-8 keeps every character, so texts that differ only in non-ASCII characters
-            // hash differently; ASCII text gives the same bytes as before. The result is 32 hex
+            // hash differently; ASCII text gives the same bytes as in ASCII. The result is 32 hex
             // digits, two per byte of the 16-byte hash.
             byte[] inputBytes = System.Text.Encoding.UTF8.GetBytes(input.ToLower());
             byte[] hash = md5.ComputeHash(inputBytes);
