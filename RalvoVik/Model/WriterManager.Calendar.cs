@@ -132,8 +132,8 @@ namespace RalvoVik.Model
                 FilePathDocument = m_strFinalPath + FilePathDocument;
                 m_iMailCount++;
                 // Only naming convention 7 goes through the long-path check. After this,
-                // f_FileNameFromNamingConv holds whatever CheckIfFilePathIsLong returned, in place of the
-                // bare name.
+                // f_FileNameFromNamingConv holds whatever CheckIfFilePathIsLong returned, in place
+                // of the bare name.
                 if (m_ConventionIndex == 7)
                 {
                     f_FilePath = CheckIfFilePathIsLong(FilePathDocument, m_FinalPath, f_FileNameFromNamingConv);

@@ -622,9 +622,9 @@ namespace RalvoVik.Model
                     }
                     else
                     {
-                        // sJournalAttachment holds the no-attachment placeholder. An
-                        // exception while reading attachments is swallowed and leaves that part
-                        // out of the key.
+                        // sJournalAttachment holds the no-attachment placeholder. An exception
+                        // while reading attachments is swallowed and leaves that part out of the
+                        // key.
                         sJournalAttachment = "jouratt";
                         sJournalKey = sJournalKey + sJournalAttachment;
                         sJournalKey = sJournalKey.Trim();
