@@ -232,7 +232,7 @@ namespace RalvoVik
             this.helpToolStripMenuItem1.Click += new System.EventHandler(this.helpToolStripMenuItem1_Click);
             this.prerequisiteToolStripMenuItem.Name = "prerequisiteToolStripMenuItem";
             this.prerequisiteToolStripMenuItem.Text = "Prerequisite";
-            this.prerequisiteToolStripMenuItem.Click += new System.EventHandler(this.prerequisiteToolStripMenuItem_Click_1);
+            this.prerequisiteToolStripMenuItem.Click += new System.EventHandler(this.prerequisiteToolStripMenuItem_Click);
             this.ToolStripMenuItem_AboutUs.Name = "ToolStripMenuItem_AboutUs";
             this.ToolStripMenuItem_AboutUs.Text = "About";
             this.ToolStripMenuItem_AboutUs.Click += new System.EventHandler(this.ToolStripMenuItem_AboutUs_Click);

@@ -93,11 +93,11 @@ namespace RalvoVik
         }
 
         /// <summary>
-        /// The prerequisiteToolStripMenuItem_Click_1.
+        /// The prerequisiteToolStripMenuItem_Click.
         /// </summary>
         /// <param name="sender">The sender<see cref="object"/>.</param>
         /// <param name="e">The e<see cref="EventArgs"/>.</param>
-        private void prerequisiteToolStripMenuItem_Click_1(object sender, EventArgs e)
+        private void prerequisiteToolStripMenuItem_Click(object sender, EventArgs e)
         {
             try
             {
@@ -864,9 +864,9 @@ namespace RalvoVik
                     }
                 }
             }
-            catch (Exception ex1)
+            catch (Exception ex)
             {
-                m_objLogFile.Error(CLASS_NAME + " btnNext_Click()->", ex1);
+                m_objLogFile.Error(CLASS_NAME + " btnNext_Click()->", ex);
             }
         }
 

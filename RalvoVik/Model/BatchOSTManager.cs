@@ -69,8 +69,8 @@ namespace RalvoVik.Model
 		public event m_DeleUpdatePer1 m_eveUpdatePer1;
 		public delegate void m_DelUpdtRow();
 		public event m_DelUpdtRow m_eveUpdateRow;
-		public delegate void m_DelUpdtRow1();
-		public event m_DelUpdtRow1 m_eveUpdateRow1;
+		public delegate void m_DelSetRowCompleted();
+		public event m_DelSetRowCompleted m_eveSetRowCompleted;
 		public event DisplayCalCount EventCalCount;
 		public event UpdateMergedPSTInfo EventUpdateMergedPSTInfo;
 
@@ -2204,7 +2204,7 @@ namespace RalvoVik.Model
 							m_obj_report.SaveReport(this.FailedReport);
 						if (m_objMainForm.dataGridView_ExportDisplyReport.InvokeRequired)
 						{
-							m_objMainForm.dataGridView_DisplayExport.Invoke(new m_DelUpdtRow1(SetRowCompleted));
+							m_objMainForm.dataGridView_DisplayExport.Invoke(new m_DelSetRowCompleted(SetRowCompleted));
 						}
 						fileCount++;
 						// The reader is reset after each file, so the next file's pass starts from

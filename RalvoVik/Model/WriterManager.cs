@@ -853,7 +853,7 @@ namespace RalvoVik.Model
         /// Same construction as the deleted-items folder, but the name comes from
         /// MessageClass.FolderName and a different folder ID string is used.
         /// </summary>
-        public CDT.SysMessagingItems.Folder returnNewFolderObject(CDT.SysMessagingItems.Folder objFolder, string folder1)
+        public CDT.SysMessagingItems.Folder returnNewFolderObject(CDT.SysMessagingItems.Folder objFolder, string p_FolderPath)
         {
             CDT.SysMessagingItems.Folder objNewFolder = null;
 

@@ -392,7 +392,7 @@ namespace RalvoVik.Tests
                         + Environment.NewLine + "(c) " + DateTime.Now.Year, f_objDriver.Alerts.Single());
 
                     File.WriteAllText(f_strResult, "kept");
-                    f_objDriver.Click("prerequisiteToolStripMenuItem_Click_1");
+                    f_objDriver.Click("prerequisiteToolStripMenuItem_Click");
                     Assert.Equal("Prerequisite check: OK", f_objDriver.Alerts.Last());
                     Assert.Equal("OK", File.ReadAllText(f_strResult));
                 }
